@@ -1,0 +1,43 @@
+namespace CydeVik;
+
+public partial class Arrow
+{
+    /// <summary>
+    /// Required designer variable.
+    /// </summary>
+    private System.ComponentModel.IContainer components;
+
+    /// <summary>
+    /// Clean up any resources being used.
+    /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+
+        base.Dispose(disposing);
+    }
+
+    #region 组件设计器生成的代码
+
+    /// <summary> 
+    /// 设计器支持所需的方法 - 不要
+    /// 使用代码编辑器修改此方法的内容。
+    /// </summary>
+    private void InitializeComponent()
+    {
+        SuspendLayout();
+        // 
+        // Arrow
+        // 
+        AutoScaleDimensions = new System.Drawing.SizeF(8F, 15F);
+        AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        Name = "Arrow";
+        Size = new System.Drawing.Size(150, 51);
+        ResumeLayout(false);
+    }
+
+    #endregion
+}
