@@ -1,6 +1,6 @@
 namespace CydeVik
 {
-    partial class textbox_inputInt
+    partial class TextBoxInt
     {
         private System.ComponentModel.IContainer components = null;
 

@@ -1,13 +1,18 @@
 /*
- * Text box that ignores every typed character except the digits 0 to 9 and backspace.
+ * Text box that ignores every typed character except the digits 0 to 9 and backspace, and a minus
+ * sign where CanBeNegtive is set. MinValue and MaxValue hold the range its hosts clamp to.
  */
 using System.Windows.Forms;
 
 namespace CydeVik
 {
-    public partial class textbox_inputInt : TextBox
+    public partial class TextBoxInt : TextBox
     {
-        public textbox_inputInt()
+        public int MinValue { get; set; }
+        public int MaxValue { get; set; } = 100;
+        public bool CanBeNegtive { get; set; }
+
+        public TextBoxInt()
         {
             InitializeComponent();
         }
@@ -18,7 +23,7 @@ namespace CydeVik
         /// <param name="e"></param>
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            if ((e.KeyChar < '0' || e.KeyChar > '9') && e.KeyChar != 8)
+            if ((e.KeyChar < '0' || e.KeyChar > '9') && e.KeyChar != 8 && !(CanBeNegtive && e.KeyChar == '-'))
             {
                 // Marking the key handled keeps the character out of the box and skips base
                 // processing.
