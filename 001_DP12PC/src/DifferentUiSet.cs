@@ -112,8 +112,8 @@ namespace DP12_PC
                 }
                 else if (Plat.SubTypeMP6X.SubPlatMP6X_SolviVik == Plat.mp6xSubPlat)
                 {
-                    mTopBackColor = MP6X_Param.LorraTix_TopColor;
-                    mMainBackColor = MP6X_Param.SolviVik_MainBackColor;
+                    mTopBackColor = MP6X_Param.FeiChangChengShi_TopColor;
+                    mMainBackColor = MP6X_Param.FeiChangeChengShi_MainBackColor;
                     mDefaultSoftName = DefaultFPToolName;
                     ManuMaskId = ManMask_LorraTix;
                     mProductLogo = LOGO_RALVAVO;

@@ -10,8 +10,6 @@ using System.Windows.Forms.VisualStyles;
 using DP12_PC.Properties;
 
 using CydeVik;
-using DspOper.hex;
-using MyMemory;
 
 namespace DP12_PC
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using LibUsbDotNet;
 using LibUsbDotNet.Info;
 using LibUsbDotNet.Main;
-using BenTools;
 using CydeVik;
 
 namespace DP12_PC

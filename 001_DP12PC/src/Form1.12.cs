@@ -60,9 +60,9 @@ namespace DP12_PC
         private ComboBoxNew[,] cbFluxFreqSlope = new ComboBoxNew[4, 2];
         private ComboBoxContextMenuStrip contextMenuStripFluxSlope = new ComboBoxContextMenuStrip();
         private Point[,] locFluxSlope = new Point[4, 2];
-        private TextBoxFluxFreq[,] textBoxFluxFreq = new TextBoxFluxFreq[4, 2];
-        private TextBoxFluxGain[,] textBoxFluxGain = new TextBoxFluxGain[4, 2];
-        private TextBoxFluxQ[,] textboxFluxQ = new TextBoxFluxQ[4, 2];
+        private TextBoxMp6xEqFreq[,] textBoxFluxFreq = new TextBoxMp6xEqFreq[4, 2];
+        private TextBoxFluxGainLevel[,] textBoxFluxGain = new TextBoxFluxGainLevel[4, 2];
+        private TextBoxMp6xEqQ[,] textboxFluxQ = new TextBoxMp6xEqQ[4, 2];
         private TrackBarFlux[,] trackBarFluxEq = new TrackBarFlux[2, 31];
         private ButtonM[] button_flux_EqSet = new ButtonM[31];
         private Label[,] lb_Flux_EqGain = new Label[2, 31];
@@ -79,7 +79,7 @@ namespace DP12_PC
         private ButtonM[] button_flux_GainAnd180ChannelMute = new ButtonM[8];
         private Label[] lb_Flux_DelayChannel = new Label[8];
         private ButtonM[] button_flux_DelayEnable = new ButtonM[8];
-        private TextBoxFluxDelay[] textboxFluxDelay = new TextBoxFluxDelay[8];
+        private TextBoxMp6xDelay[] textboxFluxDelay = new TextBoxMp6xDelay[8];
         private ButtonM[,] button_fluxDelayAddSub = new ButtonM[8, 2];
         private ButtonM[] button_fluxDelayUnitChange = new ButtonM[2];
         private ComboBoxContextMenuStrip FluxContextMenuStripSelectMem = new ComboBoxContextMenuStrip();
@@ -112,12 +112,12 @@ namespace DP12_PC
         private ButtonM[] button_mp6x_main_switch = new ButtonM[4];
         private Label[] lb_mp6x_inputSum = new Label[8];
         private ToolTip[] tt_mp6x_inputSumToolTip = new ToolTip[8];
-        private TextBoxMp6xFreq[] textBoxFreqLow = new TextBoxMp6xFreq[8];
-        private TextBoxMp6xFreq[] textBoxFreqHigh = new TextBoxMp6xFreq[8];
+        private TextBoxMp6xEqFreq[] textBoxFreqLow = new TextBoxMp6xEqFreq[8];
+        private TextBoxMp6xEqFreq[] textBoxFreqHigh = new TextBoxMp6xEqFreq[8];
         private ButtonM[,] button_mp6x_freqAddSub = new ButtonM[8, 4];
         private ComboBoxNew[,] cbFreqType = new ComboBoxNew[8, 2];
         private ComboBoxNew[,] cbFreqOrder = new ComboBoxNew[8, 2];
-        private TextBoxMp6xLevelDB[] textBoxOutLevel = new TextBoxMp6xLevelDB[8];
+        private TextBoxFluxGainLevel[] textBoxOutLevel = new TextBoxFluxGainLevel[8];
         private PathVolume[] pvOutVolume = new PathVolume[8];
         private ButtonM[,] button_mp6x_outAddSub = new ButtonM[8, 2];
         private TextBoxMp6xDelay[] textBoxDelay = new TextBoxMp6xDelay[8];
@@ -140,7 +140,7 @@ namespace DP12_PC
         private ComboBoxNew cbCopyMemTo = new ComboBoxNew();
         private ButtonM[] button_mp6x_EqButton = new ButtonM[5];
         private TextBoxMp6xEqFreq textboxEqFreq = new TextBoxMp6xEqFreq();
-        private TextBoxMp6xEqGain textboxEqGain = new TextBoxMp6xEqGain();
+        private TextBoxFluxGainLevel textboxEqGain = new TextBoxFluxGainLevel();
         private TextBoxMp6xEqQ textboxEqQ = new TextBoxMp6xEqQ();
         private TextBoxMp6xVolume textboxVolume = new TextBoxMp6xVolume();
         private TextBoxMp6xMainVolume textboxMainVolume = new TextBoxMp6xMainVolume();
@@ -152,7 +152,7 @@ namespace DP12_PC
         private Label[] lb_mp6x_TopLable = new Label[6];
         private Label[] lb_mp6xbottom = new Label[4];
         private SpectrumWithTune specWithTune = new SpectrumWithTune();
-        private PathSelect[] picMp6xSelectPath = new PathSelect[8];
+        private PicPathSelect[] picMp6xSelectPath = new PicPathSelect[8];
         private System.Windows.Forms.Timer refreshVolumeTimer = new System.Windows.Forms.Timer();
         private ComboBoxContextMenuStrip contextMenuStripFilterType = new ComboBoxContextMenuStrip();
         private ComboBoxContextMenuStrip contextMenuStripFilterOrder = new ComboBoxContextMenuStrip();

@@ -515,16 +515,6 @@ namespace DP12_PC
         #endregion
 
         #region FuncUsbProcess
-        private enum EnumReturnReadMcu
-        {
-            ReadMcu_Fail,
-            ReadMcu_Success,
-            ReadMcu_OkButNeedWrite,
-            ReadMcu_Refactory,
-            ReadMcu_Cancle,
-            ReadMcu_UpgradeConnecting,
-            ReadMcu_NoneDo,
-        };
 
         private enum ProcessID
         {

@@ -9,7 +9,6 @@ using LibUsbDotNet;//加载Nuget使用
 using LibUsbDotNet.Info;
 using LibUsbDotNet.Main;
 using CydeVik;
-using CydeVik.Debug;
 using DP12_PC.Properties;
 namespace DP12_PC
 {
@@ -541,6 +540,17 @@ namespace DP12_PC
         /// Count of source indices, one past DP12_Usb.
         /// </summary>
         public static int DP12_SourceMax = 6;
+
+        /// <summary>
+        ///  传输结构的数组长度: outputs, mix values per Aux/Optical/BT/USB input, EQ bands per path,
+        ///  groups, and the high/low pass filters per path (second index by first index)
+        /// </summary>
+        public static int DP12_MaxPath = 16;
+        public static int DP12_TransMixPathNumPerPath = 2;
+        public static int DP12_EqNumPerGroup = 31;
+        public static int DP12_MaxGroup = 4;
+        public static int DP12_LowHighSndNumPerPath = 4;
+        public static int DP12_LowHighFstNumPerPath = 2;
 
         /// <summary>
         ///  输入通道系数参数

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 
 using CydeVik;
-using usbhid;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
@@ -14,29 +13,13 @@ namespace DP12_PC
 {
     public partial class Form1 : Form
     {
-        private ButtonM button_FileMenu;
-        private MP6X_SetData mMP6XSetData;
-        private DP12_SetData mDP12SetData;
-        private Flux_SetData mFluxSetData;
         #region Flux
 
         #region Flux Main Pannel
-        private Panel picFlux_MainPannel;
-        private ButtonM[] button_flux_leftRightSub;
         #region LeftRight Both
-        private int flux_LeftRightBothIndex;
 
         #endregion
         #region filter
-        private ComboBoxNew[,] cbFluxFreqType;
-        private ComboBoxContextMenuStrip contextMenuStripFluxFilterType;
-        private Point[,] locFluxFilter;
-        private ComboBoxNew[,] cbFluxFreqSlope;
-        private ComboBoxContextMenuStrip contextMenuStripFluxSlope;
-        private Point[,] locFluxSlope;
-        private TextBoxFluxFreq[,] textBoxFluxFreq;
-        private TextBoxFluxGain[,] textBoxFluxGain;
-        private TextBoxFluxQ[,] textboxFluxQ;
         /// <summary>
         /// Builds the 4x2 grid of slope pickers. Row i is the filter slot and column j picks the
         /// left or right block through Flux_HiLowFilterStartX[j]. One shared context menu serves
@@ -138,14 +121,14 @@ namespace DP12_PC
             {
                 for (int j = 0; j < 2; j++)
                 {
-                    textBoxFluxFreq[i, j] = new TextBoxFluxFreq();
+                    textBoxFluxFreq[i, j] = new TextBoxMp6xEqFreq();
                     textBoxFluxFreq[i, j].Size = new Size(60, 19);
                     textBoxFluxFreq[i, j].TextColor = MP6X_Param.Flux_LabelColor;
                     textBoxFluxFreq[i, j].SetBackColor = MP6X_Param.Flux_ComboxSlopeBackColor;
                     textBoxFluxFreq[i, j].Location = new Point(MP6X_Param.Flux_HiLowFilterStartX[j] + width, MP6X_Param.Flux_FilterStartY + i * MP6X_Param.Flux_FilterInterY);
                     textBoxFluxFreq[i, j].Tag = (i.ToString() + j.ToString());
 
-                    textBoxFluxFreq[i, j].ValueEditedEndEvent += new TextBoxFluxFreq.ValueEditedEnd(Flux_TextBox_HighLow_Freq_ValueEditedEndEvent);
+                    textBoxFluxFreq[i, j].ValueEditedEndEvent += new TextBoxMp6xEqFreq.ValueEditedEnd(Flux_TextBox_HighLow_Freq_ValueEditedEndEvent);
                     picFlux_MainPannel.Controls.Add(textBoxFluxFreq[i, j]);
                 }
             }
@@ -157,7 +140,7 @@ namespace DP12_PC
             {
                 for (int j = 0; j < 2; j++)
                 {
-                    textBoxFluxGain[i, j] = new TextBoxFluxGain();
+                    textBoxFluxGain[i, j] = new TextBoxFluxGainLevel();
                     textBoxFluxGain[i, j].Size = new Size(40, 19);
                     textBoxFluxGain[i, j].TextColor = MP6X_Param.Flux_LabelColor;
                     textBoxFluxGain[i, j].SetBackColor = MP6X_Param.Flux_ComboxSlopeBackColor;
@@ -167,7 +150,7 @@ namespace DP12_PC
                     textBoxFluxGain[i, j].GainValue = 0;
                     textBoxFluxGain[i, j].Tag = (i.ToString() + j.ToString());
 
-                    textBoxFluxGain[i, j].ValueEditedEndEvent += new TextBoxFluxGain.ValueEditedEnd(Flux_textBox_HighLow_Gain_ValueEditedEndEvent);
+                    textBoxFluxGain[i, j].ValueEditedEndEvent += new TextBoxFluxGainLevel.ValueEditedEnd(Flux_textBox_HighLow_Gain_ValueEditedEndEvent);
                     picFlux_MainPannel.Controls.Add(textBoxFluxGain[i, j]);
                 }
             }
@@ -179,7 +162,7 @@ namespace DP12_PC
             {
                 for (int j = 0; j < 2; j++)
                 {
-                    textboxFluxQ[i, j] = new TextBoxFluxQ();
+                    textboxFluxQ[i, j] = new TextBoxMp6xEqQ();
                     textboxFluxQ[i, j].Size = new Size(65, 19);
                     textboxFluxQ[i, j].ForeColor = MP6X_Param.Flux_LabelColor;
                     textboxFluxQ[i, j].SetBackColor = MP6X_Param.Flux_ComboxSlopeBackColor;
@@ -187,7 +170,7 @@ namespace DP12_PC
                     textboxFluxQ[i, j].QValue = 4;
                     textboxFluxQ[i, j].Tag = (i.ToString() + j.ToString());
 
-                    textboxFluxQ[i, j].ValueEditedEndEvent += new TextBoxFluxQ.ValueEditedEnd(Flux_TextBox_HighLow_Q_ValueEditedEndEvent);
+                    textboxFluxQ[i, j].ValueEditedEndEvent += new TextBoxMp6xEqQ.ValueEditedEnd(Flux_TextBox_HighLow_Q_ValueEditedEndEvent);
                     picFlux_MainPannel.Controls.Add(textboxFluxQ[i, j]);
                 }
             }
@@ -199,7 +182,7 @@ namespace DP12_PC
         /// </summary>
         private void Flux_textBox_HighLow_Gain_ValueEditedEndEvent(Object sender, double value, bool sendToDsp)
         {
-            string str = ((TextBoxFluxGain)sender).Tag.ToString();
+            string str = ((TextBoxFluxGainLevel)sender).Tag.ToString();
             int j = Convert.ToInt32(str[1].ToString());
             int i = Convert.ToInt32(str[0].ToString());
 
@@ -222,7 +205,7 @@ namespace DP12_PC
         /// </summary>
         private void Flux_TextBox_HighLow_Freq_ValueEditedEndEvent(Object sender, int value, bool sendToDsp)
         {
-            string str = ((TextBoxFluxFreq)sender).Tag.ToString();
+            string str = ((TextBoxMp6xEqFreq)sender).Tag.ToString();
             int j = Convert.ToInt32(str[1].ToString());
             int i = Convert.ToInt32(str[0].ToString());
 
@@ -239,7 +222,7 @@ namespace DP12_PC
         }
         private void Flux_TextBox_HighLow_Q_ValueEditedEndEvent(Object sender, double value, bool sendToDsp)
         {
-            string str = ((TextBoxFluxQ)sender).Tag.ToString();
+            string str = ((TextBoxMp6xEqQ)sender).Tag.ToString();
             int j = Convert.ToInt32(str[1].ToString());
             int i = Convert.ToInt32(str[0].ToString());
 
@@ -571,7 +554,6 @@ namespace DP12_PC
         /// The EQ has two rows of 31 bands. Row i uses a vertical offset of 40, or 40 +
         /// Flux_Eq_YInter for the second row.
         /// </summary>
-        private TrackBarFlux[,] trackBarFluxEq = new TrackBarFlux[2, 31];
         private void Flux_Eq_NewItemTrackBar()
         {
             int[] height = new int[2] { 40, 40 + MP6X_Param.Flux_Eq_YInter };
@@ -606,7 +588,6 @@ namespace DP12_PC
         /// <summary>
         /// There is one set button per band, shared by both rows.
         /// </summary>
-        private ButtonM[] button_flux_EqSet = new ButtonM[31];
 
         private void Flux_Eq_NewItemSet()
         {
@@ -628,7 +609,6 @@ namespace DP12_PC
                 picFlux_MainPannel.Controls.Add(button_flux_EqSet[i]);
             }
         }
-        private Label[,] lb_Flux_EqGain = new Label[2, 31];
         private void Flux_Eq_NewItemGainLable()
         {
             // The labels sit 20 pixels above their track bars, which use offsets of 40 and 40 +

@@ -168,7 +168,7 @@ namespace DP12_PC
                 // DelayValue is read here by slot index without mapping, so the first value shown
                 // is only right until Flux_TimeDelayShow_DelayEnable_ByChNumber reloads it through
                 // the mapping.
-                textboxFluxDelay[index] = new TextBoxFluxDelay()
+                textboxFluxDelay[index] = new TextBoxMp6xDelay()
                 {
                     Font = Dp12_NewFont(MP6X_Param.MP6X_TextBoxFontSize),
                     SetBackColor = MP6X_Param.Flux_ComboxBackColor,
@@ -180,8 +180,8 @@ namespace DP12_PC
                     DelayValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, index].mDelay,
                     Tag = index.ToString()
                 };
-                textboxFluxDelay[index].ValueEditedEndEvent += new TextBoxFluxDelay.ValueEditedEnd(Flux_delay_TextBox_ValueEditedEndEvent);
-                textboxFluxDelay[index].KeyUpDownEvent += new TextBoxFluxDelay.KeyUpDownValueEditedEnd(Flux_delay_KeyUpDownEvent);
+                textboxFluxDelay[index].ValueEditedEndEvent += new TextBoxMp6xDelay.ValueEditedEnd(Flux_delay_TextBox_ValueEditedEndEvent);
+                textboxFluxDelay[index].KeyUpDownEvent += new TextBoxMp6xDelay.KeyUpDownValueEditedEnd(Flux_delay_KeyUpDownEvent);
                 // Text boxes and add/sub buttons start disabled; they are enabled only when the
                 // slot's delay-group flag is on.
                 textboxFluxDelay[index].Enabled = false;
@@ -298,7 +298,7 @@ namespace DP12_PC
         }
 
         private void Flux_delay_KeyUpDownEvent(object sender, bool AddOrSub, bool sendToDsp) {
-            TextBoxFluxDelay tempText = (TextBoxFluxDelay)sender;
+            TextBoxMp6xDelay tempText = (TextBoxMp6xDelay)sender;
             int path = System.Convert.ToInt32(tempText.Tag.ToString());
 
             // While a key is held (sendToDsp false) the value steps by 0.01 and the change spreads
@@ -322,7 +322,7 @@ namespace DP12_PC
 
         private void Flux_delay_TextBox_ValueEditedEndEvent(object sender, double value, bool sendToDsp)
         {
-            TextBoxFluxDelay tempText = (TextBoxFluxDelay)sender;
+            TextBoxMp6xDelay tempText = (TextBoxMp6xDelay)sender;
             int path = System.Convert.ToInt32(tempText.Tag.ToString());
 
             Flux_Delay_SaveValue_AndChange(path, sendToDsp);
@@ -432,9 +432,9 @@ namespace DP12_PC
             for (int loopIndex = 0; loopIndex < 8; loopIndex++)
             {
                 if (index == 0)
-                    textboxFluxDelay[loopIndex].DelayTypeMp6X= TextBoxFluxDelay.DelayType.DelayType_ms;
+                    textboxFluxDelay[loopIndex].DelayTypeMp6X= TextBoxMp6xDelay.DelayType.DelayType_ms;
                 else
-                    textboxFluxDelay[loopIndex].DelayTypeMp6X= TextBoxFluxDelay.DelayType.DelayType_cm;
+                    textboxFluxDelay[loopIndex].DelayTypeMp6X= TextBoxMp6xDelay.DelayType.DelayType_cm;
             }
 
             button_fluxDelayUnitChange[0].selected = (index == 0 ? true : false);

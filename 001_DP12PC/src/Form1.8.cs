@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using CydeVik;
-using Module_ParamDefine;
-using Module_USB_Driver;
 using System.Drawing;
 using DP12_PC.Properties;
 
@@ -11,37 +9,13 @@ namespace DP12_PC
 {
     public partial class Form1 : Form
     {
-        public UsbInterface usbIntr;
-        private MP6X_SetData mMP6XSetData;
-        private DP12_SetData mDP12SetData;
        
 
-        private Panel picMP6X_MainPannel;
 
-        private Label[] lb_mp6x_inputSum;
-        private ToolTip[] tt_mp6x_inputSumToolTip;
 
-        private TextBoxMp6xFreq[] textBoxFreqLow;
-        private TextBoxMp6xFreq[] textBoxFreqHigh;
-        private ComboBoxNew[,] cbFreqType;
-        private ComboBoxNew[,] cbFreqOrder;
-        private TextBoxMp6xLevelDB[] textBoxOutLevel;
-        private PathVolume[] pvOutVolume;
-        private ButtonM[,] button_mp6x_outAddSub;
-        private TextBoxMp6xDelay[] textBoxDelay;
-        private ButtonM[] button_mp6x_180Revert;
-        private LineBarValue[] lbvVolume;
-        private GroupLink[] glPair;
       
-        private ButtonM[] button_mp6x_output;
-        private ButtonM[] button_mp6x_outputMute;
-        private ButtonM[] button_mp6x_EqButton;
-        private Label[] lb_mp6xbottom;
-        private PathSelect[] picMp6xSelectPath;
 
 
-        public Form1.StructProductDetail mProductDetailGot;
-         System.Collections.Hashtable tableLang;
 
         private void MP6X_BottomBackLine()
         {
@@ -109,7 +83,7 @@ namespace DP12_PC
             Pen canva_pen = new Pen(Color.FromArgb(0x33, 0xcc, 0xff), 1);
             for (int i = 0; i < 8; i++)
             {
-                picMp6xSelectPath[i] = new PathSelect();
+                picMp6xSelectPath[i] = new PicPathSelect();
                 picMp6xSelectPath[i].SetPathSizeAndAddControls(picMP6X_MainPannel, 0, MP6X_Param.MP6X_StartLineY + i * MP6X_Param.MP6X_OUT_INTER, 1018, MP6X_Param.MP6X_OUT_INTER);
             }
             // Selection is applied once all eight select rectangles exist; the null checks
@@ -626,7 +600,7 @@ namespace DP12_PC
             int baseYpoint = MP6X_Param.MP6X_StartY;
             for (int i = 0; i < 8; i++)
             {
-                textBoxOutLevel[i] = new TextBoxMp6xLevelDB
+                textBoxOutLevel[i] = new TextBoxFluxGainLevel
                 {
                     SetBackColor = MP6X_Param.MP6X_textBoxColor,
                     ForeColor = MP6X_Param.MP6X_LabelColor,
@@ -637,7 +611,7 @@ namespace DP12_PC
                 textBoxOutLevel[i].Size = new Size(50, 20);
                 textBoxOutLevel[i].MinValue = DP12_Param.DP12_OutputGainTrackMin;
                 textBoxOutLevel[i].MaxValue = DP12_Param.DP12_OutputGainTrackMax;
-                textBoxOutLevel[i].ValueEditedEndEvent += new TextBoxMp6xLevelDB.ValueEditedEnd(TextBoxMp6xOutputLevel_ValueEditedEndEventDB);
+                textBoxOutLevel[i].ValueEditedEndEvent += new TextBoxFluxGainLevel.ValueEditedEnd(TextBoxMp6xOutputLevel_ValueEditedEndEventDB);
                 textBoxOutLevel[i].Click += new System.EventHandler(TextBoxMp6xLevel_Click);
                 this.picMP6X_MainPannel.Controls.Add(textBoxOutLevel[i]);
             }
@@ -725,7 +699,7 @@ namespace DP12_PC
 
         void TextBoxMp6xOutputLevel_ValueEditedEndEvent(object sender, int value, bool sendToDsp)
         {
-            TextBoxMp6xLevel tb = (TextBoxMp6xLevel)sender;
+            TextBoxFluxGainLevel tb = (TextBoxFluxGainLevel)sender;
             string tag = tb.Tag.ToString();
             if (tag.Length != 1)
                 return;
@@ -754,7 +728,7 @@ namespace DP12_PC
 
         void TextBoxMp6xOutputLevel_ValueEditedEndEventDB(object sender, double value, bool sendToDsp)
         {
-            TextBoxMp6xLevelDB tb = (TextBoxMp6xLevelDB)sender;
+            TextBoxFluxGainLevel tb = (TextBoxFluxGainLevel)sender;
             string tag = tb.Tag.ToString();
             if (tag.Length != 1)
                 return;
@@ -823,7 +797,7 @@ namespace DP12_PC
 
         void TextBoxMp6xLevel_Click(object sender, EventArgs e)
         {
-            TextBoxMp6xLevel tml = (TextBoxMp6xLevel)sender;
+            TextBoxFluxGainLevel tml = (TextBoxFluxGainLevel)sender;
             string tag = tml.Tag.ToString();
             if (tag.Length != 1)
                 return;

@@ -58,7 +58,7 @@ namespace DP12_PC
 			Form1.StructDspInputTrans dspInTrans = new Form1.StructDspInputTrans();
 
 			//å¡«å……å‘½ä»¤å’Œèµ„æºåŠå†…å­˜
-			dspInTrans.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_INPUT_DATA;
+			dspInTrans.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_InputCfg;
 			dspInTrans.transHead.sourceIndex  = (byte)mDP12SetData.mInputSource;
 			dspInTrans.transHead.memIndex     = (byte)mDP12SetData.mMemory;
 
@@ -98,7 +98,7 @@ namespace DP12_PC
 				return;
 
 			Form1.StructDspHiLowMixTrans dspInTemp = new Form1.StructDspHiLowMixTrans();
-			dspInTemp.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_MIX_BY_IN_OUT;
+			dspInTemp.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_MixHiLowCfg;
 			dspInTemp.transHead.memIndex = 0;
 			dspInTemp.transHead.sourceIndex = (byte)srcIndex;
 			dspInTemp.transHead.pathIndex = 0;
@@ -166,7 +166,7 @@ namespace DP12_PC
 				return;
 
 			Form1.StructDspAuxOptBtMixTrans dspInTemp = new Form1.StructDspAuxOptBtMixTrans();
-			dspInTemp.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_MIX_BY_IN_AUX;
+			dspInTemp.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_MixAuxOptBtCfg;
 			dspInTemp.transHead.memIndex = 0;
 			dspInTemp.transHead.sourceIndex = (byte)srcIndex;
 			dspInTemp.transHead.pathIndex = 0;
@@ -210,7 +210,7 @@ namespace DP12_PC
 			Form1.StructDspOutTrans dspOutTrans = new Form1.StructDspOutTrans();
 
 			//å¡«å……å‘½ä»¤å’Œèµ„æºåŠå†…å­˜
-			dspOutTrans.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_OUTPUT_DATA;
+			dspOutTrans.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_OutputCfg;
 			dspOutTrans.transHead.memIndex = (byte)inMem;
 			dspOutTrans.transHead.sourceIndex = (byte)0;
 
@@ -362,7 +362,7 @@ namespace DP12_PC
 		private void DspSendRunStatusConfigData()
 		{
 			Form1.StructRunStaTrans runSta = new Form1.StructRunStaTrans();
-			runSta.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_RUN_STATUS_DATA;
+			runSta.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_MainStatus;
 			runSta.transHead.memIndex = (byte)mDP12SetData.mMemory;
 			runSta.transHead.sourceIndex = (byte)mDP12SetData.mInputSource;
 			runSta.transHead.pathIndex = (byte)0;
@@ -399,7 +399,7 @@ namespace DP12_PC
 		private void DspSendPassBandOfOnePathConfigData(int inMem, int inPath)
 		{
 			Form1.StructPassBandTrans oneHlps = new Form1.StructPassBandTrans();
-			oneHlps.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_HIGH_LOW_PASS_DATA;
+			oneHlps.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_PassBandOfOnePath;
 			oneHlps.transHead.memIndex = (byte)inMem;
 			oneHlps.transHead.pathIndex = (byte)inPath;
 
@@ -478,7 +478,7 @@ namespace DP12_PC
 		private void DspSendFlux_PassBandOfOnePathConfigData(int inMem, int inPath)
 		{
 			Form1.StructFluxPassBandTrans oneHlps = new Form1.StructFluxPassBandTrans();
-			oneHlps.transHead.cmdIndex = (byte)USB_COMMAND.PC_FLUX_HIGH_LOW_PASS_DATA;
+			oneHlps.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_Flux_PassBandOfOnePath;
 			oneHlps.transHead.memIndex = (byte)inMem;
 			oneHlps.transHead.pathIndex = (byte)inPath;
 
@@ -548,7 +548,7 @@ namespace DP12_PC
 			Form1.SturctEqTrans onePathEq = new Form1.SturctEqTrans();
 
 			//------
-			onePathEq.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_EQ_DATA;
+			onePathEq.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_EqOfOnePath;
 			onePathEq.transHead.memIndex = (byte)inMem;
 			onePathEq.transHead.pathIndex = (byte)inPath;
 			onePathEq.transHead.sourceIndex = (byte)0;
@@ -607,7 +607,7 @@ namespace DP12_PC
 		private bool DspSendUserSourceMemPrioty()
 		{
 			Form1.StructUserSourceMemPriotyTrans usTrans = new Form1.StructUserSourceMemPriotyTrans();
-			usTrans.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_CTROL_SWITCH_PRI_DATA;
+			usTrans.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_UserSourceMemPrioty;
 			usTrans.transHead.memIndex = (byte)mDP12SetData.mMemory;
 			usTrans.transHead.pathIndex = (byte)0;
 			usTrans.transHead.sourceIndex = (byte)mDP12SetData.mInputSource;
@@ -646,7 +646,7 @@ namespace DP12_PC
         public bool McuUpgradeSubCmd(int subCmd, int binFileLen, int binAndCrcLen)
         {
             Form1.StructUpgradeTrans cmdUpgrade  = new Form1.StructUpgradeTrans();
-            cmdUpgrade.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_MCU_UPGRADE;
+            cmdUpgrade.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_Upgrade;
             cmdUpgrade.transHead.memIndex = 0;
             cmdUpgrade.transHead.pathIndex = 0;
             cmdUpgrade.transHead.sourceIndex = 0;
@@ -688,7 +688,7 @@ namespace DP12_PC
         public void DspSendGroupVolumeCmd()
         {
             Form1.StructGroupDataTrans cmdGroupVolume = new Form1.StructGroupDataTrans();
-            cmdGroupVolume.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_GROUP_DATA;
+            cmdGroupVolume.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_GroupVolume;
             cmdGroupVolume.transHead.memIndex = (byte)mDP12SetData.mMemory;
             cmdGroupVolume.transHead.pathIndex = (byte)mMP6XSetData.mOutputChannel;
             cmdGroupVolume.transHead.sourceIndex = (byte)mDP12SetData.mInputSource;
@@ -738,7 +738,7 @@ namespace DP12_PC
         private bool DspSendConfigCmd(byte configCmd, byte data1, byte data2, byte data3, byte[] inTrans)
         {
             Form1.StrunctConfigTrans cmdConfig = new Form1.StrunctConfigTrans();
-            cmdConfig.transHead.cmdIndex = (byte)USB_COMMAND.PC_DP12_CONFIG_CMD;
+            cmdConfig.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_CfgDSP;
             cmdConfig.transHead.memIndex = (byte)mDP12SetData.mMemory;
             cmdConfig.transHead.pathIndex = (byte)mMP6XSetData.mOutputChannel;
             cmdConfig.transHead.sourceIndex = (byte)mDP12SetData.mInputSource;

@@ -319,8 +319,8 @@ namespace DP12_PC
 
             for (int j = 0; j < 8; j++)
             {
-                textBoxFreqLow[j] = new TextBoxMp6xFreq();
-                textBoxFreqHigh[j] = new TextBoxMp6xFreq();
+                textBoxFreqLow[j] = new TextBoxMp6xEqFreq();
+                textBoxFreqHigh[j] = new TextBoxMp6xEqFreq();
 
                 textBoxFreqLow[j].MaxValue = DP12_Param.DP12_FreqMax;
                 textBoxFreqLow[j].MinValue = DP12_Param.DP12_FreqMin;
@@ -335,8 +335,8 @@ namespace DP12_PC
                 textBoxFreqLow[j].Tag = "L" + j.ToString();
                 textBoxFreqHigh[j].Tag = "H" + j.ToString();
 
-                textBoxFreqLow[j].ValueEditedEndEvent += new TextBoxMp6xFreq.ValueEditedEnd(TextBoxMp6xFreq1_ValueEditedEndEvent);
-                textBoxFreqHigh[j].ValueEditedEndEvent += new TextBoxMp6xFreq.ValueEditedEnd(TextBoxMp6xFreq1_ValueEditedEndEvent);
+                textBoxFreqLow[j].ValueEditedEndEvent += new TextBoxMp6xEqFreq.ValueEditedEnd(TextBoxMp6xFreq1_ValueEditedEndEvent);
+                textBoxFreqHigh[j].ValueEditedEndEvent += new TextBoxMp6xEqFreq.ValueEditedEnd(TextBoxMp6xFreq1_ValueEditedEndEvent);
 
                 textBoxFreqLow[j].Click += new EventHandler(TextBoxMp6xFreq_Click);
                 textBoxFreqHigh[j].Click += new EventHandler(TextBoxMp6xFreq_Click);
@@ -453,8 +453,8 @@ namespace DP12_PC
 
         private void TextBoxMp6xFreq1_ValueEditedEndEvent(object sender, int value, bool sendToDsp)
         {
-            TextBoxMp6xFreq textBoxCrossoverValue = (TextBoxMp6xFreq)sender;
-            string tag = ((TextBoxMp6xFreq)sender).Tag.ToString();
+            TextBoxMp6xEqFreq textBoxCrossoverValue = (TextBoxMp6xEqFreq)sender;
+            string tag = ((TextBoxMp6xEqFreq)sender).Tag.ToString();
             // Frequency box tags are a letter then a single digit, for example "L3" or "H7"; any
             // other length is ignored. This only works for displayed rows 0 to 9, and this screen
             // builds 8.
@@ -512,8 +512,8 @@ namespace DP12_PC
 
         private void TextBoxMp6xFreq_Click(object sender, EventArgs e)
         {
-            TextBoxMp6xFreq textBoxMp6xFreq = (TextBoxMp6xFreq)sender;
-            string tag = ((TextBoxMp6xFreq)sender).Tag.ToString();
+            TextBoxMp6xEqFreq textBoxMp6xFreq = (TextBoxMp6xEqFreq)sender;
+            string tag = ((TextBoxMp6xEqFreq)sender).Tag.ToString();
             if (tag.Length != 2) return;
 
             int pathIndex = System.Convert.ToInt32(tag[1].ToString());

@@ -304,9 +304,9 @@ namespace DP12_PC
             { 146, 133 }, { 363, 133 }, 
             { 146, 226 }, { 363, 226 } };
         //Q和freq
-        public TextBoxFluxQ textBoxQ = null;
+        public TextBoxMp6xEqQ textBoxQ = null;
         private int[] posQ = new int[] { 79, 226 };
-        public TextBoxFluxFreq textBoxFreq = null;
+        public TextBoxMp6xEqFreq textBoxFreq = null;
         private int[] posFreq = new int[] { 296, 226 };
 
         //freq的显示，是有eq频点的index决定
@@ -368,7 +368,7 @@ namespace DP12_PC
                     this.Controls.Add(button_AddSub[i, j]);
                 }
             //Q和freq
-            textBoxQ = new TextBoxFluxQ();
+            textBoxQ = new TextBoxMp6xEqQ();
             textBoxQ.Font = new System.Drawing.Font(this.Font.FontFamily, MP6X_Param.Flux_Eq_ButtonTextSize, this.Font.Style);
             textBoxQ.Size = new System.Drawing.Size(67, 19);
             textBoxQ.ForeColor = MP6X_Param.Flux_LabelColor;
@@ -376,7 +376,7 @@ namespace DP12_PC
             textBoxQ.Location = new Point(posQ[0], posQ[1]);
             textBoxQ.QValue = 4;
             this.Controls.Add(textBoxQ);
-            textBoxFreq = new TextBoxFluxFreq();
+            textBoxFreq = new TextBoxMp6xEqFreq();
             textBoxFreq.Font = new System.Drawing.Font(this.Font.FontFamily, MP6X_Param.Flux_Eq_ButtonTextSize, this.Font.Style);
             textBoxFreq.Size = new System.Drawing.Size(67, 19);
             textBoxFreq.TextColor = MP6X_Param.Flux_LabelColor;

@@ -11,6 +11,10 @@ namespace DP12_PC
     {
         public static int MP6X_Communication_Version = 4;
         public static int Max_Out_Ch = 16;
+        /// <summary>
+        /// Outputs shown on one tab of the main panel (1-8, 9-16).
+        /// </summary>
+        public static int Max_Out_Ch_By_Page = 8;
         public static int Max_In_Ch = 16;
 
         public static float MP6X_MainSwitchSize = 10f;

@@ -35,6 +35,19 @@ namespace CydeVik
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Places the box at (x, y) with the given size on parent and adds it there. It is sent to
+        /// the back of the parent's controls, because it paints its whole area and would otherwise
+        /// hide the controls of the row it outlines.
+        /// </summary>
+        public void SetPathSizeAndAddControls(Control parent, int x, int y, int width, int height)
+        {
+            this.Location = new Point(x, y);
+            this.Size = new Size(width, height);
+            parent.Controls.Add(this);
+            this.SendToBack();
+        }
+
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);

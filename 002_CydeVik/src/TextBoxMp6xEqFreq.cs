@@ -25,6 +25,8 @@ namespace CydeVik
 		/// properties does not change that control's own MinValue and MaxValue.
 		/// </summary>
 		private int _maxValue = 20000;
+		private Color _setBackColor = Color.Black;
+		private Color _textColor;
 
 		public delegate void ValueEditedEnd(Object sender, int value, bool sendToDsp);
 		public event ValueEditedEnd ValueEditedEndEvent;
@@ -42,7 +44,7 @@ namespace CydeVik
 				if (_enable == true)
 				{
 					textBoxInt1.Enabled = true;
-					label1.ForeColor = this.ForeColor;
+					label1.ForeColor = _textColor;
 				}
 				else
 				{
@@ -90,9 +92,54 @@ namespace CydeVik
 			}
 		}
 
+		public Color SetBackColor
+		{
+			get
+			{
+				return _setBackColor;
+			}
+			set
+			{
+				_setBackColor = value;
+				textBoxInt1.BackColor = _setBackColor;
+				this.label1.BackColor = _setBackColor;
+				this.BackColor = _setBackColor;
+			}
+		}
+
+		/// <summary>
+		/// Colours the number and the Hz label. While the control is disabled the label keeps the
+		/// disabled colour and takes this one when it is enabled again.
+		/// </summary>
+		public Color TextColor
+		{
+			get
+			{
+				return _textColor;
+			}
+			set
+			{
+				_textColor = value;
+				textBoxInt1.ForeColor = _textColor;
+				if (_enable)
+				{
+					this.label1.ForeColor = _textColor;
+				}
+			}
+		}
+
+		public bool FocusedStatus
+		{
+			get
+			{
+				return textBoxInt1.Focused;
+			}
+		}
+
 		public TextBoxMp6xEqFreq()
 		{
 			InitializeComponent();
+			_textColor = this.ForeColor;
 			textBoxInt1.BackColor = Color.FromArgb(38, 38, 38);
 			textBoxInt1.Location = new Point(2, 2);
 			textBoxInt1.Width = 30;
@@ -144,6 +191,8 @@ namespace CydeVik
 			base.OnForeColorChanged(e);
 			textBoxInt1.ForeColor = this.ForeColor;
 			this.label1.ForeColor = this.ForeColor;
+			// Keeps TextColor reporting the colour actually in use.
+			_textColor = this.ForeColor;
 		}
 
 		protected override CreateParams CreateParams

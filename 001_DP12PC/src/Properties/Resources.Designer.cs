@@ -1016,5 +1016,19 @@ namespace DP12_PC.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        internal static System.Drawing.Bitmap RALVAVO_FileBackColor {
+            get {
+                object obj = ResourceManager.GetObject("RALVAVO_FileBackColor", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap RALVAVO_logo {
+            get {
+                object obj = ResourceManager.GetObject("RALVAVO_logo", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using LibUsbDotNet.Simulated;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DP12_PC.Tests
+{
+    /// <summary>
+    /// Runs the tests' Windows Forms work on one STA thread, reaches Form1's private members, and
+    /// answers the modal dialogs and message boxes that a job opens.
+    /// </summary>
+    static class Ui
+    {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        static readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        static Ui()
+        {
+            var t = new Thread(() => { foreach (var a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true };
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+        }
+
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                work.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+                done.Wait();
+            }
+            if (error != null) throw new Exception(error.Message, error);
+        }
+
+        /// <summary>Makes and shows Form1 as Program does, with the simulated DSP reset, and waits for its start read.</summary>
+        public static Form1 Start()
+        {
+            answers.Clear();
+            SimulatedDsp.Reset();
+            var form = new Form1();
+            form.Show();
+            Until(() => (bool)Get(form, "bWindowOpen"));
+            Pump(300);
+            return form;
+        }
+
+        /// <summary>Closes Form1, answering a save prompt with No.</summary>
+        public static void Close(Form1 form)
+        {
+            Answer(f => f.DialogResult = DialogResult.No);
+            form.Close();
+            Pump(200);
+            answers.Clear();
+        }
+
+        /// <summary>The next modal form opened gets this handler; it must close the form.</summary>
+        public static void Answer(Action<Form> handler) => answers.Enqueue(handler);
+
+        static readonly System.Windows.Forms.Timer watcher = MakeWatcher();
+        static System.Windows.Forms.Timer MakeWatcher()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (modal != null && answers.Count > 0)
+                    answers.Dequeue()(modal);
+            };
+            return timer;
+        }
+
+        public static void Pump(int ms)
+        {
+            watcher.Enabled = true;
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(5); }
+        }
+
+        public static void Until(Func<bool> condition, int ms = 15000)
+        {
+            watcher.Enabled = true;
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting");
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+        }
+
+        public static object Get(object o, string name)
+        {
+            var t = o as Type ?? o.GetType();
+            for (; t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, All);
+                if (f != null) return f.GetValue(o is Type ? null : o);
+                var p = t.GetProperty(name, All);
+                if (p != null) return p.GetValue(o is Type ? null : o);
+            }
+            throw new MissingMemberException(name);
+        }
+
+        public static void Set(object o, string name, object value)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, All);
+                if (f != null) { f.SetValue(o, value); return; }
+                var p = t.GetProperty(name, All);
+                if (p != null) { p.SetValue(o, value); return; }
+            }
+            throw new MissingMemberException(name);
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            var t = o as Type ?? o.GetType();
+            for (; t != null; t = t.BaseType)
+            {
+                var m = t.GetMethods(All).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+                if (m != null) return m.Invoke(o is Type ? null : o, args);
+            }
+            throw new MissingMethodException(name);
+        }
+
+        /// <summary>Clicks a menu item of the File menu, found by its field name.</summary>
+        public static void Menu(Form1 form, string item) => ((ToolStripMenuItem)Get(form, item)).PerformClick();
+    }
+}
