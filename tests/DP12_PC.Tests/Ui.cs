@@ -59,6 +59,10 @@ namespace DP12_PC.Tests
             form.Close();
             Pump(200);
             answers.Clear();
+            // The program subscribes a new UsbInterface to the static notifier at each start and
+            // never unsubscribes; the closed form's handler must not hear the next test's device.
+            var notifier = UsbInterface.UsbDeviceNotifier;
+            notifier.GetType().GetField("OnDeviceNotify", All).SetValue(notifier, null);
         }
 
         /// <summary>The next modal form opened gets this handler; it must close the form.</summary>
