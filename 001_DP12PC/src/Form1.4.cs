@@ -227,7 +227,7 @@ namespace DP12_PC
             int i = Convert.ToInt32(str[0].ToString());
 
             int chnIndex = Flux_GetRealChannelNumberByLeftRight();
-            mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, Func_ShowPath2RealPath(chnIndex)].mHlps[i, j].Q_Value = value;
+            mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Q_Value = value;
             DspSendFlux_PassBandOfOnePathConfigData(mDP12SetData.mMemory, chnIndex);
             if (2 == flux_LeftRightBothIndex)
             {
@@ -253,7 +253,7 @@ namespace DP12_PC
             // does not change its selection.
             cbFluxFreqSlope[i, j].SelectedIndex = index;
             int chnIndex = Flux_GetRealChannelNumberByLeftRight();
-            mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, Func_ShowPath2RealPath(chnIndex)].mHlps[i, j].Slope = index;
+            mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Slope = index;
             DspSendFlux_PassBandOfOnePathConfigData(mDP12SetData.mMemory, chnIndex);
             if (2 == flux_LeftRightBothIndex)
             {

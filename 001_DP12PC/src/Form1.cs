@@ -276,7 +276,7 @@ namespace DP12_PC
 			{
                 // On MP6X, delays are sent only while the delay button is selected; otherwise
                 // every path gets 0. On Flux, a path's delay is sent only when its delay-group
-                // flag is set for the current memory. On any other platform the delay array stays
+                // flag is set for the memory being sent. On any other platform the delay array stays
                 // all zero.
                 if (Plat.CurPlat == Plat.PlatType.Plat_MP6X)
                 {
@@ -303,7 +303,7 @@ namespace DP12_PC
                 }
                 else if (Plat.CurPlat == Plat.PlatType.Plat_Flux)
                 {
-                    if (false == mMP6XSetData.mDelayGroup[mDP12SetData.mMemory, i])
+                    if (false == mMP6XSetData.mDelayGroup[inMem, i])
                         dspOutTrans.dspOutData.delayIntValue[i] = 0;
                     else
                     {
@@ -499,8 +499,9 @@ namespace DP12_PC
 					oneHlps.passBandParam.FluxHighLowFilter[pos] = new Form1.StructFluxHighLowFilter();
 
 					oneHlps.passBandParam.FluxHighLowFilter[pos].FluxFreq = (uint)mFluxSetData.mFluxOutputSet[inMem, inPath].mHlps[i, j].Fc;
-                    // Q goes out as a Q24 value without the byte swap that is applied to the
-                    // coefficients.
+                    // Gain and Q go out as Q24 values without the byte swap that is applied to the
+                    // coefficients; UseFluxEqAndPassBandData reads both back.
+                    oneHlps.passBandParam.FluxHighLowFilter[pos].FluxGain = DspDataTrans.CalcQ24HexOfDecimal(mFluxSetData.mFluxOutputSet[inMem, inPath].mHlps[i, j].Gain_Value);
                     oneHlps.passBandParam.FluxHighLowFilter[pos].FluxQ = DspDataTrans.CalcQ24HexOfDecimal(mFluxSetData.mFluxOutputSet[inMem, inPath].mHlps[i, j].Q_Value);
 					oneHlps.passBandParam.FluxHighLowFilter[pos].FluxSlope = (byte)mFluxSetData.mFluxOutputSet[inMem, inPath].mHlps[i, j].Slope;
 					oneHlps.passBandParam.FluxHighLowFilter[pos].FluxFilterType = (byte)mFluxSetData.mFluxOutputSet[inMem, inPath].mHlps[i, j].filterType;

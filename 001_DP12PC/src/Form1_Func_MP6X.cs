@@ -252,14 +252,13 @@ namespace DP12_PC
             Func_contextMenuShow(contextMenuStripFilterOrder, locOrder[outpathIndex, hlf], MP6X_Param.MP6X_ComboBoxWidth_OrderType);
 
             // Only the first menu entry, "6dB", is enabled or disabled, based on the filter type
-            // of this row. Type 1 disallows that slope. The flag is read at the shown row index
-            // without mapping it to the real path.
+            // of this row's real path. Type 1 disallows that slope.
             foreach (ToolStripMenuItem i in contextMenuStripFilterOrder.Items)
             {
                 if (i.Tag.ToString().Equals("0"))
                 {
                     if (mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,
-                                                    outpathIndex].mHlps[hlf].filterType == 1)
+                                                    Func_ShowPath2RealPath(outpathIndex)].mHlps[hlf].filterType == 1)
                     {
                         i.Enabled = false;
                     }

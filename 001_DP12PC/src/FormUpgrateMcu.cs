@@ -484,9 +484,10 @@ namespace DP12_PC
                 System.IO.FileInfo fi = new System.IO.FileInfo(textBox_UpgrateFile.Text);
 
                 binFileLen = (int)fi.Length;
-                // The 4-byte minimum guarantees at least one word for the CRC functions. ReadBytes
-                // replaces the 256 K buffer with an array of exactly the file length.
-                if (binFileLen > 256 * 1024 || binFileLen < 4) {
+                // The minimum is the product id and version words at 0xA000 and 0xA004, which
+                // FuncCheckProductDetail reads (a shorter file threw there). ReadBytes replaces the
+                // 256 K buffer with an array of exactly the file length.
+                if (binFileLen > 256 * 1024 || binFileLen < 0xA008) {
                     br.Close();
                     System.Windows.Forms.MessageBox.Show(tableLang["msg_upm_file_size_error"].ToString());
                     return false;

@@ -38,10 +38,12 @@ namespace CydeVik
         /// <summary>
         /// Places the box at (x, y) with the given size on parent and adds it there. It is sent to
         /// the back of the parent's controls, because it paints its whole area and would otherwise
-        /// hide the controls of the row it outlines.
+        /// hide the controls of the row it outlines. It covers the row, so it takes no input of its
+        /// own: disabled, it leaves a click on the row to the parent, which picks the row.
         /// </summary>
         public void SetPathSizeAndAddControls(Control parent, int x, int y, int width, int height)
         {
+            this.Enabled = false;
             this.Location = new Point(x, y);
             this.Size = new Size(width, height);
             parent.Controls.Add(this);

@@ -156,12 +156,16 @@ namespace CydeVik
 			textBox1.GotFocus += new EventHandler(TextBox1_GotFocus);
 			textBox1.MouseUp += new MouseEventHandler(TextBox1_MouseUp);
 			this.pictureBox1.Click += new EventHandler(PictureBox1_Click);
+			// A click lands on the inner box or the picture, never on this control itself, so
+			// both hand it on as this control's Click for the host's handler.
+			textBox1.Click += (s, e) => OnClick(e);
 		}
 
 		private void PictureBox1_Click(object sender, EventArgs e)
 		{
 			textBox1.Focus();
 			textBox1.SelectAll();
+			OnClick(e);
 		}
 
 		private void Label1_Click(object sender, EventArgs e)

@@ -146,26 +146,34 @@ namespace CydeVik
 			this.label1.BackColor = Color.FromArgb(38, 38, 38);
 			this.label1.Location = new Point(32, 2);
 			// Clicks on the control, the label or the background picture all move focus into the
-			// box with its text selected.
+			// box with its text selected. A click lands on the label, the picture or the box, never
+			// on this control itself, so each hands it on as this control's Click for the host.
 			this.Click += new EventHandler(TextBoxMp6xEqFreq_Click);
 			this.label1.Click +=new EventHandler(Label1_Click);
 			this.pictureBox1.Click +=new EventHandler(PictureBox1_Click);
+			this.textBoxInt1.Click += (s, e) => OnClick(e);
 		}
 
 		private void PictureBox1_Click(object sender, EventArgs e)
 		{
 			textBoxInt1.Focus();
 			textBoxInt1.SelectAll();
+			OnClick(e);
 		}
 
 		private void Label1_Click(object sender, EventArgs e)
 		{
 			textBoxInt1.Focus();
 			textBoxInt1.SelectAll();
+			OnClick(e);
 		}
 
+		/// <summary>
+		/// A click inside the box that already has focus keeps the caret where it was put.
+		/// </summary>
 		private void TextBoxMp6xEqFreq_Click(object sender, System.EventArgs e)
 		{
+			if (textBoxInt1.Focused) return;
 			textBoxInt1.Focus();
 			textBoxInt1.SelectAll();
 		}

@@ -18,7 +18,6 @@ namespace LibUsbDotNet.Simulated
     {
         internal const int Vid = 0x1483, Pid = 0x1095;
         const uint BlankVersion = 0x00010000;   // firmware 1.0 (high 16 bits major, low 16 bits minor)
-        const byte CommVersion = 5;             // >= 5: the PC sends auto-mute gates
         const byte InPaths = 16, OutPaths = 16; // the config holds 16x16 hi/low mix and 16 outputs
         const double TestLevel = 0.5;           // steady signal (linear, -6 dBFS) the meters start from
 
@@ -28,6 +27,7 @@ namespace LibUsbDotNet.Simulated
 
         static readonly object Gate = new object();
         static uint productIdSetting = 0x80000000;
+        static byte commVersionSetting = 5;     // >= 5: the PC sends auto-mute gates
         static uint productId, version;
         static bool boot, attached = true, meters;
         static int generation, restartSeq;
@@ -47,6 +47,14 @@ namespace LibUsbDotNet.Simulated
         {
             get { return productIdSetting; }
             set { lock (Gate) { productIdSetting = value; productId = value; } }
+        }
+
+        /// <summary>Communication version the application reports (product detail byte 72). Default 5; the PC
+        /// reads nothing below 4 and sends no auto-mute gates below 5. Kept over Reset, like ProductId.</summary>
+        public static byte CommunicationVersion
+        {
+            get { return commVersionSetting; }
+            set { lock (Gate) commVersionSetting = value; }
         }
 
         /// <summary>Power-on blank factory state: application running, attached, meters off, nothing queued.</summary>
@@ -255,7 +263,7 @@ namespace LibUsbDotNet.Simulated
             PutU32(r, 4, productId); PutU32(r, 8, version);
             PutU16(r, 24, 0x3F);                                  // all six input sources
             Buffer.BlockCopy(psw, 0, r, 28, 8);
-            r[72] = CommVersion;
+            r[72] = commVersionSetting;
             return r;
         }
 

@@ -52,6 +52,22 @@ namespace DP12_PC.Tests
             return form;
         }
 
+        /// <summary>As Start, but runs <paramref name="beforeShow"/> once the old answers are cleared (to queue answers
+        /// for dialogs the start read opens), and resets the simulated DSP only when <paramref name="resetDsp"/>
+        /// (false: the device keeps what an earlier session wrote, as when the program is started again).</summary>
+        public static Form1 StartWith(Action beforeShow, bool resetDsp = true)
+        {
+            answers.Clear();
+            if (resetDsp) SimulatedDsp.Reset();
+            beforeShow?.Invoke();
+            watcher.Enabled = true;
+            var form = new Form1();
+            form.Show();
+            Until(() => (bool)Get(form, "bWindowOpen"));
+            Pump(300);
+            return form;
+        }
+
         /// <summary>Closes Form1, answering a save prompt with No.</summary>
         public static void Close(Form1 form)
         {
@@ -134,6 +150,26 @@ namespace DP12_PC.Tests
                 if (m != null) return m.Invoke(o is Type ? null : o, args);
             }
             throw new MissingMethodException(name);
+        }
+
+        /// <summary>Types a key chord (xdotool syntax, e.g. "ctrl+alt+y") into the active form through the X server,
+        /// so the program sees real key events and modifier state.</summary>
+        public static void Keys(Form form, string chord)
+        {
+            form.Activate();
+            Pump(200);
+            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "key " + chord) { UseShellExecute = false });
+            while (!p.HasExited) Pump(20);
+            Pump(200);
+        }
+
+        /// <summary>Answers an Open/Save file dialog (Mono runs it as a modal form) as the user does:
+        /// types <paramref name="path"/> into its file name box and presses its Open/Save button.</summary>
+        public static void FileDialog(Form modal, string path)
+        {
+            var dialog = Get(modal, "owner");
+            ((ComboBox)Get(dialog, "fileNameComboBox")).Text = path;
+            ((Button)Get(dialog, "openSaveButton")).PerformClick();
         }
 
         /// <summary>Clicks a menu item of the File menu, found by its field name.</summary>
