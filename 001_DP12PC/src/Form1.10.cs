@@ -234,7 +234,7 @@ namespace DP12_PC
                     cbFreqType[i, j].SetComboBoxItem(crossoverType);
                     // Re-setting the item list resets the selection, so the stored filter type of
                     // the current memory is reapplied right after.
-                    cbFreqType[i, j].SelectedIndex = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, i].mHlps[j].filterType;
+                    cbFreqType[i, j].SelectedIndex = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, Func_ShowPath2RealPath(i)].mHlps[j].filterType;
                 }
             }
 

@@ -67,7 +67,6 @@ namespace DP12_PC
             this.textBox_Code.Size = new System.Drawing.Size(220, 26);
             this.textBox_Code.TabIndex = 0;
             this.textBox_Code.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBoxDigits_KeyPress);
-            this.textBox_Code.TextChanged += new System.EventHandler(this.TextBoxDigits_TextChanged);
             // 
             // label_Confirm
             // 
@@ -90,7 +89,6 @@ namespace DP12_PC
             this.textBox_Confirm.Size = new System.Drawing.Size(220, 26);
             this.textBox_Confirm.TabIndex = 1;
             this.textBox_Confirm.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBoxDigits_KeyPress);
-            this.textBox_Confirm.TextChanged += new System.EventHandler(this.TextBoxDigits_TextChanged);
             // 
             // label_Hint
             // 

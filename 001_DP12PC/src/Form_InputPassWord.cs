@@ -166,19 +166,10 @@ namespace DP12_PC
             Finish(DialogResult.Cancel);
         }
 
-        /// <summary>Digits and editing keys only; pasted text is cleaned in TextBoxDigits_TextChanged.</summary>
+        /// <summary>Digits and editing keys only.</summary>
         private void TextBoxDigits_KeyPress(object sender, KeyPressEventArgs e)
         {
             if (!char.IsControl(e.KeyChar) && (e.KeyChar < '0' || e.KeyChar > '9')) e.Handled = true;
-        }
-
-        private void TextBoxDigits_TextChanged(object sender, EventArgs e)
-        {
-            TextBox box = (TextBox)sender;
-            string digits = "";
-            foreach (char c in box.Text)
-                if (c >= '0' && c <= '9') digits += c;
-            if (digits != box.Text) box.Text = digits;
         }
 
         /// <summary>ButtonM is no IButtonControl, so Enter and Escape are mapped here.</summary>
