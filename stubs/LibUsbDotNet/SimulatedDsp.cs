@@ -26,7 +26,8 @@ namespace LibUsbDotNet.Simulated
         const int EqLen = 872, PbLen = 168, FluxPbLen = 448;
 
         static readonly object Gate = new object();
-        static uint productIdSetting = 0x80000000;
+        // Product id at start: hex in SIMULATED_DSP_PRODUCT_ID (22000000 for the Flux build), else 0x80000000 (MP6X).
+        static uint productIdSetting = Convert.ToUInt32(Environment.GetEnvironmentVariable("SIMULATED_DSP_PRODUCT_ID") ?? "80000000", 16);
         static byte commVersionSetting = 5;     // >= 5: the PC sends auto-mute gates
         static uint productId, version;
         static bool boot, attached = true, meters;
@@ -41,8 +42,8 @@ namespace LibUsbDotNet.Simulated
 
         static SimulatedDsp() { Reset(); }
 
-        /// <summary>Product id the device reports (must hold the build's ManuMaskId bits). Default 0x80000000 (MP6X);
-        /// set 0x22000000 for the Flux build. Setting it changes the held id at once.</summary>
+        /// <summary>Product id the device reports (must hold the build's ManuMaskId bits). Default 0x80000000 (MP6X)
+        /// or SIMULATED_DSP_PRODUCT_ID; set 0x22000000 for the Flux build. Setting it changes the held id at once.</summary>
         public static uint ProductId
         {
             get { return productIdSetting; }
@@ -197,6 +198,7 @@ namespace LibUsbDotNet.Simulated
                 case 0x06: if (k >= 0) Put(fluxPb[k], 0, c, FluxPbLen); break;               // Flux high/low pass
                 case 0x07:                                                                     // masks and priority
                     if (c.Length < 12) break;
+                    run[2] = src; run[3] = mem;                                                // the head names the current source and memory
                     mcu[2] = c[4]; mcu[3] = c[5]; mcu[13] = c[7];
                     Buffer.BlockCopy(c, 8, mcu, 16, 4); break;
                 case 0x08: if (src >= 2 && src <= 5) Put(cfg, CfgAuxMix + 64 * (src - 2), c, 64); break;

@@ -209,6 +209,7 @@ namespace DP12_PC.Tests
             presets.Close();
             WaitProcessing(f);
             Assert.Equal(2, Dp12(f).mMemory);
+            Assert.Equal(2, SimulatedDsp.Record(2)[3]);
             Click(C<ButtonM>(f, "button_flux_presets"));
             presets.Items[0].PerformClick();                                           // back to preset 1
             presets.Close();

@@ -4,6 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using CydeVik;
+using LibUsbDotNet.Simulated;
 using Xunit;
 
 namespace DP12_PC.Tests
@@ -20,13 +21,15 @@ namespace DP12_PC.Tests
             {
                 var source = C<ButtonM[]>(f, "button_mp6x_source");
                 var hook = C<ButtonM[]>(f, "button_mp6x_sourceHook");
-                ClickOn(source[3]);
-                Assert.Equal(DP12_Param.DP12_Optical, Dp(f).mInputSource);
-                Assert.True(source[3].selected && !source[0].selected);
-                ClickOn(hook[5]);
+                ClickOn(source[5]);
+                Assert.Equal(DP12_Param.DP12_Usb, Dp(f).mInputSource);
+                Assert.True(source[5].selected && !source[0].selected);
+                ClickOn(hook[5]);                       // the playing source is no longer allowed: back to Hi-Level
                 Assert.False(source[5].Enabled);
                 Assert.Equal(0x1F, Dp(f).mbUserMaskSource);
-                Survives(g => (Dp(g).mInputSource, Dp(g).mbUserMaskSource,
+                Assert.Equal((DP12_Param.DP12_High, true), (Dp(f).mInputSource, source[0].selected));
+                Assert.Equal(DP12_Param.DP12_High, SimulatedDsp.Record(2)[2]);
+                Survives(g => (Dp(g).mInputSource, Dp(g).mbUserMaskSource, C<ButtonM[]>(g, "button_mp6x_source")[5].selected,
                     C<ButtonM[]>(g, "button_mp6x_sourceHook")[5].selected, C<ButtonM[]>(g, "button_mp6x_source")[5].Enabled));
             });
         }
@@ -66,7 +69,8 @@ namespace DP12_PC.Tests
                 Assert.Equal(0x09, Dp(f).mbUserMaskMemory);
                 var progress = C<Form>(f, "processingDialog");
                 Ui.Until(() => !progress.Visible);
-                Survives(g => (F1(Out(g, 4, 3).mGain), Out(g, 4, 3).b180Dge, Dp(g).mbUserMaskMemory));
+                Assert.Equal(3, SimulatedDsp.Record(2)[3]);
+                Survives(g => (F1(Out(g, 4, 3).mGain), Out(g, 4, 3).b180Dge, Dp(g).mbUserMaskMemory, Dp(g).mMemory));
             });
         }
 
