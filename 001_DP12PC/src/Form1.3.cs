@@ -172,6 +172,7 @@ namespace DP12_PC
             usbShow.StrReading = tableLang["dsp_reading"].ToString();
             usbShow.StrFirmwareLable = tableLang["dsp_firmware_version"].ToString();
             usbShow.StrUpgradeMode = tableLang["dsp_upgrade_mode"].ToString();
+            usbShow.Click += Button_USB_Click;
             this.Controls.Add(usbShow);
 
             pictureBox_logo.BackColor = Color.Transparent;

@@ -521,6 +521,7 @@ namespace DP12_PC
             usbShow.StrReading = tableLang["dsp_reading"].ToString();
             usbShow.StrFirmwareLable = tableLang["dsp_firmware_version"].ToString();
             usbShow.StrUpgradeMode = tableLang["dsp_upgrade_mode"].ToString();
+            usbShow.Click += Button_USB_Click;
             pic_topback.Controls.Add(usbShow);
 
             //添加顶部的商标

@@ -254,7 +254,7 @@ namespace DP12_PC
                     gain = DP12_Param.DP12_OutputGainTrackMax;
                     mDP12SetData.mDp12OutputSet[inMem, i].mGain = DP12_Param.DP12_OutputGainTrackMax;
                 }
-				dspOutTrans.dspOutData.gainIntValue[i] = (ushort)(Math.Floor(-1.0 * gain * 10.0));
+				dspOutTrans.dspOutData.gainIntValue[i] = (ushort)(Math.Round(-1.0 * gain * 10.0));
 			}
 			//-----------------------------
 			ushort revertOutput = (ushort)0;
@@ -294,9 +294,9 @@ namespace DP12_PC
                             delay = DP12_Param.DP12_InputDelayTrackMin;
                             mDP12SetData.mDp12OutputSet[inMem, i].mDelay = DP12_Param.DP12_InputDelayTrackMin;
                         }
-                        // Delay goes out in hundredths, floored. For example, 1.23 becomes 123. An
+                        // Delay goes out in hundredths, rounded. For example, 1.228 becomes 123. An
                         // out-of-range delay is first reset to the track minimum and stored back.
-                        dspOutTrans.dspOutData.delayIntValue[i] = (ushort)(Math.Floor(delay * 100.0));
+                        dspOutTrans.dspOutData.delayIntValue[i] = (ushort)(Math.Round(delay * 100.0));
                     }
                     else
                         dspOutTrans.dspOutData.delayIntValue[i] = 0;
@@ -319,7 +319,7 @@ namespace DP12_PC
                             delay = DP12_Param.DP12_InputDelayTrackMin;
                             mDP12SetData.mDp12OutputSet[inMem, i].mDelay = DP12_Param.DP12_InputDelayTrackMin;
                         }
-                        dspOutTrans.dspOutData.delayIntValue[i] = (ushort)(Math.Floor(delay * 100.0));
+                        dspOutTrans.dspOutData.delayIntValue[i] = (ushort)(Math.Round(delay * 100.0));
                     }
                 }
 			}

@@ -190,7 +190,8 @@ namespace DP12_PC.Tests
         }
 
         // J13: Encrypt DSP stores the pass code in the device; the next read asks for it: the right
-        // code reads, a wrong code or Cancel leaves the device closed, Erase resets it (and its code).
+        // code reads, a wrong code or Cancel leaves the device closed until the status is clicked, Erase
+        // resets it (and its code).
         [Theory]
         [InlineData("right")]
         [InlineData("wrong")]
@@ -233,6 +234,10 @@ namespace DP12_PC.Tests
                     case "cancel":
                         Assert.Equal(UsbStatus.Enum_UsbStatus.USB_Disconnect, status);
                         Assert.Null(UsbInterface.mUsbDevice);
+                        PassCode("1234", "buttonM_Ok");                               // a click on the status reads again
+                        Modal.Click(Status(form));
+                        Ui.Until(() => Status(form).UsbStatusValue == UsbStatus.Enum_UsbStatus.USB_ReadSuccecss);
+                        Assert.Equal(0, Modal.Pending);
                         break;
                     case "erase":
                         Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF }, DevicePsw());

@@ -204,6 +204,26 @@ namespace DP12_PC.Tests
             });
         }
 
+        [Fact]
+        public void SteppedLevelAndDelayTypedInInchesReachTheDeviceAsShown()
+        {
+            Panel(f =>
+            {
+                var level = C<TextBoxFluxGainLevel[]>(f, "textBoxOutLevel")[0];
+                Type(level, "-12.5");
+                for (int i = 0; i < 3; i++) Click(C<ButtonM[,]>(f, "button_mp6x_outAddSub")[0, 0]);
+                Assert.Equal("-12.8", Box(level).Text);
+                Assert.Equal(128, System.BitConverter.ToUInt16(SimulatedDsp.Record(1), 1692 + 4));   // tenths of a dB down
+
+                var unit = (ButtonM)Main(f).Controls.Cast<Control>().Single(c => c is ButtonM b && b.TextButton == "ms");
+                ClickOn(unit);
+                ClickOn(unit);
+                Type(C<TextBoxMp6xDelay[]>(f, "textBoxDelay")[0], "40");
+                Assert.Equal("2.99", Out(f, 0).mDelay.ToString("F2"));
+                Assert.Equal(299, DeviceDelay(0));
+            });
+        }
+
         /// <summary>Output delay word of memory 1 the device holds (hundredths of a ms).</summary>
         static int DeviceDelay(int path) => System.BitConverter.ToUInt16(SimulatedDsp.Record(1), 1692 + 36 + 2 * path);
 
