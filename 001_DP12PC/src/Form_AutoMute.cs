@@ -9,6 +9,7 @@
  * greyed while auto mute is off. A gate byte of 0xFF (none stored yet) is shown as the program's
  * default level for that source, and the shown level is what OK hands back.
  * Cancel, the close button and Escape leave every field as it was.
+ * Texts come from the language files (section Form_AutoMute).
  */
 using System;
 using System.Drawing;
@@ -34,10 +35,20 @@ namespace DP12_PC
         public bool bUsbHasConnected = false;
 
         private NumericUpDown[] numericGates;
+        private System.Collections.Hashtable tableLang = null;
 
         public Form_AutoMute()
         {
             InitializeComponent();
+            tableLang = MulLanguage.ReadResource("Form_AutoMute");
+            Text = label_Title.Text = tableLang["am_title"].ToString();
+            label_AutoMute.Text = tableLang["am_auto_mute"].ToString();
+            label_HiLow.Text = tableLang["am_gate_hilow"].ToString();
+            label_Aux.Text = tableLang["am_gate_aux"].ToString();
+            label_Optic.Text = tableLang["am_gate_optic"].ToString();
+            label_BtAndUDisk.Text = tableLang["am_gate_bt_udisk"].ToString();
+            buttonM_Ok.TextButton = tableLang["am_ok"].ToString();
+            buttonM_Cancel.TextButton = tableLang["am_cancel"].ToString();
             numericGates = new NumericUpDown[] { numericUpDown_HiLow, numericUpDown_Aux, numericUpDown_Optic, numericUpDown_BtAndUDisk };
         }
 
@@ -58,9 +69,9 @@ namespace DP12_PC
 
             string hint = "";
             if (!bUsbHasConnected)
-                hint = "DSP not connected: the settings are only kept in this program.";
+                hint = tableLang["am_hint_offline"].ToString();
             if (!GatesSupported)
-                hint += (hint.Length > 0 ? "\n" : "") + "Source gates need DSP firmware with communication version 5 or later.";
+                hint += (hint.Length > 0 ? "\n" : "") + tableLang["am_hint_version"].ToString();
             label_Hint.Text = hint;
         }
 

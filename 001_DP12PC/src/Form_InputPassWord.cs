@@ -16,7 +16,9 @@
  * dialog: there is no default, master or empty code.
  *
  * Closing: OK with a result for every choice made with the buttons (also a wrong code, which
- * ends the attempt as J13 asks), Cancel for the close button and Escape.
+ * ends the attempt), Cancel for the close button and Escape.
+ *
+ * Texts come from the language files (section Form_InputPassWord).
  */
 using System;
 using System.Drawing;
@@ -43,9 +45,15 @@ namespace DP12_PC
         /// <summary>The 8 bytes to send with config command 4 (WritePassWord mode, DialogResult.OK).</summary>
         public byte[] mRetByte { get; private set; } = NewBlankPsw();
 
+        private System.Collections.Hashtable tableLang = null;
+
         public Form_InputPassWord()
         {
             InitializeComponent();
+            tableLang = MulLanguage.ReadResource("Form_InputPassWord");
+            label_Confirm.Text = tableLang["psw_confirm"].ToString();
+            buttonM_Ok.TextButton = tableLang["psw_ok"].ToString();
+            buttonM_Cancel.TextButton = tableLang["psw_cancel"].ToString();
             SetDialogType = PassWordType.CheckPassWord;
         }
 
@@ -58,15 +66,15 @@ namespace DP12_PC
                 mDialogType = value;
                 bool bWrite = (value == PassWordType.WritePassWord);
 
-                label_Title.Text = bWrite ? "Encrypt DSP" : "DSP Pass Code";
-                label_Code.Text = bWrite ? "New pass code" : "Pass code";
+                string mode = bWrite ? "_write" : "_check";
+                label_Title.Text = tableLang["psw_title" + mode].ToString();
+                label_Code.Text = tableLang["psw_code" + mode].ToString();
                 label_Confirm.Visible = bWrite;
                 textBox_Confirm.Visible = bWrite;
                 label_Hint.Top = bWrite ? 168 : 128;
-                label_Hint.Text = bWrite ? "1 to 8 digits. It is asked for every time the DSP is read."
-                                         : "This DSP is locked. Enter its pass code to read it.";
+                label_Hint.Text = tableLang["psw_hint" + mode].ToString();
                 // Check mode: erase the locked DSP. Write mode: remove the stored pass code.
-                buttonM_Extra.TextButton = bWrite ? "Remove" : "Erase DSP";
+                buttonM_Extra.TextButton = tableLang["psw_extra" + mode].ToString();
                 Text = label_Title.Text;
             }
         }
@@ -105,7 +113,7 @@ namespace DP12_PC
             string code = textBox_Code.Text;
             if (!IsValidPassCode(code))
             {
-                MessageBox.Show(this, "Please enter a pass code of 1 to 8 digits.", Text);
+                MessageBox.Show(this, tableLang["msg_psw_digits"].ToString(), Text);
                 textBox_Code.Focus();
                 return;
             }
@@ -114,7 +122,7 @@ namespace DP12_PC
             {
                 if (code != textBox_Confirm.Text)
                 {
-                    MessageBox.Show(this, "The two pass codes differ. Please type them again.", Text);
+                    MessageBox.Show(this, tableLang["msg_psw_differ"].ToString(), Text);
                     textBox_Confirm.Text = "";
                     textBox_Confirm.Focus();
                     return;
@@ -135,7 +143,7 @@ namespace DP12_PC
             else
             {
                 mCheckResult = CheckResult.CheckWrong;
-                MessageBox.Show(this, "Wrong pass code. The DSP settings are not read.", Text);
+                MessageBox.Show(this, tableLang["msg_psw_wrong"].ToString(), Text);
             }
             Finish(DialogResult.OK);
         }
@@ -150,9 +158,7 @@ namespace DP12_PC
                 return;
             }
 
-            DialogResult answer = MessageBox.Show(this,
-                "Erasing restores the factory settings of the DSP and removes its pass code.\n" +
-                "All settings stored in the DSP are lost. Erase now?",
+            DialogResult answer = MessageBox.Show(this, tableLang["msg_psw_erase"].ToString(),
                 Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
             if (answer != DialogResult.Yes) return;
             mCheckResult = CheckResult.CheckErase;

@@ -136,9 +136,9 @@ namespace DP12_PC.Tests
         }
 
         [Theory]
-        [InlineData("englishToolStripMenuItem", "zh-CN", "en", "CH 1-8", "Language")]
-        [InlineData("ChineseSimpleToolStripMenuItem", "en", "zh-CN", "通道 1-8", "语言")]
-        public void LanguageRelabelsTheScreenAndIsKeptForTheNextStart(string item, string from, string to, string tab, string menu)
+        [InlineData("englishToolStripMenuItem", "zh-CN", "en", "CH 1-8", "Language", "Encrypt DSP")]
+        [InlineData("ChineseSimpleToolStripMenuItem", "en", "zh-CN", "通道 1-8", "语言", "DSP加密")]
+        public void LanguageRelabelsTheScreenAndIsKeptForTheNextStart(string item, string from, string to, string tab, string menu, string encrypt)
         {
             string storedBefore = StoredLanguage;
             object currentBefore = CurrentLanguage.GetValue(null);
@@ -153,6 +153,10 @@ namespace DP12_PC.Tests
                     Assert.True(((ToolStripMenuItem)Ui.Get(form, item)).Checked);
                     Assert.Equal(tab, ((CydeVik.ButtonM[])Ui.Get(form, "button_mp6x_main_switch"))[0].TextButton);
                     Assert.Equal(menu, ((ToolStripMenuItem)Ui.Get(form, "languageToolStripMenuItem")).Text);
+                    string title = null;
+                    Ui.Answer(d => { title = ((Label)Ui.Get(d, "label_Title")).Text; d.DialogResult = DialogResult.Cancel; });
+                    Ui.Menu(form, "encrpytToolStripMenuItem");
+                    Assert.Equal(encrypt, title);
                     Ui.Close(form);
 
                     // The choice is in the settings store, and the next start comes up in it.
