@@ -185,7 +185,7 @@ namespace DP12_PC.Tests
             {
                 var delay = C<TextBoxMp6xDelay[]>(f, "textBoxDelay");
                 Type(delay[0], "10");
-                var unit = (ButtonM)Main(f).Controls.Cast<Control>().Single(c => c is ButtonM b && b.TextButton == "ms");
+                var unit = DelayUnit(f);
                 ClickOn(unit);
                 Assert.Equal(("cm", "340"), (unit.TextButton, Box(delay[0]).Text));
                 ClickOn(unit);
@@ -215,7 +215,7 @@ namespace DP12_PC.Tests
                 Assert.Equal("-12.8", Box(level).Text);
                 Assert.Equal(128, System.BitConverter.ToUInt16(SimulatedDsp.Record(1), 1692 + 4));   // tenths of a dB down
 
-                var unit = (ButtonM)Main(f).Controls.Cast<Control>().Single(c => c is ButtonM b && b.TextButton == "ms");
+                var unit = DelayUnit(f);
                 ClickOn(unit);
                 ClickOn(unit);
                 Type(C<TextBoxMp6xDelay[]>(f, "textBoxDelay")[0], "40");
@@ -223,6 +223,9 @@ namespace DP12_PC.Tests
                 Assert.Equal(299, DeviceDelay(0));
             });
         }
+
+        /// <summary>The delay unit button, found while it shows "ms".</summary>
+        static ButtonM DelayUnit(Form1 f) => (ButtonM)Main(f).Controls.Cast<Control>().Single(c => c is ButtonM b && b.TextButton == "ms");
 
         /// <summary>Output delay word of memory 1 the device holds (hundredths of a ms).</summary>
         static int DeviceDelay(int path) => System.BitConverter.ToUInt16(SimulatedDsp.Record(1), 1692 + 36 + 2 * path);
