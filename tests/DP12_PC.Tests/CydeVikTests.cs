@@ -12,7 +12,7 @@ namespace DP12_PC.Tests
             typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new[] { args });
 
         [Fact]
-        public void MixBoxClampsTypedValueToItsBoxRange()
+        public void MixBoxClampsTypedValueToItsBoxRange() => Ui.Run(() =>
         {
             var mix = new TextBoxMp6xMix();
             var box = mix.Controls.OfType<TextBoxInt>().Single();
@@ -27,7 +27,7 @@ namespace DP12_PC.Tests
             box.Text = "abc";
             Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
             Assert.Equal(0, reported);
-        }
+        });
 
         [Theory]
         [InlineData('7', false, false)]
@@ -35,12 +35,12 @@ namespace DP12_PC.Tests
         [InlineData('x', false, true)]
         [InlineData('-', false, true)]
         [InlineData('-', true, false)]
-        public void IntBoxTakesDigitsAndMinusOnlyWhereNegativeAllowed(char key, bool negative, bool refused)
+        public void IntBoxTakesDigitsAndMinusOnlyWhereNegativeAllowed(char key, bool negative, bool refused) => Ui.Run(() =>
         {
             var box = new TextBoxInt { CanBeNegtive = negative };
             var e = new KeyPressEventArgs(key);
             Raise(box, "OnKeyPress", e);
             Assert.Equal(refused, e.Handled);
-        }
+        });
     }
 }

@@ -22,22 +22,49 @@ namespace DP12_PC.Tests
         static readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
+        static Control marshal;
+
         static Ui()
         {
-            var t = new Thread(() => { foreach (var a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true };
+            var t = new Thread(() =>
+            {
+                marshal = new Control();
+                marshal.CreateControl();
+                foreach (var a in work.GetConsumingEnumerable()) a();
+            }) { IsBackground = true };
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
         }
 
+        // A body that has not ended by then (a dialog nobody answers, a wait that never returns) fails its test,
+        // naming the open forms and where the Ui thread stands, instead of holding the whole run.
+        static readonly TimeSpan Limit = TimeSpan.FromMinutes(2);
+        static string held;
+
         public static void Run(Action body)
         {
+            if (held != null) throw new TimeoutException("the Ui thread is still held: " + held);
             Exception error = null;
-            using (var done = new ManualResetEventSlim())
+            var done = new ManualResetEventSlim();   // not disposed: a body past the limit still sets it
+            work.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            if (done.Wait(Limit)) { if (error != null) throw new Exception(error.Message, error); return; }
+            string report = null;
+            for (int i = 0; i < 30 && !done.IsSet; i++)
             {
-                work.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
-                done.Wait();
+                // Runs in whatever message loop the Ui thread is in, a dialog's too; each pass closes the top dialog.
+                marshal.BeginInvoke((Action)(() =>
+                {
+                    if (report == null) report = string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name
+                        + (f.Modal ? " (modal) " : " ") + (Modal.IsBox(f) ? Modal.Text(f) : f.Text))) + " at " + Environment.StackTrace;
+                    var modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                    if (modal != null) modal.DialogResult = DialogResult.Cancel;
+                }));
+                done.Wait(1000);
             }
-            if (error != null) throw new Exception(error.Message, error);
+            answers.Clear();
+            report = report ?? "not pumping (blocked outside a message loop)";
+            if (!done.IsSet) held = report;
+            throw new TimeoutException("no end after " + Limit + ": " + report, error);
         }
 
         /// <summary>Makes and shows Form1 as Program does, with the simulated DSP reset, and waits for its start read.</summary>
