@@ -23,13 +23,15 @@ namespace DP12_PC.Tests
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         static Control marshal;
+        static Exception startError;
 
         static Ui()
         {
             var t = new Thread(() =>
             {
-                marshal = new Control();
-                marshal.CreateControl();
+                // The test host lets an exception end a thread silently: one here is kept for the report.
+                try { marshal = new Control(); marshal.CreateControl(); }
+                catch (Exception e) { startError = e; }
                 foreach (var a in work.GetConsumingEnumerable()) a();
             }) { IsBackground = true };
             t.SetApartmentState(ApartmentState.STA);
@@ -48,8 +50,8 @@ namespace DP12_PC.Tests
             var done = new ManualResetEventSlim();   // not disposed: a body past the limit still sets it
             work.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
             if (done.Wait(Limit)) { if (error != null) throw new Exception(error.Message, error); return; }
-            string report = null;
-            for (int i = 0; i < 30 && !done.IsSet; i++)
+            string report = marshal == null ? "the Ui thread could not make a control: " + startError : null;
+            for (int i = 0; i < 30 && !done.IsSet && marshal != null; i++)
             {
                 // Runs in whatever message loop the Ui thread is in, a dialog's too; each pass closes the top dialog.
                 marshal.BeginInvoke((Action)(() =>
