@@ -58,12 +58,11 @@ namespace DP12_PC.Tests
                 {
                     if (report == null) report = string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name
                         + (f.Modal ? " (modal) " : " ") + (Modal.IsBox(f) ? Modal.Text(f) : f.Text))) + " at " + Environment.StackTrace;
-                    var modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                    var modal = TopModal();
                     if (modal != null) modal.DialogResult = DialogResult.Cancel;
                 }));
                 done.Wait(1000);
             }
-            answers.Clear();
             report = report ?? "not pumping (blocked outside a message loop)";
             if (!done.IsSet) held = report;
             throw new TimeoutException("no end after " + Limit + ": " + report, error);
@@ -113,13 +112,15 @@ namespace DP12_PC.Tests
         /// <summary>The next modal form opened gets this handler; it must close the form.</summary>
         public static void Answer(Action<Form> handler) => answers.Enqueue(handler);
 
+        static Form TopModal() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+
         static readonly System.Windows.Forms.Timer watcher = MakeWatcher();
         static System.Windows.Forms.Timer MakeWatcher()
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                var modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                var modal = TopModal();
                 if (modal != null && answers.Count > 0)
                     answers.Dequeue()(modal);
             };
