@@ -27,6 +27,10 @@ namespace DP12_PC.Tests
 
         static Ui()
         {
+            // Mono's file dialog opens in the folder it last showed (~/.mono/mwf_config); one since deleted stops it
+            // on a "does not exist" message box that no test answers. The tests' file dialogs open in the temp folder.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue", All)
+                .Invoke(null, new object[] { "FileDialog", "LastFolder", System.IO.Path.GetTempPath() });
             var t = new Thread(() =>
             {
                 // The test host lets an exception end a thread silently: one here is kept for the report.
