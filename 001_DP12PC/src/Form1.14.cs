@@ -773,10 +773,10 @@ namespace DP12_PC
         public bool CompareData(DP12_InputSet inData)
         {
             if (inData.bMute != bMute) return false;
-            // Differences up to 0.03 in gain and 0.003 in delay count as equal.
+            // Differences up to 0.03 in gain and 0.006 in delay count as equal: a delay goes out rounded to 0.01.
             if (Math.Abs(inData.mGain - mGain) > 0.03) return false;
             if (inData.b180Dge != b180Dge) return false;
-            if (Math.Abs(inData.mDelay - mDelay) > 0.003) return false;
+            if (Math.Abs(inData.mDelay - mDelay) > 0.006) return false;
             return true;
         }
 
@@ -903,7 +903,7 @@ namespace DP12_PC
             if (inData.bMute != bMute) return false;
             if (Math.Abs(inData.mGain - mGain) > 0.03) return false;
             if (inData.b180Dge != b180Dge) return false;
-            if (Math.Abs(inData.mDelay - mDelay) > 0.003) return false;
+            if (Math.Abs(inData.mDelay - mDelay) > 0.006) return false;
             if (inData.bLinkPair != bLinkPair) return false;
             if (inData.bMixAB != bMixAB) return false;
             if (inData.bLinkNext != bLinkNext) return false;

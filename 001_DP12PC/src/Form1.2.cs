@@ -927,8 +927,8 @@ namespace DP12_PC
 								writer.WriteElementString("filterType", mFluxSetData.mFluxOutputSet[memIndex, outIndex].mHlps[passBindIndex, highLowIndex].filterType.ToString());
 								writer.WriteElementString("butt_Type", mFluxSetData.mFluxOutputSet[memIndex, outIndex].mHlps[passBindIndex, highLowIndex].butt_Type.ToString());
 								writer.WriteElementString("Enable", mFluxSetData.mFluxOutputSet[memIndex, outIndex].mHlps[passBindIndex, highLowIndex].Enable ? "1" : "0");
-								writer.WriteElementString("QValue", mFluxSetData.mFluxOutputSet[memIndex, outIndex].mHlps[passBindIndex, highLowIndex].Q_Value.ToString());
-								writer.WriteElementString("GainValue", mFluxSetData.mFluxOutputSet[memIndex, outIndex].mHlps[passBindIndex, highLowIndex].Gain_Value.ToString());
+								writer.WriteElementString("QValue", mFluxSetData.mFluxOutputSet[memIndex, outIndex].mHlps[passBindIndex, highLowIndex].Q_Value.ToString("G17"));
+								writer.WriteElementString("GainValue", mFluxSetData.mFluxOutputSet[memIndex, outIndex].mHlps[passBindIndex, highLowIndex].Gain_Value.ToString("G17"));
 
 								writer.WriteEndElement();
 							}

@@ -597,6 +597,7 @@ namespace DP12_PC
                 // Copies are made from the current memory into the target memory.
                 mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, index].CopyDataTo(mDP12SetData.mDp12OutputSet[tag, index]);
                 mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, index].CopyDataTo(mFluxSetData.mFluxOutputSet[tag, index]);
+                if (index < DP12_Param.DP12_MaxPath) mMP6XSetData.mDelayGroup[tag, index] = mMP6XSetData.mDelayGroup[mDP12SetData.mMemory, index];
             }
 
             // After copying, the target preset becomes current, so the view shows the copy that

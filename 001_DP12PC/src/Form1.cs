@@ -254,7 +254,7 @@ namespace DP12_PC
                     gain = DP12_Param.DP12_OutputGainTrackMax;
                     mDP12SetData.mDp12OutputSet[inMem, i].mGain = DP12_Param.DP12_OutputGainTrackMax;
                 }
-				dspOutTrans.dspOutData.gainIntValue[i] = (ushort)(Math.Round(-1.0 * gain * 10.0));
+				dspOutTrans.dspOutData.gainIntValue[i] = (ushort)(Math.Round(-1.0 * gain * 10.0, MidpointRounding.AwayFromZero));
 			}
 			//-----------------------------
 			ushort revertOutput = (ushort)0;

@@ -26,13 +26,6 @@ namespace DP12_PC.Tests
         static ushort DeviceOutputEnable(int mem) => BitConverter.ToUInt16(SimulatedDsp.Record(1), 1692 + 68 * mem);
         static string Lang(string form, string key) => MulLanguage.ReadResource(form)[key].ToString();
 
-        /// <summary>File menu "Read config from DSP", first shown by Ctrl+Alt+Y.</summary>
-        static void ReadConfigFromDsp(Form1 form)
-        {
-            if (!((ToolStripMenuItem)Ui.Get(form, "readConfigFromDSPToolStripMenuItem")).Available) Ui.Keys(form, "ctrl+alt+y");
-            Ui.Menu(form, "readConfigFromDSPToolStripMenuItem");
-        }
-
         /// <summary>Fills a pass code dialog and clicks one of its buttons after the answer returns
         /// (a button may open a message box of its own).</summary>
         static void PassCode(string code, string button, string confirm = null) => Modal.Form<Form_InputPassWord>(d =>
@@ -153,11 +146,7 @@ namespace DP12_PC.Tests
 
                 Modal.Click(MuteButtons(form)[0]);
                 Assert.True(ReadFromDsp(form).mDp12OutputSet[0, 0].bMute);   // as the start read found it
-                var prompts = new List<string>();
-                Modal.Box(DialogResult.No, prompts);
-                Modal.Box(DialogResult.No, prompts);
-                Ui.Menu(form, "readConfigFromDSPToolStripMenuItem");
-                Assert.Empty(prompts);
+                Modal.ReadAsksNothing(form);
                 Assert.False(ReadFromDsp(form).mDp12OutputSet[0, 0].bMute);
                 Assert.Equal(UsbStatus.Enum_UsbStatus.USB_ReadSuccecss, Status(form).UsbStatusValue);
                 Ui.Close(form);
@@ -222,7 +211,7 @@ namespace DP12_PC.Tests
                         Modal.Box(DialogResult.OK);                                   // restored
                         break;
                 }
-                ReadConfigFromDsp(form);
+                Modal.ReadConfigFromDsp(form);
                 Assert.Equal(0, Modal.Pending);                                       // the pass code was asked for
                 var status = Status(form).UsbStatusValue;
                 switch (answer)
@@ -272,7 +261,7 @@ namespace DP12_PC.Tests
                 Assert.Equal(1, mcu[13]);
                 Assert.Equal(set.mUserSetSourcePrioty, BitConverter.ToUInt32(mcu, 16));
 
-                ReadConfigFromDsp(form);
+                Modal.ReadConfigFromDsp(form);
                 var read = ReadFromDsp(form);
                 Assert.True(read.mbHasUserSetSourcePrioty);
                 Assert.Equal(set.mUserSetSourcePrioty, read.mUserSetSourcePrioty);

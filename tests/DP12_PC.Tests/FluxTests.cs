@@ -213,6 +213,7 @@ namespace DP12_PC.Tests
             Click(C<ButtonM>(f, "button_flux_presets"));
             presets.Items[0].PerformClick();                                           // back to preset 1
             presets.Close();
+            Modal.ReadAsksNothing(f);
 
             Survives(f, g =>
             {
@@ -220,7 +221,7 @@ namespace DP12_PC.Tests
                 Assert.Equal(!factory, Dp12(g).mDp12OutputSet[0, 0].bMute);
                 Assert.Equal(!factory, Dp12(g).mDp12OutputSet[2, 0].bMute);
                 Assert.Equal(factory, Dp12(g).mDp12OutputSet[1, 0].bMute);
-                Assert.True(Mp6x(g).mDelayGroup[0, 2]);
+                Assert.True(Mp6x(g).mDelayGroup[0, 2] && Mp6x(g).mDelayGroup[2, 2]);
                 Assert.Equal(2.5, Dp12(g).mDp12OutputSet[0, 2].mDelay, 3);
                 Assert.Equal(!factory, C<ButtonM[]>(g, "button_flux_GainAnd180ChannelMute")[0].selected);
             });
@@ -479,7 +480,11 @@ namespace DP12_PC.Tests
             Assert.True(C<ToolStripMenuItem>(f, "saveAsToolStripMenuItem").Visible);
             menu.Close();
             Filter(f, 3, 1, 6);                                                          // notch
+            Filter(f, 0, 0, 1);                                                          // crossover, Q 0.707
+            Filter(f, 1, 0, 3);                                                          // high shelf
+            Type(C<TextBoxFluxGainLevel[,]>(f, "textBoxFluxGain")[1, 0], "-4.3");
             Type(C<TextBoxMp6xEqFreq[,]>(f, "textBoxFluxFreq")[3, 1], "440");
+            f = FromDevice(f);                                                           // the filters as the device holds them
             string path = TempFile();
             ChooseFile(path);
             Opens(() => Ui.Menu(f, "saveAsToolStripMenuItem"));
@@ -496,6 +501,7 @@ namespace DP12_PC.Tests
             var device = SimulatedDsp.Record(6);
             Assert.Equal(440, BitConverter.ToInt32(device, 872 + 56 * 7));
             Assert.Equal(3, device[872 + 56 * 7 + 13]);
+            Modal.ReadAsksNothing(g);
         });
     }
 }

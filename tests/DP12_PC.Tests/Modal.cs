@@ -46,6 +46,25 @@ namespace DP12_PC.Tests
         /// <summary>Answers the next form of type T.</summary>
         public static void Form<T>(Action<T> handler) where T : Form => When(f => f is T, f => handler((T)f));
 
+        /// <summary>File menu "Read config from DSP", first shown by Ctrl+Alt+Y.</summary>
+        public static void ReadConfigFromDsp(Form1 form)
+        {
+            if (!((ToolStripMenuItem)Ui.Get(form, "readConfigFromDSPToolStripMenuItem")).Available) Ui.Keys(form, "ctrl+alt+y");
+            Ui.Menu(form, "readConfigFromDSPToolStripMenuItem");
+        }
+
+        /// <summary>"Read config from DSP" finds the device equal to the panel: it opens no message box (one is answered No).</summary>
+        public static void ReadAsksNothing(Form1 form)
+        {
+            var prompts = new List<string>();
+            Reset();
+            Box(DialogResult.No, prompts);
+            Box(DialogResult.No, prompts);
+            ReadConfigFromDsp(form);
+            Reset();
+            Xunit.Assert.Empty(prompts);
+        }
+
         /// <summary>Clicks a control (a ButtonM too, which is no Button) as the mouse would.</summary>
         public static void Click(Control c) => Ui.Call(c, "OnClick", EventArgs.Empty);
     }

@@ -210,6 +210,9 @@ namespace DP12_PC.Tests
             Panel(f =>
             {
                 var level = C<TextBoxFluxGainLevel[]>(f, "textBoxOutLevel")[0];
+                Type(level, "-3.25");
+                Assert.Equal("-3.3", Box(level).Text);
+                Assert.Equal(33, System.BitConverter.ToUInt16(SimulatedDsp.Record(1), 1692 + 4));
                 Type(level, "-12.5");
                 for (int i = 0; i < 3; i++) Click(C<ButtonM[,]>(f, "button_mp6x_outAddSub")[0, 0]);
                 Assert.Equal("-12.8", Box(level).Text);
@@ -218,9 +221,10 @@ namespace DP12_PC.Tests
                 var unit = DelayUnit(f);
                 ClickOn(unit);
                 ClickOn(unit);
-                Type(C<TextBoxMp6xDelay[]>(f, "textBoxDelay")[0], "40");
-                Assert.Equal("2.99", Out(f, 0).mDelay.ToString("F2"));
-                Assert.Equal(299, DeviceDelay(0));
+                Type(C<TextBoxMp6xDelay[]>(f, "textBoxDelay")[0], "20");
+                Assert.Equal("1.49", Out(f, 0).mDelay.ToString("F2"));
+                Assert.Equal(149, DeviceDelay(0));
+                Modal.ReadAsksNothing(f);
             });
         }
 
