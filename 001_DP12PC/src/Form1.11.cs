@@ -568,7 +568,7 @@ namespace DP12_PC
         bool UseGotMcuDetailData(StructTransHead head, byte[] inByte)
         {
             object obj = BytesToStuct(inByte, typeof(StructMcuRun));
-            // The cast has no null check, unlike the other parsers.
+            if (null == obj) return false;
             StructMcuRun mcuRun = (StructMcuRun)obj;
             mDP12ReadFromDsp.mbUserMaskSource = mcuRun.userMaskSource;
             mDP12ReadFromDsp.mbUserMaskMemory = mcuRun.userMaskMem;
