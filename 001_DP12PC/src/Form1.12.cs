@@ -583,7 +583,7 @@ namespace DP12_PC
             doSave.AddExtension = true;
             doSave.DefaultExt = "idsp";
             string cfgOldFileName = "";
-            // When the dialog is cancelled, the method returns early and does not reach Dispose.
+            // When the dialog is cancelled, the dialog is disposed and the method returns early.
             if (doSave.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 FuncCopyCurrentCfgToSaveParam();
@@ -593,7 +593,10 @@ namespace DP12_PC
                 ChangeParamSaveFileName(cfgOldFileName);
             }
             else
+            {
+                doSave.Dispose();
                 return;
+            }
 
             doSave.Dispose();
 
