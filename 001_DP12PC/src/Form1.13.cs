@@ -428,6 +428,7 @@ namespace DP12_PC
 
         protected override void OnSizeChanged(System.EventArgs e)
         {
+            base.OnSizeChanged(e);
             // mPreFormState makes each transition run once. SizeChanged can fire several times for
             // one maximize, and scaling twice would compound the ratio.
             if (this.WindowState == FormWindowState.Maximized && mPreFormState == FormWindowState.Normal)
