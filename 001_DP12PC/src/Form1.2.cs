@@ -590,6 +590,8 @@ namespace DP12_PC
                 // are not fetched while reading.
                 reader.XmlResolver = null;
 
+                try
+                {
                 while (reader.Read())
                 {
                     if (reader.NodeType == XmlNodeType.Element && reader.Name == "source")
@@ -642,7 +644,11 @@ namespace DP12_PC
                         }
                     }
                 }
-                reader.Close();
+                }
+                finally
+                {
+                    reader.Close();
+                }
             }
 
             // Copying the save data into the live set data makes both copies equal. Change
