@@ -331,6 +331,7 @@ namespace DP12_PC
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Gain_Value = 0;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Q_Value = (double)0.707;
                 }
+                mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType = (3 == index) ? 4 : 5;
             }
             else if (5 == index)
             {
