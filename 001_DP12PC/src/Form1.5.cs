@@ -677,7 +677,7 @@ namespace DP12_PC
                     if (xx == 0)
                         return xxK.ToString() + "k";
                     else
-                        return xxK.ToString() + "k" + xx.ToString();
+                        return xxK.ToString() + "k" + xx.ToString("D2");
                 }
                 else
                 {
