@@ -532,14 +532,17 @@ namespace DP12_PC
                     {
                         if (button_mp6x_memory[i].Enabled)
                         {
-                            // Changing mMemory here does not redraw the output rows or send run
-                            // status; only the mask is sent below.
+                            // Changing mMemory here is followed by a redraw of the output rows
+                            // and a run status send, then the mask is sent below.
                             button_mp6x_memory[i].selected = true;
                             mDP12SetData.mMemory = i;
                             break;
                         }
                     }
                     button_mp6x_memory[index].selected = false;
+                    MP6X_ChangeShowMemory();
+                    MP6X_RefreshForm();
+                    DspSendRunStatusConfigData();
                 }
                 byte Mask = 0;
                 for (int i = 0; i < 4; i++)
