@@ -180,6 +180,8 @@ namespace DP12_PC
                 }
             }
 
+            Dlg.Dispose();
+
             // track focus ;
             if (indexFocusTrackBarFluxEq < 2)
             {
