@@ -511,6 +511,7 @@ namespace DP12_PC
                 lb_mp6x_outputGroup[z].Font = Dp12_NewFont(MP6X_Param.MP6X_LabelNumSize);
                 lb_mp6x_outputGroup[z].Location = new Point(oriX, oriY + z * 15 - 3);
                 lb_mp6x_outputGroup[z].Click += new System.EventHandler(Lb_mp6x_OutputGroup_Click);
+                picMP6X_MainPannel.Controls.Add(lb_mp6x_outputGroup[z]);
             }
         }
         private void MP6X_NewItemVolumeMute()
