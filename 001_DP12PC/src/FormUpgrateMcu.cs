@@ -210,7 +210,7 @@ namespace DP12_PC
                 return true;                  // 还没连接上，且时间没有超时，继续
             }
 
-            timerCount = 0; // 收到物理设备的返回数据
+            if (UpdateEnum.WaitForJumpToApp != mUpdateStatus) timerCount = 0; // 收到物理设备的返回数据
 
             // 收到设备的返回数据productDetail: 1 bootLoader; 2 APP
             Form1.StructProductDetail curProductDetail = ((Form1)parentFrm).ReadProductDetail();
@@ -480,7 +480,7 @@ namespace DP12_PC
             // read file data
             try
             {//将fs改为将FileInfo
-                System.IO.BinaryReader br = new System.IO.BinaryReader(new System.IO.FileStream(textBox_UpgrateFile.Text, System.IO.FileMode.Open));
+                System.IO.BinaryReader br = new System.IO.BinaryReader(new System.IO.FileStream(textBox_UpgrateFile.Text, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read));
                 System.IO.FileInfo fi = new System.IO.FileInfo(textBox_UpgrateFile.Text);
 
                 binFileLen = (int)fi.Length;
@@ -505,7 +505,7 @@ namespace DP12_PC
                     br.Close();
                 }
             }
-            catch (System.IO.IOException ex)
+            catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show(tableLang["msg_upm_open_file"].ToString() + textBox_UpgrateFile.Text + tableLang["msg_upm_open_file_fail"].ToString() + ex.ToString());
                 return false;
