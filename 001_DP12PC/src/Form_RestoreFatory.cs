@@ -57,7 +57,7 @@ namespace DP12_PC
                 }
             }
             ProgressIncrease(); // bRestoreEnd = false 时, 进度条设定为20s时间; 直到 bRestoreEnd = true 为止
-            restoreTimer.Enabled = true;
+            if (!this.IsDisposed) restoreTimer.Enabled = true;
         }
         private void ProgressIncrease()
         {
