@@ -25,7 +25,7 @@ namespace DP12_PC
             {
                 ProcessStartInfo startInfo = new ProcessStartInfo()
                 {
-                    FileName = System.Environment.CurrentDirectory + @"\Driver\cmd.bat",
+                    FileName = Application.StartupPath + @"\Driver\cmd.bat",
                 };
 
                 //执行命令行的程序
@@ -35,6 +35,7 @@ namespace DP12_PC
                 // Blocks the caller until the batch file exits. The result does not reflect
                 // whether installation succeeded.
                 p.WaitForExit();
+                p.Dispose();
 
                 return true;
             }
@@ -79,6 +80,7 @@ namespace DP12_PC
             }
 
             string[] LocalMachineSub = rootLocalMachine.GetSubKeyNames();
+            rootLocalMachine.Close();
             foreach (string mySub in LocalMachineSub)
             {
                 // Substring match on the package key name. The first hit wins.
@@ -113,19 +115,23 @@ namespace DP12_PC
                 // A single subkey that cannot be opened ends the whole search with false.
                 if (sub == null)
                 {
+                    DeviceClassesLocalMachine.Close();
                     return false;
                 }
 
                 string[] sub1 = sub.GetSubKeyNames();
+                sub.Close();
                 foreach (string s in sub1)
                 {
                     if (s.Contains(@"USB#VID_1483&PID_1095"))
                     {
+                        DeviceClassesLocalMachine.Close();
                         return true;
                     }
                 }
             }
 
+            DeviceClassesLocalMachine.Close();
             return bExistVidPid;
         }
     }
