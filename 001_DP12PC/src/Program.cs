@@ -81,6 +81,7 @@ namespace DP12_PC
                     {
                     }
                 }
+                process.Dispose();
             }
             return null;
         }
