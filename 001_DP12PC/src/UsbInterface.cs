@@ -218,9 +218,9 @@ namespace DP12_PC
 		    {
 			    for (Int64 i = 0; i < USB_RECVBUF_LEN; i++)
 			    {
-				    // This returns while fewer than 8 bytes lie unwrapped between head and tail,
+				    // This returns while fewer than 8 bytes lie between head and tail,
 				    // so a header is parsed only once it is complete.
-				    if (mUsbRecvHead <= mUsbRecvTail && mUsbRecvHead + 8 > mUsbRecvTail) return;//==: empty
+				    if (((mUsbRecvTail + USB_RECVBUF_LEN - mUsbRecvHead) % USB_RECVBUF_LEN) < 8) return;//==: empty
 				    if (mUsbRecvBuf[mUsbRecvHead] == 0x55)
 				    {
 					    if (FuncGetNewHead()) return;
@@ -312,7 +312,7 @@ namespace DP12_PC
 					    // jumps past that header.
 					    if (mUsbRecvBuf[mUsbRecvHead] == 0x55)
 					    {
-						    if (!(mUsbRecvHead <= mUsbRecvTail && mUsbRecvHead + 8 > mUsbRecvTail))
+						    if (((mUsbRecvTail + USB_RECVBUF_LEN - mUsbRecvHead) % USB_RECVBUF_LEN) >= 8)
 						    {
 							    if (FuncGetNewHead()) return;
 						    }
