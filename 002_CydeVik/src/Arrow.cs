@@ -90,7 +90,7 @@ public partial class Arrow : System.Windows.Forms.UserControl
         var _gp = e.Graphics;
         if (DesignMode)
         {
-            _gp.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.LightBlue), ClientRectangle);
+            _gp.FillRectangle(System.Drawing.Brushes.LightBlue, ClientRectangle);
             return;
         }
 
