@@ -17,6 +17,15 @@ public partial class ButtonM
             components.Dispose();
         }
 
+        if (disposing)
+        {
+            brushSelectedStr.Dispose();
+            brushUnSelectedStr.Dispose();
+            brushDisableStr.Dispose();
+            brushClickedDownStr.Dispose();
+            sf.Dispose();
+        }
+
         base.Dispose(disposing);
     }
 

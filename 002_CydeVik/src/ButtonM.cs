@@ -251,6 +251,7 @@ public partial class ButtonM : System.Windows.Forms.UserControl
                 if (myTimerRepeat == null)
                     myTimerRepeat = new System.Windows.Forms.Timer();
 
+                myTimerBegin.Tick -= TimerBeginCallback;
                 myTimerBegin.Tick += TimerBeginCallback;
                 // 500 ms passes before repeating starts, then one event fires every 40 ms. Holding
                 // for one second gives about 12 repeat events, at 540, 580 and so on through 980
@@ -258,6 +259,7 @@ public partial class ButtonM : System.Windows.Forms.UserControl
                 myTimerBegin.Interval = 500;
                 myTimerBegin.Stop();
 
+                myTimerRepeat.Tick -= TimerRepeatCallback;
                 myTimerRepeat.Tick += TimerRepeatCallback;
                 myTimerRepeat.Interval = 40;
                 myTimerRepeat.Stop();
