@@ -154,6 +154,7 @@ public partial class ComboBoxFlux : System.Windows.Forms.ComboBox
         // outside the item range are stored but never used.
         _bHighLight = bHighLight;
         _highLightArray.Clear();
+        foreach (System.Drawing.SolidBrush brush in _highLightColorArray) brush.Dispose();
         _highLightColorArray.Clear();
 
         for (var i = 0; i < indexArray.Length; i++)
@@ -183,6 +184,8 @@ public partial class ComboBoxFlux : System.Windows.Forms.ComboBox
                 if (hwd == 0)
                     return;
 
+                try
+                {
                 g1.Clear(BackColor);
 
                 // With no selection, only the background and the button are drawn.
@@ -198,7 +201,7 @@ public partial class ComboBoxFlux : System.Windows.Forms.ComboBox
                                 g1.DrawString(_strToShow, Font, (System.Drawing.SolidBrush)_highLightColorArray[SelectedIndex],
                                     rc, sf);
                             else
-                                g1.DrawString((string)SelectedItem, Font, (System.Drawing.SolidBrush)_highLightColorArray[SelectedIndex], rc,
+                                g1.DrawString(GetItemText(SelectedItem), Font, (System.Drawing.SolidBrush)_highLightColorArray[SelectedIndex], rc,
                                     sf);
                         }
                         else
@@ -206,11 +209,11 @@ public partial class ComboBoxFlux : System.Windows.Forms.ComboBox
                             if (_bNotShowSelectIndex)
                                 g1.DrawString(_strToShow, Font, penNormal, rc, sf);
                             else
-                                g1.DrawString((string)SelectedItem, Font, penNormal, rc, sf);
+                                g1.DrawString(GetItemText(SelectedItem), Font, penNormal, rc, sf);
                         }
                     }
                     else
-                        g1.DrawString((string)SelectedItem, Font, penDisable, rc, sf);
+                        g1.DrawString(GetItemText(SelectedItem), Font, penDisable, rc, sf);
                 }
 
                 // Drawn after the text so the button area covers any text that runs under it.
@@ -218,12 +221,15 @@ public partial class ComboBoxFlux : System.Windows.Forms.ComboBox
 
                 // The window DC covers the whole window, and the bitmap is copied unscaled from
                 // its top-left corner.
-                var fromG = System.Drawing.Graphics.FromHdc(hwd);
+                using var fromG = System.Drawing.Graphics.FromHdc(hwd);
                 fromG.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 fromG.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 fromG.DrawImageUnscaled(bm, pointDraw);
-
+                }
+                finally
+                {
                 ReleaseDC(m.HWnd, hwd);
+                }
             }
         }
         catch
