@@ -56,6 +56,9 @@ public partial class ComboBoxM : System.Windows.Forms.ComboBox
     {
         InitializeComponent();
 
+        penNormal.Color = ForeColor;
+        brBackColor.Color = BackColor;
+
         DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 
         SetStyle(System.Windows.Forms.ControlStyles.UserPaint, true);
@@ -154,6 +157,8 @@ public partial class ComboBoxM : System.Windows.Forms.ComboBox
         // are stored but play no part.
         _bHighLight = bHighLight;
         _highLightArray.Clear();
+        foreach (System.Drawing.SolidBrush brush in _highLightColorArray)
+            brush.Dispose();
         _highLightColorArray.Clear();
 
         for (var i = 0; i < indexArray.Length; i++)
@@ -183,6 +188,8 @@ public partial class ComboBoxM : System.Windows.Forms.ComboBox
                 if (hwd == 0)
                     return;
 
+                try
+                {
                 g1.Clear(BackColor);
 
                 // If nothing is selected, only the background and the button appear.
@@ -198,7 +205,7 @@ public partial class ComboBoxM : System.Windows.Forms.ComboBox
                                 g1.DrawString(_strToShow, Font, (System.Drawing.SolidBrush)_highLightColorArray[SelectedIndex],
                                     rc, sf);
                             else
-                                g1.DrawString((string)SelectedItem, Font, (System.Drawing.SolidBrush)_highLightColorArray[SelectedIndex], rc,
+                                g1.DrawString(GetItemText(SelectedItem), Font, (System.Drawing.SolidBrush)_highLightColorArray[SelectedIndex], rc,
                                     sf);
                         }
                         else
@@ -206,11 +213,11 @@ public partial class ComboBoxM : System.Windows.Forms.ComboBox
                             if (_bNotShowSelectIndex)
                                 g1.DrawString(_strToShow, Font, penNormal, rc, sf);
                             else
-                                g1.DrawString((string)SelectedItem, Font, penNormal, rc, sf);
+                                g1.DrawString(GetItemText(SelectedItem), Font, penNormal, rc, sf);
                         }
                     }
                     else
-                        g1.DrawString((string)SelectedItem, Font, penDisable, rc, sf);
+                        g1.DrawString(GetItemText(SelectedItem), Font, penDisable, rc, sf);
                 }
 
                 // Drawn after the text so the button area hides any text running beneath it.
@@ -218,12 +225,15 @@ public partial class ComboBoxM : System.Windows.Forms.ComboBox
 
                 // The window DC spans the whole window, and the bitmap is drawn unscaled from its
                 // top-left corner.
-                var fromG = System.Drawing.Graphics.FromHdc(hwd);
+                using var fromG = System.Drawing.Graphics.FromHdc(hwd);
                 fromG.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 fromG.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                 fromG.DrawImageUnscaled(bm, pointDraw);
-
-                ReleaseDC(m.HWnd, hwd);
+                }
+                finally
+                {
+                    ReleaseDC(m.HWnd, hwd);
+                }
             }
         }
         catch
