@@ -147,7 +147,7 @@ namespace CydeVik
 
         private void comboBoxFlux1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (SelectedIndexChangedEvent != null)
+            if (SelectedIndexChangedEvent != null || !_allowEvent)
             {
                 if(_allowEvent)
                 {
