@@ -148,7 +148,7 @@ namespace CydeVik
 
         private void comboBoxM1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (SelectedIndexChangedEvent != null)
+            if (SelectedIndexChangedEvent != null || !_allowEvent)
             {
                 if(_allowEvent)
                 {
