@@ -134,6 +134,8 @@ namespace CydeVik
                 {
                     components.Dispose();
                 }
+                _brushForeColor.Dispose();
+                _penBoxLine.Dispose();
             }
             base.Dispose(disposing);
         }
