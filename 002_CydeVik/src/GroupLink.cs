@@ -190,12 +190,12 @@ namespace CydeVik
             if (mouseState == State.up)
             {
                 if (_bSelected)
-                    e.Graphics.FillPath(new SolidBrush(colorSelected), rectGraph);
+                    using (SolidBrush brush = new SolidBrush(colorSelected)) e.Graphics.FillPath(brush, rectGraph);
                 else
-                    e.Graphics.FillPath(new SolidBrush(colorNotSelect), rectGraph);
+                    using (SolidBrush brush = new SolidBrush(colorNotSelect)) e.Graphics.FillPath(brush, rectGraph);
             }
             else
-                e.Graphics.FillPath(new SolidBrush(colorClicked), rectGraph);
+                using (SolidBrush brush = new SolidBrush(colorClicked)) e.Graphics.FillPath(brush, rectGraph);
   
         }
         protected override void Dispose(bool disposing)
@@ -206,6 +206,9 @@ namespace CydeVik
                 {
                     components.Dispose();
                 }
+                linePen.Dispose();
+                backLinePen.Dispose();
+                rectGraph.Dispose();
             }
             base.Dispose(disposing);
         }
