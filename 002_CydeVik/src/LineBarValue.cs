@@ -247,7 +247,7 @@ namespace CydeVik
                 path.AddLine(new PointF(endX - radiarR, endY), new PointF(startX + radiarR, endY));
 
                 path.AddArc(startX + 0, endY - 2 * radiarR, 2 * radiarR, 2 * radiarR, 90, 90);
-                path.AddLine(new PointF(startX, endY - radiarR), new PointF(startX, radiarR));
+                path.AddLine(new PointF(startX, endY - radiarR), new PointF(startX, startY + radiarR));
             }
             path.CloseAllFigures();
         }
@@ -278,6 +278,16 @@ namespace CydeVik
                 {
                     components.Dispose();
                 }
+                brOuter.Dispose();
+                brInner.Dispose();
+                brMask.Dispose();
+                brWarm.Dispose();
+                if (backGraph != null)
+                    backGraph.Dispose();
+                if (innerGraph != null)
+                    innerGraph.Dispose();
+                if (maskGrapth != null)
+                    maskGrapth.Dispose();
             }
             base.Dispose(disposing);
         }
