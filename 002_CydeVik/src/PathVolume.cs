@@ -129,6 +129,12 @@ namespace CydeVik
                 {
                     components.Dispose();
                 }
+                for (int a = 0; a < rectNum; a++)
+                {
+                    if (brList[a] != null)
+                        brList[a].Dispose();
+                }
+                brGray.Dispose();
             }
             base.Dispose(disposing);
         }
