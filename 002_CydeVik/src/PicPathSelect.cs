@@ -86,6 +86,7 @@ namespace CydeVik
                 {
                     components.Dispose();
                 }
+                recPen.Dispose();
             }
             base.Dispose(disposing);
         }
