@@ -177,7 +177,7 @@ namespace CydeVik
             }
             else
             {
-                ml = Resources.imgPilotGray;
+                ml = null;
                 ml_hl = false;
             }
 
@@ -191,7 +191,7 @@ namespace CydeVik
             }
             else
             {
-                mr = Resources.imgPilotGray;
+                mr = null;
                 mr_hl = false;
             }
 
@@ -224,15 +224,18 @@ namespace CydeVik
                 }
                 else
                 {
-                    mm = Resources.imgPilotGray;
+                    mm = null;
                     mm_hl = false;
                 }
                 if (mm_hl)
                     g.DrawImage(mm, this.midRect);
+                if (mm != null) mm.Dispose();
             }
 
             // The off-screen Graphics is released before its bitmap is read, and the bitmap is
             // released after the copy.
+            if (ml != null) ml.Dispose();
+            if (mr != null) mr.Dispose();
             g.Dispose();
 
             //Composite
