@@ -26,13 +26,13 @@ namespace CydeVik
         public EQS[] Eqs
         {
             get { //Out Value
-                // Reads back only when mTrackValue holds exactly 31 entries; any other count
-                // yields null.
-                if (mTrackValue.Count != 31)
+                // Reads back only with the 31-band layout, whose mTrackValue holds 34 entries (as
+                // the setter requires); any other count yields null.
+                if (mTrackValue.Count != 34)
                 {
                     return null;
                 }
-                for (int i = 0; i < mTrackValue.Count; i++)
+                for (int i = 0; i < 31; i++)
                 {
                     // Fc is cast to UInt16 and Gain and Q to float, and each read refills and
                     // returns the same mEqs array rather than a new one.
@@ -573,6 +573,7 @@ namespace CydeVik
             // fills the cell.
             int r1 = (int)(lGainBarWidth / 2);//条之间的空白宽度的一半
             int t1 = (int)((oneTrackWidth / 2) - (lGainBarWidth / 2));//增益条左侧偏离一格背景框的偏离距离
+            foreach (GraphicsPath oldPath in mTrackGraph) { oldPath.Dispose(); }
             mTrackGraph.Clear();
             mBackRect.Clear();
             // Clearing here drops every current value, so values have to be set again after any
@@ -864,7 +865,7 @@ namespace CydeVik
                 }
                 circleData temp = mCircleData[trackIndex];
                 temp.cStartY = movY - (int)(oneTrackWidthInt / 2);
-                temp.cEndY = movY + oneTrackWidthInt;
+                temp.cEndY = temp.cStartY + oneTrackWidthInt;
                 mCircleData[trackIndex] = temp;
                 if (trackIndex < FreqNum)
                 {//增益条
@@ -925,9 +926,9 @@ namespace CydeVik
         }
         private void FuncToSendValueEvent()
         {
-            // Copies the first 31 entries, so the gain list must hold at least 31 values; UInt16
+            // Copies the band entries, at most 31, and not the three knob slots after them; UInt16
             // holds the 20..20000 Hz range.
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < 31 && i < FreqNum; i++)
             {
                 mEqs[i].Gain = (float)mTrackValue[i];
                 mEqs[i].Fc = (UInt16)mFreq[i];
@@ -946,7 +947,7 @@ namespace CydeVik
         private void FuncFinalSendValueEvent()
         {
             //最终输出
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < 31 && i < FreqNum; i++)
             {
                 mEqs[i].Gain = (float)mTrackValue[i];
                 mEqs[i].Fc = (UInt16)mFreq[i];
@@ -1184,13 +1185,15 @@ namespace CydeVik
             if (keyData == Keys.Up || keyData == Keys.Down)
             {
                 CalcUpDownKeyValue(keyData, false);
+                return true;
             }
             else if (keyData == Keys.Left || keyData == Keys.Right)
             {
                 CalcLeftRightKey(keyData, false);
+                return true;
             }
             
-            // Arrow keys still go on to base processing after they have been applied.
+            // Other keys go on to base processing.
             return base.ProcessCmdKey(ref msg, keyData);
         }
         #endregion
@@ -1206,7 +1209,7 @@ namespace CydeVik
             // Parent.BackColor is read here, so the control must be hosted in a parent before it
             // paints.
             g.Clear(this.Parent.BackColor);
-            g.DrawImage(Resources.eq_trackBack, this.ClientRectangle);
+            using (Image img = Resources.eq_trackBack) g.DrawImage(img, this.ClientRectangle);
             
             StringFormat strFor = new StringFormat();
             strFor.LineAlignment = StringAlignment.Near;
@@ -1235,11 +1238,11 @@ namespace CydeVik
                     {
                         if (i == FreqIndex)
                         {
-                            g.DrawImage(Resources.circle_click, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY,this.oneTrackWidthInt,this.oneTrackWidthInt);
+                            using (Image img = Resources.circle_click) g.DrawImage(img, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY,this.oneTrackWidthInt,this.oneTrackWidthInt);
                         }
                         else
                         {
-                            g.DrawImage(Resources.circle, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
+                            using (Image img = Resources.circle) g.DrawImage(img, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
                         }
                     }
                     else
@@ -1248,11 +1251,11 @@ namespace CydeVik
                         {
                             if (i == this.trackIndex)
                             {
-                                g.DrawImage(Resources.circle_click, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
+                                using (Image img = Resources.circle_click) g.DrawImage(img, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
                             }
                             else
                             {
-                                g.DrawImage(Resources.circle, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
+                                using (Image img = Resources.circle) g.DrawImage(img, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
                             }
                         }
                         // The right-hand gain knob is highlighted whenever neither the Q nor the
@@ -1262,18 +1265,18 @@ namespace CydeVik
                         {//右侧增益条
                             if (trackIndex == FreqNum || trackIndex == (FreqNum+1))
                             {
-                                g.DrawImage(Resources.circle, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
+                                using (Image img = Resources.circle) g.DrawImage(img, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
                             }
                             else
                             {
-                                g.DrawImage(Resources.circle_click, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
+                                using (Image img = Resources.circle_click) g.DrawImage(img, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
                             }
                         }
                     }
                 }
                 else
                 {
-                    g.DrawImage(Resources.circle, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
+                    using (Image img = Resources.circle) g.DrawImage(img, this.mCircleData[i].cStartX, this.mCircleData[i].cStartY, this.oneTrackWidthInt, this.oneTrackWidthInt);
                 }
                 // Bands show their frequency below the track and their gain above it with one
                 // decimal; the three right-hand knobs show the selected band's Q, its frequency in
@@ -1281,24 +1284,24 @@ namespace CydeVik
                 if (i < FreqNum)
                 {//Freq在底部
                     Rectangle botRect = new Rectangle(mCircleData[i].cStartX, this.Height - _bottomHigh, 2 * FreqWInt, _bottomHigh);
-                    g.DrawString(getFreqString(mFreq[i]), this.Font, new SolidBrush(Color.White), botRect, strFor);
+                    g.DrawString(getFreqString(mFreq[i]), this.Font, Brushes.White, botRect, strFor);
                     Rectangle topRect = new Rectangle(mCircleData[i].cStartX, this._topHigh/3, 2 * FreqWInt, this._topHigh);
-                    g.DrawString(mTrackValue[i].ToString("0.0"), this.Font, new SolidBrush(Color.White), topRect, strFor);
+                    g.DrawString(mTrackValue[i].ToString("0.0"), this.Font, Brushes.White, topRect, strFor);
                 }
                 else if (i == FreqNum)
                 {//qQvalue
                     Rectangle topRect = new Rectangle(mCircleData[i].cStartX, this._topHigh / 3, 2 * FreqWInt, this._topHigh);
-                    g.DrawString(mQ[FreqIndex].ToString("0.0"), this.Font, new SolidBrush(Color.White), topRect, strFor);
+                    g.DrawString(mQ[FreqIndex].ToString("0.0"), this.Font, Brushes.White, topRect, strFor);
                 }
                 else if (i == (FreqNum + 1))
                 {//qFreq
                     Rectangle topRect = new Rectangle(mCircleData[i].cStartX, this._topHigh / 3, 2 * FreqWInt, this._topHigh);
-                    g.DrawString(mFreq[FreqIndex].ToString(), this.Font, new SolidBrush(Color.White), topRect, strFor);
+                    g.DrawString(mFreq[FreqIndex].ToString(), this.Font, Brushes.White, topRect, strFor);
                 }
                 else if (i == (FreqNum + 2))
                 {//q增益
                     Rectangle topRect = new Rectangle(mCircleData[i].cStartX, this._topHigh / 3, 2 * FreqWInt, this._topHigh);
-                    g.DrawString(mTrackValue[FreqIndex].ToString("0.0"), this.Font, new SolidBrush(Color.White), topRect, strFor);
+                    g.DrawString(mTrackValue[FreqIndex].ToString("0.0"), this.Font, Brushes.White, topRect, strFor);
                 }
             }
             g.Dispose();
@@ -1306,6 +1309,7 @@ namespace CydeVik
             e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
             // Drawn unscaled at the origin, since the bitmap already matches the control size.
             e.Graphics.DrawImageUnscaled(canvas, new Point(0, 0));
+            canvas.Dispose();
         }
     }
 }
