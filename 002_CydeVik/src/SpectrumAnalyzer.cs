@@ -85,7 +85,9 @@ namespace CydeVik {
             // All 31 bands start enabled at 0 dB gain, so they leave the curve flat until real
             // settings arrive; both pass-band filters start disabled.
             mEq = new EQS[31];
+            mMissEq = new EQS[31];
             for (int i = 0; i < 31; ++i) {
+                mMissEq[i] = new EQS();
                 mEq[i] = new EQS();
                 mEq[i].Gain = 0;
                 mEq[i].Q = (float)4.3;
@@ -93,7 +95,9 @@ namespace CydeVik {
                 mEq[i].Enable = true;
             }
             mHlps = new HLPS[2];
+            mMissHlps = new HLPS[2];
             for (int i = 0; i < 2; ++i) {
+                mMissHlps[i] = new HLPS();
                 mHlps[i] = new HLPS();
                 mHlps[i].Enable = false;
             }
@@ -239,23 +243,28 @@ namespace CydeVik {
 
         Bitmap bitmapStore = null;
         Graphics graphStore = null;
+        private readonly object imgLock = new object();
 
         //重新计算保存图像的大小
         private void ReCalcImageSize() {
             // Runs only on CalcThread, so the old bitmaps are never freed while that thread draws
             // into them. Both bitmaps match the control size because OnPaint draws them unscaled.
             bReSizeImage = false;
-            if (bitmap != null) bitmap.Dispose();
-            if (bitmapStore != null) bitmapStore.Dispose();
-            if (graph != null) graph.Dispose();
-            if (graphStore != null) graphStore.Dispose();
-            bitmap = new Bitmap(Width, Height);
-            bitmapStore = new Bitmap(Width, Height);
-            graph = Graphics.FromImage(bitmap);
-            graphStore = Graphics.FromImage(bitmapStore);
+            int w = Width, h = Height;
+            if (w <= 0 || h <= 0) return;
+            lock (imgLock) {
+                if (bitmap != null) bitmap.Dispose();
+                if (bitmapStore != null) bitmapStore.Dispose();
+                if (graph != null) graph.Dispose();
+                if (graphStore != null) graphStore.Dispose();
+                bitmap = new Bitmap(w, h);
+                bitmapStore = new Bitmap(w, h);
+                graph = Graphics.FromImage(bitmap);
+                graphStore = Graphics.FromImage(bitmapStore);
 
-            graph.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            graph.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+                graph.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                graph.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+            }
             bNewEq = true;
         }
 
@@ -268,11 +277,17 @@ namespace CydeVik {
             while (!bTextCalcThread) {
                 if (bNewEq || bMissEq) {
                     if (mEq == null || mHlps == null || graph == null) {
+                        if (bReSizeImage) {
+                            ReCalcImageSize();
+                        }
+                        Thread.Sleep(10);
                         continue;
                     }
                     // While this is set, OnPaint shows bitmapStore, the last complete frame, and
                     // not the half-drawn bitmap.
-                    bUpdateImg = true;
+                    lock (imgLock) {
+                        bUpdateImg = true;
+                    }
                     // Parked settings are loaded only when no newer direct change is pending, so
                     // the live arrays always hold the latest settings that were accepted.
                     if (!bNewEq) {
@@ -289,8 +304,10 @@ namespace CydeVik {
                     // bitmapStore is refreshed only after the drawing is complete, so it never
                     // holds a partial frame.
                     if (!bPainting){
-                        graphStore.Clear(BackColor);
-                        graphStore.DrawImage(bitmap, new Point(0, 0));
+                        lock (imgLock) {
+                            graphStore.Clear(BackColor);
+                            graphStore.DrawImage(bitmap, new Point(0, 0));
+                        }
                     }
                     bUpdateImg = false;
                 }
@@ -302,6 +319,8 @@ namespace CydeVik {
 
             if (bitmap != null) bitmap.Dispose();
             if (graph != null) graph.Dispose();
+            if (bitmapStore != null) bitmapStore.Dispose();
+            if (graphStore != null) graphStore.Dispose();
 
         }
 
@@ -317,6 +336,7 @@ namespace CydeVik {
                 StaticFunc.CopyHlpsTo(hlps, mMissHlps);
                 return;
             }
+            bMissEq = false;
             StaticFunc.CopyEqs(eq, mEq);
             StaticFunc.CopyHlpsTo(hlps, mHlps);
 
@@ -390,12 +410,16 @@ namespace CydeVik {
                 LineData ln = mBoldLine[i];
                 g.DrawLine(boldGridPen, ln.psX, ln.psY, ln.peX, ln.peY);
             }
+            gridPen.Dispose();
+            boldGridPen.Dispose();
         }
         private void PlotAxisLabe(Graphics g) {
+            SolidBrush textBrush = new SolidBrush(ForeColor);
             for (int i = 0; i < mText.Count; ++i) {
                 TextData td = mText[i];
-                g.DrawString(td.strShow, Font, new SolidBrush(ForeColor), td.pX, td.pY);
+                g.DrawString(td.strShow, Font, textBrush, td.pX, td.pY);
             }
+            textBrush.Dispose();
 
         }
 
@@ -426,10 +450,12 @@ namespace CydeVik {
         protected override void OnPaint(PaintEventArgs e) {
             e.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-            if (bUpdateImg && bitmapStore != null) {
-                e.Graphics.DrawImageUnscaled(bitmapStore, new Point(0, 0));
-            } else if (bitmap != null) {
-                e.Graphics.DrawImageUnscaled(bitmap, new Point(0, 0));
+            lock (imgLock) {
+                if (bUpdateImg && bitmapStore != null) {
+                    e.Graphics.DrawImageUnscaled(bitmapStore, new Point(0, 0));
+                } else if (bitmap != null) {
+                    e.Graphics.DrawImageUnscaled(bitmap, new Point(0, 0));
+                }
             }
             bPainting = false;
         }
