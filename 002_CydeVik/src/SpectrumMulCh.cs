@@ -176,10 +176,10 @@ namespace CydeVik {
                 else if (mCountLine < 100000)
                     mCountLine += 10000;
             }
-            // The integer division runs before the value is stored as a double. With specHigh 300,
+            // The division is done in floating point so the grid spans the full height. With specHigh 300,
             // interY is 50, the five inner lines sit 50 to 250 px below the top, and each division
             // is 10 dB.
-            interY = specHigh / 6;
+            interY = specHigh / 6.0;
             mBoldLine.Add(new LineData(LeftWidth, topHigh, this.Width - rightWidth, topHigh));
             mBoldLine.Add(new LineData(LeftWidth, this.Height - bottomHigh, this.Width - rightWidth, this.Height - bottomHigh));
 
@@ -356,6 +356,14 @@ namespace CydeVik {
         protected override void Dispose(bool disposing) {
             if (disposing && components != null) {
                 components.Dispose();
+            }
+            if (disposing) {
+                for (int i = 0; i < 17; ++i) { penAllCh[i].Dispose(); pathAllCh[i].Dispose(); }
+                penEqSum.Dispose();
+                pathEqSum.Dispose();
+                mGridPen.Dispose();
+                mGridPenBold.Dispose();
+                mAxisBrush.Dispose();
             }
             base.Dispose(disposing);
         }
