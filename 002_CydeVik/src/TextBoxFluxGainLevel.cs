@@ -10,6 +10,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace CydeVik
 {
@@ -80,7 +81,7 @@ namespace CydeVik
 				{
 					_gainValue = value;
 				}
-				textBox1.Text = _gainValue.ToString("F1");
+				textBox1.Text = _gainValue.ToString("F1", CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -270,6 +271,12 @@ namespace CydeVik
 
 		private void textBox1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
+			double shown;
+			if ((e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
+				&& double.TryParse(textBox1.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out shown))
+			{
+				_gainValue = shown;
+			}
 			if (e.KeyCode == Keys.Return)
 			{
 				getRightValueAndSendEvent(true);
@@ -301,7 +308,7 @@ namespace CydeVik
 		{
 			try
 			{
-				_gainValue = Convert.ToDouble(textBox1.Text);
+				_gainValue = Convert.ToDouble(textBox1.Text, CultureInfo.InvariantCulture);
 				if (_gainValue > _maxValue)
 				{
 					_gainValue = _maxValue;
@@ -310,7 +317,7 @@ namespace CydeVik
 				{
 					_gainValue = _minValue;
 				}
-				textBox1.Text = _gainValue.ToString("F1");
+				textBox1.Text = _gainValue.ToString("F1", CultureInfo.InvariantCulture);
 			}
 			catch
 			{
