@@ -165,8 +165,8 @@ namespace CydeVik
         }
 
         /// <summary>
-        /// A click on the control's own area focuses the inner box and selects its text, and raises
-        /// Click only if the box was not already focused.
+        /// A click on the control's own area focuses the inner box and selects its text if the box
+        /// was not already focused.
         /// </summary>
         private void TextBoxMp6xFreq_Click(object sender, System.EventArgs e)
         {
@@ -178,7 +178,6 @@ namespace CydeVik
             {
                 textBoxInt1.Focus();
                 textBoxInt1.SelectAll();
-                OnClick(e);
             }
         }
 
@@ -219,9 +218,9 @@ namespace CydeVik
             }
             catch
             {
-                // Text that is empty, non-numeric or outside the Int32 range falls back to the
-                // inner box's MinValue, and the text is left as typed.
-                _setValue = textBoxInt1.MinValue;
+                // Text that is empty, non-numeric or outside the Int32 range falls back to
+                // MinValue, and the text is left as typed.
+                _setValue = _minValue;
             }
 
             if (ValueEditedEndEvent != null)
@@ -242,6 +241,12 @@ namespace CydeVik
 
         private void textBoxInt1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
+            int shown;
+            if ((e.KeyCode == System.Windows.Forms.Keys.Up || e.KeyCode == System.Windows.Forms.Keys.Down)
+                && int.TryParse(textBoxInt1.Text, out shown))
+            {
+                _setValue = shown;
+            }
             if (e.KeyCode == System.Windows.Forms.Keys.Return)
             {
                 getRightValueAndSendEvent(true);
