@@ -9,6 +9,7 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace CydeVik
@@ -217,7 +218,7 @@ namespace CydeVik
 			switch (_delayTypeMp6x)
 			{
 				case DelayType.DelayType_ms:
-					textBox1.Text = _delayValue.ToString("F1");
+					textBox1.Text = _delayValue.ToString("F1", CultureInfo.InvariantCulture);
 					break;
 				case DelayType.DelayType_cm:
 					{
@@ -260,10 +261,16 @@ namespace CydeVik
 
 		/// <summary>
 		/// Steps by one shown unit (0.1 ms, 1 cm or 1 in) starting from the current text rather
-		/// than _delayValue, then clamps and redraws. No event is raised.
+		/// than _delayValue (text that is not a number is first redrawn from _delayValue), then
+		/// clamps and redraws. No event is raised.
 		/// </summary>
 		public void DelayValueAddOrSub(bool bAdd)
 		{
+			double parsedText;
+			if (!double.TryParse(textBox1.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedText))
+			{
+				SetTextShow();
+			}
 			switch (_delayTypeMp6x)
 			{
 				case DelayType.DelayType_cm:
@@ -298,7 +305,7 @@ namespace CydeVik
 					break;
 				default:
 					{
-						_delayValue = Convert.ToDouble(textBox1.Text);
+						_delayValue = Convert.ToDouble(textBox1.Text, CultureInfo.InvariantCulture);
 						if (bAdd)
 						{
 							_delayValue += 0.1;
@@ -371,7 +378,6 @@ namespace CydeVik
 
 					textBox1.Focus();
 					textBox1.SelectAll();
-					this.OnClick(e);
 				}
 			}
 		}
@@ -446,7 +452,8 @@ namespace CydeVik
 		/// <summary>
 		/// Parses the text in the current unit, converts it to milliseconds and clamps it. For
 		/// example, 300000 cm becomes about 8823.5 ms and is cut to 8500 ms. Empty or unparsable
-		/// text sets the value to 0, after which the text is redrawn and the event raised. Returns
+		/// text sets the value to 0, or to MinDelay if that is higher, after which the text is
+		/// redrawn and the event raised. Returns
 		/// without raising anything while disabled.
 		/// </summary>
 		private void getRightValueAndSendEvent(bool sendToDsp)
@@ -469,7 +476,7 @@ namespace CydeVik
 				}
 				else
 				{
-					_delayValue = Convert.ToDouble(textBox1.Text);
+					_delayValue = Convert.ToDouble(textBox1.Text, CultureInfo.InvariantCulture);
 				}
 				if (_delayValue > _maxDelay)
 				{
@@ -482,7 +489,7 @@ namespace CydeVik
 			}
 			catch
 			{
-				_delayValue = 0;
+				_delayValue = Math.Max(0, _minDelay);
 			}
 			SetTextShow();
 			if (ValueEditedEndEvent != null)
@@ -588,7 +595,7 @@ namespace CydeVik
 		public static double Func_INtoMS(int inIN)
 		{
 			double speed = 13385.8267716;
-			return inIN * 1000 / speed;
+			return inIN * 1000.0 / speed;
 		}
 
 
