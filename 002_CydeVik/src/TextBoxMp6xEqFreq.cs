@@ -192,13 +192,13 @@ namespace CydeVik
 		}
 
 		/// <summary>
-		/// Keeps the text and the Hz label in the control's ForeColor.
+		/// Keeps the text and, while enabled, the Hz label in the control's ForeColor.
 		/// </summary>
 		protected override void OnForeColorChanged(System.EventArgs e)
 		{
 			base.OnForeColorChanged(e);
 			textBoxInt1.ForeColor = this.ForeColor;
-			this.label1.ForeColor = this.ForeColor;
+			this.label1.ForeColor = _enable ? this.ForeColor : _disableColor;
 			// Keeps TextColor reporting the colour actually in use.
 			_textColor = this.ForeColor;
 		}
@@ -244,11 +244,16 @@ namespace CydeVik
 		}
 
 		/// <summary>
-		/// Arrow steps start from the last committed _freqValue, not from uncommitted text. At
+		/// Arrow steps start from the shown text when it is a number, else from _freqValue. At
 		/// 20000 the up arrow writes 20001, which the commit clamps back to 20000.
 		/// </summary>
 		private void textBoxInt1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
+			int shown;
+			if ((e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) && int.TryParse(textBoxInt1.Text, out shown))
+			{
+				_freqValue = shown;
+			}
 			if (e.KeyCode == Keys.Return)
 			{
 				getRightValueAndSendEvent(true);
