@@ -9,6 +9,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace CydeVik
@@ -98,7 +99,7 @@ namespace CydeVik
                 _groupValue = value;
                 // Shows the value with one decimal, e.g. -3 becomes "-3.0", without clamping or
                 // raising the event.
-                this.textBox1.Text = _groupValue.ToString("F1");
+                this.textBox1.Text = _groupValue.ToString("F1", CultureInfo.InvariantCulture);
             }
         }
 
@@ -174,7 +175,10 @@ namespace CydeVik
         {
             base.OnForeColorChanged(e);
             this.textBox1.ForeColor = this.ForeColor;
-            this.label1.ForeColor = this.ForeColor;
+            if (_enable)
+            {
+                this.label1.ForeColor = this.ForeColor;
+            }
         }
 
         protected override CreateParams CreateParams
@@ -192,9 +196,9 @@ namespace CydeVik
         {
             try
             {
-                // Parses with the current culture's number format; an empty box or a lone "-"
+                // Parses with the invariant number format; an empty box or a lone "-"
                 // throws and falls back to 0 in the catch, which skips the range check.
-                _groupValue = Convert.ToDouble(this.textBox1.Text);
+                _groupValue = Convert.ToDouble(this.textBox1.Text, CultureInfo.InvariantCulture);
 
                 // With the default limits, "7.3" clamps to 6 and "-9" clamps to -6.
                 if (_groupValue > _maxValue)
@@ -211,7 +215,7 @@ namespace CydeVik
                 _groupValue = 0;
             }
 
-            this.textBox1.Text = _groupValue.ToString("F1");
+            this.textBox1.Text = _groupValue.ToString("F1", CultureInfo.InvariantCulture);
 
             // Raised on every commit, whether or not the value changed.
             if (ValueEditedEndEvent != null)
@@ -222,11 +226,17 @@ namespace CydeVik
 
         /// <summary>
         /// Enter commits and leaves the box focused with its text selected for the next entry. Up
-        /// and Down step from the stored value, not from the typed text, so unsaved typing is
-        /// dropped: with 5.0 stored and "5.95" typed, Up gives 5.1.
+        /// and Down step from the typed text when it is a number, else from the stored value:
+        /// with 5.0 stored and "5.5" typed, Up gives 5.6.
         /// </summary>
         private void textBoxInt_KeyDown(Object sender, KeyEventArgs e)
         {
+            double shown;
+            if ((e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
+                && double.TryParse(textBox1.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out shown))
+            {
+                _groupValue = shown;
+            }
             if (e.KeyCode == Keys.Enter)
             {
                 getRightValueAndSendEvent(true);
@@ -238,7 +248,7 @@ namespace CydeVik
                 _groupValue += 0.1;
                 // Full-precision text is written first because the commit reads the value back
                 // from the box.
-                this.textBox1.Text = _groupValue.ToString();
+                this.textBox1.Text = _groupValue.ToString(CultureInfo.InvariantCulture);
                 // Held keys repeat KeyDown, so each repeat clamps and reports; at 5.9 with a
                 // maximum of 6, two presses give 6.0 and then 6.1, which is clamped back to 6.0.
                 getRightValueAndSendEvent(false);
@@ -246,7 +256,7 @@ namespace CydeVik
             else if (e.KeyCode == Keys.Down)
             {
                 _groupValue -= 0.1;
-                this.textBox1.Text = _groupValue.ToString();
+                this.textBox1.Text = _groupValue.ToString(CultureInfo.InvariantCulture);
                 getRightValueAndSendEvent(false);
             }
         }
