@@ -47,6 +47,7 @@ namespace CydeVik
             }
         }
 
+        private bool _groupTextBoxEnable = true;
         /// <summary>
         /// Write-only. Disabling also grays the percent label next to the group box, and enabling
         /// restores that label to the control's ForeColor.
@@ -55,6 +56,7 @@ namespace CydeVik
         {
             set
             {
+               _groupTextBoxEnable = value;
                textBoxInt_Group.Enabled = value;
                label1ColorEnable(value);
             }
@@ -112,7 +114,7 @@ namespace CydeVik
 
             textBoxInt_Group.ForeColor = ForeColor;
             textBoxInt_All.ForeColor = ForeColor;
-            label1.ForeColor = ForeColor;
+            label1ColorEnable(_groupTextBoxEnable);
             label2.ForeColor = ForeColor;
 
         }
