@@ -361,16 +361,16 @@ namespace CydeVik
             {
                 isBlockDown = true;
                 _value += _miniInter;
-                ChangeTrackByValue();
                 ChangeValues(false);
+                ChangeTrackByValue();
                 return true;
             }
             else if (keyData==Keys.Down)
             {
                 isBlockDown = true;
                 _value -= _miniInter;
-                ChangeTrackByValue();
                 ChangeValues(false);
+                ChangeTrackByValue();
                 return true;
             }
             else
@@ -466,9 +466,11 @@ namespace CydeVik
 
             //加亮的白色小横条，离开焦点
             if(Focused)
-            e.Graphics.DrawImage(CydeVik.Properties.Resources.Flux_TrackClicked, btnMoveBlock);
+            using (Image img = CydeVik.Properties.Resources.Flux_TrackClicked)
+            e.Graphics.DrawImage(img, btnMoveBlock);
             else
-            e.Graphics.DrawImage(CydeVik.Properties.Resources.Flux_TrackUnClicked, btnMoveBlock);
+            using (Image img = CydeVik.Properties.Resources.Flux_TrackUnClicked)
+            e.Graphics.DrawImage(img, btnMoveBlock);
 
         }
 
