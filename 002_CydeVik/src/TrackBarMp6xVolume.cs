@@ -350,8 +350,8 @@ namespace CydeVik
             {
                 isBlockDown = true;
                 _value += _miniInter;
-                ChangeTrackByValue();
                 ChangeValues(false);
+                ChangeTrackByValue();
                 return true;
             }
 
@@ -359,8 +359,8 @@ namespace CydeVik
             {
                 isBlockDown = true;
                 _value -= _miniInter;
-                ChangeTrackByValue();
                 ChangeValues(false);
+                ChangeTrackByValue();
                 return true;
             }
 
@@ -426,6 +426,22 @@ namespace CydeVik
             }
 			
 		}
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                sBrushBack.Dispose();
+                sBrushBlock.Dispose();
+                penBlock.Dispose();
+                sBrushWarm.Dispose();
+                penBlockClicked.Dispose();
+                sBrushDisable.Dispose();
+                sBrushClicked.Dispose();
+                sBrushNotSelected.Dispose();
+            }
+            base.Dispose(disposing);
+        }
 
         /// <summary>
         /// Clears a style bit from the window style built by the base class; this applies when the
