@@ -266,6 +266,13 @@ namespace CydeVik
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _sbProcess.Dispose();
+                sfCenter.Dispose();
+                sfLeft.Dispose();
+                sfRight.Dispose();
+            }
             base.Dispose(disposing);
         }
 
