@@ -29,8 +29,8 @@ namespace CydeVik
         private GraphicsPath Slider2AfterGraph;
 
         /// <summary>
-        /// Pixels per value unit on the linear scale, equal to trackLineWidth divided by (range /
-        /// step); a 200 px track, a range of 0 to 100 and step 1 give 2.
+        /// Pixels per value unit on the linear scale, equal to trackLineWidth divided by the
+        /// range; a 200 px track and a range of 0 to 100 give 2.
         /// </summary>
         private double pointToStepNormal = 1;
         /// <summary>
@@ -95,8 +95,8 @@ namespace CydeVik
         /// </summary>
         private int blockRightBorder;
         /// <summary>
-        /// Pixel span that a thumb's left edge can travel, Width minus the thumb width; only
-        /// InitialConrol assigns it, so ratios computed before the control is created use zero.
+        /// Pixel span that a thumb's left edge can travel, Width minus the thumb width; OnResize
+        /// and InitialConrol assign it.
         /// </summary>
         private int trackLineWidth;
 
@@ -112,6 +112,8 @@ namespace CydeVik
         /// </summary>
         private double lastTrackValue = 0;
         private double lastTrackValue2 = 0;
+        private bool trackValueAssigned = false;
+        private bool trackValue2Assigned = false;
         private ValueStatus valueChangeStatus = ValueStatus.None;
         private ValueStatus valueChangeStatus2 = ValueStatus.None;
         /// <summary>
@@ -277,8 +279,8 @@ namespace CydeVik
         private void TrackValueValidCheck(double inValue)
         {         
                 // Clamps into [minValue, maxValue]; then, with two thumbs, a value reaching or
-                // passing thumb 2 is reset to minValue rather than stopped just below it, so with
-                // thumb 2 at 500 an input of 600 becomes minValue.
+                // passing thumb 2 keeps the previous value when that lies below thumb 2, so with
+                // thumb 2 at 500 an input of 600 leaves thumb 1 where it was.
                 if (inValue > maxValue)
                 {
                     trackValue = maxValue;
@@ -296,7 +298,7 @@ namespace CydeVik
                 {
                     if (trackValue >= trackValue2)
                     {
-                        trackValue = minValue;
+                        trackValue = (lastTrackValue >= minValue && lastTrackValue < trackValue2) ? lastTrackValue : minValue;
                     }
                 }
         }
@@ -316,6 +318,7 @@ namespace CydeVik
                 // TrackValueMove also records it as lastTrackValue.
                 TrackValueValidCheck(value);
                 TrackValueMove();
+                trackValueAssigned = true;
             }
         }
 
@@ -323,7 +326,8 @@ namespace CydeVik
         {
             
                 // Clamps like TrackValueValidCheck, but the ordering test runs whatever SliderNum
-                // is: a value at or below thumb 1 jumps to maxValue.
+                // is: a value at or below thumb 1 keeps the previous value when that lies above
+                // thumb 1, and otherwise jumps to maxValue.
                 if (inValue > maxValue)
                 {
                     trackValue2 = maxValue;
@@ -339,7 +343,7 @@ namespace CydeVik
 
                 if (trackValue2 <= trackValue)
                 {
-                    trackValue2 = maxValue;
+                    trackValue2 = (lastTrackValue2 > trackValue && lastTrackValue2 <= maxValue) ? lastTrackValue2 : maxValue;
                 }            
         }
 
@@ -353,6 +357,7 @@ namespace CydeVik
             {
                 Track2ValueValidCheck(value);
                 TrackValueMove2();
+                trackValue2Assigned = true;
             }
         }
 
@@ -551,7 +556,8 @@ namespace CydeVik
                         isTrack1 = true;
                 }
 
-                if (e.X >= btnMoveBlock2.X
+                if (sliderNum == 2
+                    && e.X >= btnMoveBlock2.X
                     && e.X <= btnMoveBlock2.X + btnMoveBlock2.Width
                     && e.Y >= btnMoveBlock2.Y
                     && e.Y <= btnMoveBlock2.Y + btnMoveBlock2.Height)
@@ -665,8 +671,18 @@ namespace CydeVik
             disableRect = new Rectangle(0, 0, Width, Height);
             enableRect = new Rectangle(0, 0, Width, Height);
 
+            // Thumb size, right border and travel follow the current size, as in InitialConrol.
+            btnMoveBlockSize = new Size((int)(Height * 1.0), (int)(Height * 1.0));
+            btnMoveBlock.Size = btnMoveBlockSize;
+            btnMoveBlock2.Size = btnMoveBlockSize;
+            blockRightBorder = this.Width - btnMoveBlockSize.Width;
+            trackLineWidth = Width - btnMoveBlockSize.Width;
+
             // The paths are rebuilt on every resize; backGraph is the full-width rounded bar used
             // both as the background and as the disabled fill.
+            if (backGraph != null) backGraph.Dispose();
+            if (EnableGraph != null) EnableGraph.Dispose();
+            if (Slider2AfterGraph != null) Slider2AfterGraph.Dispose();
             backGraph = new GraphicsPath();
             EnableGraph = new GraphicsPath();
             Slider2AfterGraph = new GraphicsPath();
@@ -689,8 +705,15 @@ namespace CydeVik
             //enableGraph            
                 ReDrawPath();            
 
-            // Recomputes the ratios with the stored trackLineWidth, which only InitialConrol sets.
+            // Recomputes the ratios with the trackLineWidth set above.
             GetLengthToStep();
+
+            // Thumbs are placed again from their values on the resized track.
+            if (Created)
+            {
+                TrackValueMove();
+                TrackValueMove2();
+            }
         }
         #endregion
 
@@ -853,7 +876,7 @@ namespace CydeVik
 
                 // For 20 to 20000, step 1 and 200 px this gives 200 / 30, about 6.67 pixels per
                 // log unit.
-                pointToStepFreq = trackLineWidth / (((maxLog - minLog) / step) * 1);
+                pointToStepFreq = trackLineWidth / (maxLog - minLog);
 
                 // The midpoint halfway between the logs is turned back into a value and truncated,
                 // so 20 to 20000 gives 10^2.80, about 632.
@@ -867,8 +890,8 @@ namespace CydeVik
                     return;
                 }
 
-                // For 0 to 100, step 2 and 200 px this gives 200 / 50 = 4 pixels per unit.
-                pointToStepNormal = trackLineWidth / (((maxValue - minValue) / step) * 1);
+                // For 0 to 100 and 200 px this gives 200 / 100 = 2 pixels per unit.
+                pointToStepNormal = trackLineWidth / (maxValue - minValue);
 
                 // This is half the range width and is not offset by minValue.
                 halfValue = (maxValue - minValue)/2;
@@ -906,11 +929,13 @@ namespace CydeVik
             // track overall length = current width - button width
             trackLineWidth = Width - btnMoveBlockSize.Width;
 
-            // Both values are reset to the range ends without validation; the thumbs keep the
-            // border positions set above, which match minValue and MaxValue on the linear scale
-            // when step is 1.
-            trackValue = minValue;
-            trackValue2 = MaxValue;
+            // Values not assigned at run time before creation are reset to the range ends without
+            // validation; their thumbs keep the border positions set above, which match minValue
+            // and MaxValue on the linear scale.
+            if (DesignMode || !trackValueAssigned)
+                trackValue = minValue;
+            if (DesignMode || !trackValue2Assigned)
+                trackValue2 = MaxValue;
 
             //Draw the path
             if (!DesignMode)
@@ -922,6 +947,15 @@ namespace CydeVik
 
             // The ratios come last because they need the trackLineWidth set above.
             GetLengthToStep();
+
+            // Values assigned before creation are placed on the track now that the ratios are known.
+            if (!DesignMode)
+            {
+                if (trackValueAssigned)
+                    TrackValueMove();
+                if (trackValue2Assigned)
+                    TrackValueMove2();
+            }
         }
 
         protected override void OnLostFocus(EventArgs e)
@@ -946,6 +980,8 @@ namespace CydeVik
                 value = trackValue;
             }
 
+            double previous = value;
+
             if (bFinal == false)
             {
                 if (keyData == Keys.Left) { value--; }
@@ -964,7 +1000,10 @@ namespace CydeVik
                 if (bFinal)
                     FuncFinalChangeValues2();
                 else
+                {
+                    lastTrackValue2 = previous;
                     ChangeValues2();
+                }
             }
             else
             {
@@ -972,7 +1011,10 @@ namespace CydeVik
                 if (bFinal)
                     FuncFinalChangeValues1();
                 else
+                {
+                    lastTrackValue = previous;
                     ChangeValues();
+                }
             }
         }
 
@@ -995,7 +1037,7 @@ namespace CydeVik
                 case Keys.Left:
                 case Keys.Right:
                     CalcValue(keyData, false);
-                    break;
+                    return true;
                 default:
                     return false;
             }
@@ -1063,10 +1105,12 @@ namespace CydeVik
                 bKeyEvent = false;
                 if (isSlider2)
                 {
+                    imgsliderB.Dispose();
                     imgsliderB = CydeVik.Properties.Resources.circle_click;
                 }
                 else
                 {
+                    imgsliderA.Dispose();
                     imgsliderA = CydeVik.Properties.Resources.circle_click;
                 }
             }
@@ -1089,6 +1133,9 @@ namespace CydeVik
                     e.Graphics.DrawImage(imgsliderA, btnMoveBlock.X, btnMoveBlock.Y, btnMoveBlockSize.Width, btnMoveBlockSize.Height);
                 }
             }
+
+            imgsliderA.Dispose();
+            imgsliderB.Dispose();
         }
     }
 }
