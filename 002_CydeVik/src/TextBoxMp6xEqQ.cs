@@ -182,6 +182,12 @@ namespace CydeVik
 
 		private void textBox1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
+			double shown;
+			if ((e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
+				&& double.TryParse(textBox1.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out shown))
+			{
+				_qValue = shown;
+			}
 			if (e.KeyCode == Keys.Return)
 			{
 				getRightValueAndSendEvent(true);

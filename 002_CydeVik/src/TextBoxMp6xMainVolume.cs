@@ -155,13 +155,18 @@ namespace CydeVik
 
         private void textBoxInt_KeyDown(Object sender, KeyEventArgs e)
         {
+            int shown;
+            if ((e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) && int.TryParse(textBoxInt1.Text, out shown))
+            {
+                _percentValueAll = shown;
+            }
             if (e.KeyCode == Keys.Enter)
             {
                 getRightValueAndSendEvent(true);
             }
             else if (e.KeyCode == Keys.Up)
             {
-                // Steps from the stored value, not from unsaved typing. At 100, Up shows 101, and
+                // Steps from the shown text when it is a number. At 100, Up shows 101, and
                 // the commit clamps it back to 100 and still reports it with sendToDsp false.
                 _percentValueAll += 1;
                 this.textBoxInt1.Text = _percentValueAll.ToString();

@@ -244,11 +244,16 @@ namespace CydeVik
         /// <summary>
         /// Up and Down only move the field and the text, with no clamping or report, so a held key
         /// can pass the limits: 99 held up shows 100, 101, 102. The release in textBoxInt1_KeyUp
-        /// then clamps to 100 and reports once. Steps start from the stored value, not from unsaved
-        /// typing.
+        /// then clamps to 100 and reports once. Steps start from the shown text when it is a number,
+        /// so unsaved typing counts.
         /// </summary>
         private void textBoxInt_KeyDown(Object sender, KeyEventArgs e)
         {
+            int shown;
+            if ((e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) && int.TryParse(textBoxInt1.Text, out shown))
+            {
+                _percentValueAll = shown;
+            }
             if (e.KeyCode == Keys.Enter)
             {
                 getRightValueAndSendEvent(true);
