@@ -312,7 +312,8 @@ namespace DP12_PC.Tests
             Filter(f, 0, 0, 1);                                                          // Butterworth
             Pick(f, "cbFluxFreqSlope", 0, 0, "contextMenuStripFluxSlope", 3);           // 24 dB
             Type(C<TextBoxMp6xEqFreq[,]>(f, "textBoxFluxFreq")[0, 0], "80");
-            Filter(f, 1, 0, 3);                                                          // high shelf
+            Filter(f, 1, 0, 4);                                                          // low shelf, then
+            Filter(f, 1, 0, 3);                                                          // straight to high shelf
             Type(C<TextBoxMp6xEqFreq[,]>(f, "textBoxFluxFreq")[1, 0], "250");
             Type(C<TextBoxFluxGainLevel[,]>(f, "textBoxFluxGain")[1, 0], "-4.5");
             Filter(f, 2, 1, 2);                                                          // variable
@@ -453,7 +454,8 @@ namespace DP12_PC.Tests
             var others = C<TextBoxFluxMixPerCent[,,]>(f, "textBoxFluxAuxOptBtMix");
             Type(others[1, 1, 0], "75");                                                 // out 2, in 1
             Click(C<ButtonM[]>(f, "button_Flux_Mix_Channel_LeftRight")[1]);             // outputs 9-16
-            Type(others[1, 0, 1], "25");                                                 // out 9, in 2
+            Box(others[1, 0, 1]).Text = "24";                                            // out 9, in 2: typed,
+            Arrow(others[1, 0, 1], Keys.Up);                                             // then Up from there
             Click(C<ButtonM[]>(f, "button_Flux_Mix_Channel_LeftRight")[0]);             // back to 1-8
             Click(toggle);
             Assert.True(C<Panel>(f, "picFlux_MainPannel").Visible);

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using CydeVik;
@@ -51,6 +52,10 @@ namespace DP12_PC.Tests
                 Assert.NotEqual(-9.5, Out(f, 0, 0).mGain);
                 Survives(g => (Dp(g).mMemory, Dp(g).mbUserMaskMemory, C<ButtonM[]>(g, "button_mp6x_memory")[2].Enabled,
                     F1(Out(g, 0, 2).mGain), F1(Out(g, 0, 0).mGain)));
+                // Unticking the active memory's hook moves to memory 1 and shows its rows.
+                ClickOn(C<ButtonM[]>(open, "button_mp6x_memoryHook")[2]);
+                Assert.Equal(0, Dp(open).mMemory);
+                Assert.Equal(F1(Out(open, 0, 0).mGain), F1(C<TextBoxFluxGainLevel[]>(open, "textBoxOutLevel")[0].GainValue));
             });
         }
 
@@ -286,7 +291,9 @@ namespace DP12_PC.Tests
         [InlineData("eq q", "0.01", "0.1")]
         [InlineData("main volume", "250", "0.0")]
         [InlineData("mix", "150", "100")]
-        public void PanelBoxesClampTypedValuesToTheirRange(string box, string typed, string stored)
+        [InlineData("level", "-3.5", "-3.5", "de-DE")]   // a point is the decimal sign whatever the culture
+        [InlineData("delay", "2.5", "2.5", "de-DE")]
+        public void PanelBoxesClampTypedValuesToTheirRange(string box, string typed, string stored, string culture = null)
         {
             Panel(f =>
             {
@@ -301,7 +308,10 @@ namespace DP12_PC.Tests
                     : box == "eq q" ? C<Control>(f, "textboxEqQ")
                     : box == "main volume" ? C<Control>(f, "textboxMainVolume")
                     : (Control)mix;
-                Type(control, typed);
+                var was = CultureInfo.CurrentCulture;
+                if (culture != null) CultureInfo.CurrentCulture = new CultureInfo(culture);
+                try { Type(control, typed); }
+                finally { CultureInfo.CurrentCulture = was; }
                 var o = Out(f, 0);
                 string value =
                     box == "level" ? F1(o.mGain)
