@@ -4,7 +4,7 @@
  * CRC_Get.cs, UsbInterface.cs): it checks each frame's CRC, keeps every block it is sent, answers each read
  * (0x0F) with the full record built from what it holds, streams level meters (0x13) while asked to, and acts as
  * boot loader for a firmware upgrade (FormUpgrateMcu.cs). There are no canned answers. Byte layouts follow the
- * Pack=1 structs in Form1.13.cs and Form1.14.cs.
+ * Pack=1 structs in Form1.MenuAndWindow.cs and Form1.DataTypes.cs.
  */
 using System;
 using System.Collections.Generic;

@@ -154,6 +154,6 @@ namespace LibUsbDotNet.DeviceNotify
 
 namespace LibUsbDotNet.Info
 {
-    // The callers only import this namespace (Form1.11.cs, Form1.14.cs); nothing in it is used.
+    // The callers only import this namespace (Form1.DspRead.cs, Form1.DataTypes.cs); nothing in it is used.
     internal static class NamespaceAnchor { }
 }
