@@ -574,7 +574,7 @@ namespace DP12_PC
         }
         #endregion
 
-        #region minor rev：读取Dsp中固定信息修改不成功问题
+        #region 读取Dsp中固定信息
         // 和Dsp通讯解析
         public void Func_GetUsbDspCmdData(byte[] headData, byte[] cmdData)
         {

@@ -104,7 +104,7 @@ namespace DP12_PC
             // Tag holds the button position 0..2 as a string, set when the buttons are built.
             int index = Convert.ToInt32(((ButtonM)sender).Tag.ToString());
             Flux_Mixer_SourceTopSelected(index);
-            Func_ExitMainMute();//711346 需求增加
+            Func_ExitMainMute();
             // Buttons 0 and 1 are the wired sources; button 2 goes to the other-source handling,
             // which chooses among the four other sources.
             if (index == 0 || 1 == index)
@@ -429,7 +429,7 @@ namespace DP12_PC
 
             // Remembers the last of the four other sources chosen.
             mDP12SetData.mLastInputSourceInOthers = mDP12SetData.mInputSource;
-            Func_ExitMainMute();//711346 需求增加
+            Func_ExitMainMute();
             Flux_MixAuxOptBtButtonShow();
         }
         void Func_Flux_MixTopRefresh()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DP12_PC.Tests
 {
-    /// <summary>Device jobs of issue 4, run from the program's start against the simulated DSP.</summary>
+    /// <summary>Device jobs, run from the program's start against the simulated DSP.</summary>
     public class DeviceJobTests
     {
         static Form1 Start()
