@@ -18,7 +18,7 @@ namespace DP12_PC
             this.RenderMode = ToolStripRenderMode.Professional;
             // Colors come from the table below, so the highlight stays blue whatever the system
             // theme.
-            this.Renderer = new ToolStripProfessionalRenderer(new MqxsColorTable());
+            this.Renderer = new ToolStripProfessionalRenderer(new SelectedItemColorTable());
             this.ShowCheckMargin = false;
             base.BackColor = MP6X_Param.MP6X_textBoxColor;
             base.ForeColor = MP6X_Param.MP6X_LabelColor;
@@ -50,7 +50,7 @@ namespace DP12_PC
         /// Only the selected-item color is overridden; every other color keeps the professional
         /// default.
         /// </summary>
-        private class MqxsColorTable : ProfessionalColorTable
+        private class SelectedItemColorTable : ProfessionalColorTable
         {
             public override Color MenuItemSelected
             {

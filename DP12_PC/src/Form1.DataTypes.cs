@@ -358,15 +358,15 @@ namespace DP12_PC
 
             for (int i = 0; i < 24; i++)
             {
-                double ddd = mfSum * 2;
-                if (ddd >= 1)
+                double doubled = mfSum * 2;
+                if (doubled >= 1)
                 {
                     fSum |= 1;
-                    mfSum = ddd - 1;
+                    mfSum = doubled - 1;
                 }
                 else
                 {
-                    mfSum = ddd;
+                    mfSum = doubled;
                 }
                 fSum <<= 1;
             }
@@ -747,8 +747,8 @@ namespace DP12_PC
         /// </summary>
         public void Reset()
         {
-            DP12_SetData mdp = new DP12_SetData();
-            mdp.CopyDataTo(this);
+            DP12_SetData defaults = new DP12_SetData();
+            defaults.CopyDataTo(this);
         }
 
 

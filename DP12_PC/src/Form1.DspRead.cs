@@ -184,11 +184,11 @@ namespace DP12_PC
         {
             // This is a one-shot timer: with AutoReset off, DelayShowReadDialog runs once, about
             // 100 ms later.
-            MyTaskTimer tim = new MyTaskTimer(100);
-            tim.ID = 0;
-            tim.Elapsed += new System.Timers.ElapsedEventHandler(this.DelayShowReadDialog);
-            tim.AutoReset = false;
-            tim.Enabled = true;
+            MyTaskTimer timer = new MyTaskTimer(100);
+            timer.ID = 0;
+            timer.Elapsed += new System.Timers.ElapsedEventHandler(this.DelayShowReadDialog);
+            timer.AutoReset = false;
+            timer.Enabled = true;
         }
 
         bool CheckUsbAndProductId()
@@ -280,16 +280,16 @@ namespace DP12_PC
             // wait only sees a reply to this command.
             usbIntr.bmCmdGot = false;
             GlobalParam.mutexReadDSPNew.ReleaseMutex();
-            StructReadCmdTrans rct = default(StructReadCmdTrans);
-            rct.transHead.cmdIndex = 0x0f;
-            rct.transHead.memIndex = memIndex;
-            rct.transHead.sourceIndex = sourceIndex;
-            rct.transHead.pathIndex = pathIndex;
-            rct.readCmdData.readCmdIndex = readCmdIndx;
-            rct.readCmdData.reserve1 = 0;
-            rct.readCmdData.reserve2 = 0;
-            rct.readCmdData.reserve3 = 0;
-            return DspSendReadDspDataCmd(rct);
+            StructReadCmdTrans readCmd = default(StructReadCmdTrans);
+            readCmd.transHead.cmdIndex = 0x0f;
+            readCmd.transHead.memIndex = memIndex;
+            readCmd.transHead.sourceIndex = sourceIndex;
+            readCmd.transHead.pathIndex = pathIndex;
+            readCmd.readCmdData.readCmdIndex = readCmdIndx;
+            readCmd.readCmdData.reserve1 = 0;
+            readCmd.readCmdData.reserve2 = 0;
+            readCmd.readCmdData.reserve3 = 0;
+            return DspSendReadDspDataCmd(readCmd);
         }
         bool UseBaseDspData(byte[] inByte)
         {

@@ -88,11 +88,11 @@ namespace DP12_PC
             lb_Flux_EqGain[OutChannel, EqIndex].Text = value.ToString("F1");
 
             //send value to dsp
-            int aw = Flux_GetRealChannelNumber(OutChannel);
-            mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, aw].mEq[EqIndex].Gain = (float)value;
+            int realChannel = Flux_GetRealChannelNumber(OutChannel);
+            mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realChannel].mEq[EqIndex].Gain = (float)value;
             if(mouseEnd)
             {
-                DspSendEqOfOnePathConfigData(mDP12SetData.mMemory, aw);
+                DspSendEqOfOnePathConfigData(mDP12SetData.mMemory, realChannel);
                 indexFocusTrackBarFluxEq = OutChannel;
             }
         }
@@ -110,9 +110,9 @@ namespace DP12_PC
             trackBarFluxEq[OutChannel, EqIndex].trackValue = Flux_Param.Flux_EqGainDefault;
             lb_Flux_EqGain[OutChannel, EqIndex].Text = trackBarFluxEq[OutChannel, EqIndex].trackValue.ToString("F1");
 
-            int aw = Flux_GetRealChannelNumber(OutChannel);
-            mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, aw].mEq[EqIndex].Gain = (float)Flux_Param.Flux_EqGainDefault;
-            DspSendEqOfOnePathConfigData(mDP12SetData.mMemory, aw);
+            int realChannel = Flux_GetRealChannelNumber(OutChannel);
+            mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realChannel].mEq[EqIndex].Gain = (float)Flux_Param.Flux_EqGainDefault;
+            DspSendEqOfOnePathConfigData(mDP12SetData.mMemory, realChannel);
             indexFocusTrackBarFluxEq = OutChannel;
         }
 
@@ -506,8 +506,8 @@ namespace DP12_PC
         {
             for (int i = 0; i < 8; ++i)
             {
-                int aw = Func_ShowPath2RealPath(i);
-                button_flux_GainAnd180ChannelMute[i].selected = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, aw].bMute;
+                int realChannel = Func_ShowPath2RealPath(i);
+                button_flux_GainAnd180ChannelMute[i].selected = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realChannel].bMute;
             }
         }
 
@@ -530,8 +530,8 @@ namespace DP12_PC
         {
             for (int i = 0; i < 8; ++i)
             {
-                int aw = Func_ShowPath2RealPath(i);
-                button_flux_GainAnd180Link[i].selected = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, aw].bLinkPair;
+                int realChannel = Func_ShowPath2RealPath(i);
+                button_flux_GainAnd180Link[i].selected = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realChannel].bLinkPair;
             }
         }
 
@@ -557,8 +557,8 @@ namespace DP12_PC
         {
             for (int i = 0; i < 8; ++i)
             {
-                int aw = Func_ShowPath2RealPath(i);
-                textBoxFluxOutLevel[i].GainValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, aw].mGain;
+                int realChannel = Func_ShowPath2RealPath(i);
+                textBoxFluxOutLevel[i].GainValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realChannel].mGain;
             }
         }
 
@@ -599,10 +599,10 @@ namespace DP12_PC
         {
             int outChannel, AddOrSub;
             Func_MP6X_GetOutAndInChByString(((ButtonM)sender).Tag.ToString(), out outChannel, out AddOrSub);
-            int aw = Func_ShowPath2RealPath(outChannel);
-            Flux_GainAnd180_AddOrSubGain(AddOrSub == 0 ? true : false, aw);
+            int realChannel = Func_ShowPath2RealPath(outChannel);
+            Flux_GainAnd180_AddOrSubGain(AddOrSub == 0 ? true : false, realChannel);
             Flux_GainAnd180_SaveValue_AndChangeWithLink(outChannel, AddOrSub == 0 ? true : false);
-            textBoxFluxOutLevel[outChannel].GainValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, aw].mGain;
+            textBoxFluxOutLevel[outChannel].GainValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realChannel].mGain;
             // Output config for the whole memory is sent only when the press ends, so holding the
             // button does not flood the device.
             if (EndMouse) DspSendOutputConfigData(mDP12SetData.mMemory);
@@ -670,8 +670,8 @@ namespace DP12_PC
                     {
                         if (button_flux_GainAnd180Link[e].selected)
                         {
-                            int aw = Func_ShowPath2RealPath(e);
-                            textBoxFluxOutLevel[e].GainValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, aw].mGain;
+                            int linkedRealChannel = Func_ShowPath2RealPath(e);
+                            textBoxFluxOutLevel[e].GainValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, linkedRealChannel].mGain;
                         }
                     }
                 }
@@ -682,9 +682,9 @@ namespace DP12_PC
         {
             for (int i = 0; i < 8; ++i)
             {
-                int aw = Func_ShowPath2RealPath(i);
+                int realChannel = Func_ShowPath2RealPath(i);
                 textBoxFluxRevert180[i].Revert180 = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, 
-                    aw].b180Dge;
+                    realChannel].b180Dge;
             }
         }
         #endregion

@@ -668,24 +668,24 @@ namespace DP12_PC
                 return (mInFreq / 1000).ToString() + "k";
             else
             {
-                int xxK = mInFreq / 1000;
+                int kHz = mInFreq / 1000;
 
                 if (mInFreq < 10000)
                 {
                     // A value such as 1005 keeps no digit after k and shows as "1k".
-                    int xx = ((mInFreq % 1000) / 10);
-                    if (xx == 0)
-                        return xxK.ToString() + "k";
+                    int fractionDigits = ((mInFreq % 1000) / 10);
+                    if (fractionDigits == 0)
+                        return kHz.ToString() + "k";
                     else
-                        return xxK.ToString() + "k" + xx.ToString("D2");
+                        return kHz.ToString() + "k" + fractionDigits.ToString("D2");
                 }
                 else
                 {
-                    int xx = ((mInFreq % 1000) / 100);
-                    if (xx == 0)
-                        return xxK.ToString() + "k";
+                    int fractionDigits = ((mInFreq % 1000) / 100);
+                    if (fractionDigits == 0)
+                        return kHz.ToString() + "k";
                     else
-                        return xxK.ToString() + "k" + xx.ToString();
+                        return kHz.ToString() + "k" + fractionDigits.ToString();
 
                 }
             }

@@ -85,8 +85,8 @@ namespace DP12_PC
         /// </summary>
         private void CbFluxFreqType_ComboDropDownEvent(Object sender)
         {
-            ComboBoxNew bbb = (ComboBoxNew)sender;
-            string str = bbb.Tag.ToString();
+            ComboBoxNew comboBox = (ComboBoxNew)sender;
+            string str = comboBox.Tag.ToString();
             int j = Convert.ToInt32(str[1].ToString());
             int i = Convert.ToInt32(str[0].ToString());
 
@@ -101,8 +101,8 @@ namespace DP12_PC
         /// </summary>
         private void CbFluxFreqSlope_ComboDropDownEvent(Object sender)
         {
-            ComboBoxNew bbb = (ComboBoxNew)sender;
-            string str = bbb.Tag.ToString();
+            ComboBoxNew comboBox = (ComboBoxNew)sender;
+            string str = comboBox.Tag.ToString();
             int j = Convert.ToInt32(str[1].ToString());
             int i = Convert.ToInt32(str[0].ToString());
 

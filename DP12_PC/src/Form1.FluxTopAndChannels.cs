@@ -266,7 +266,7 @@ namespace DP12_PC
             form_Flux_AmpFreq.Font = this.Font;
             form_Flux_AmpFreq.Size = new Size(1024, 480);
             form_Flux_AmpFreq.CreateNewItem();
-            form_Flux_AmpFreq.Flex_SetEqViewPathSelected(mFluxSetData.bEqViewSelectedPath);
+            form_Flux_AmpFreq.Flux_SetEqViewPathSelected(mFluxSetData.bEqViewSelectedPath);
             for (int i = 0; i < 16; i++)
             {
                 form_Flux_AmpFreq.Flux_EqView_CopyOutputSet(mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, i], i);

@@ -548,24 +548,24 @@ namespace DP12_PC
 
         private void MP6X_Mix_NewItemHiLowInputTextBox()
         {
-            for (int outab = 0; outab < 8; outab++)
+            for (int outCh = 0; outCh < 8; outCh++)
             {
-                for (int inab = 0; inab < 16; inab++)
+                for (int inCh = 0; inCh < 16; inCh++)
                 {
-                    textBoxMp6xHighLowMix[outab, inab] = new TextBoxMp6xMix();
-                    textBoxMp6xHighLowMix[outab, inab].Font = Dp12_NewFont(MP6X_Param.MP6X_TextBoxFontSize);
-                    textBoxMp6xHighLowMix[outab, inab].ForeColor = MP6X_Param.MP6X_LabelColor;
-                    textBoxMp6xHighLowMix[outab, inab].Size = new Size(75, 24);
-                    textBoxMp6xHighLowMix[outab, inab].Location = new Point(MP6X_Param.MP6X_Mix_OutStartX + outab * MP6X_Param.MP6X_Mix_XInter,
-                        5 + inab * MP6X_Param.MP6X_Mix_YInter);
+                    textBoxMp6xHighLowMix[outCh, inCh] = new TextBoxMp6xMix();
+                    textBoxMp6xHighLowMix[outCh, inCh].Font = Dp12_NewFont(MP6X_Param.MP6X_TextBoxFontSize);
+                    textBoxMp6xHighLowMix[outCh, inCh].ForeColor = MP6X_Param.MP6X_LabelColor;
+                    textBoxMp6xHighLowMix[outCh, inCh].Size = new Size(75, 24);
+                    textBoxMp6xHighLowMix[outCh, inCh].Location = new Point(MP6X_Param.MP6X_Mix_OutStartX + outCh * MP6X_Param.MP6X_Mix_XInter,
+                        5 + inCh * MP6X_Param.MP6X_Mix_YInter);
                     // The tag holds "output,input" as shown column and input row; the handlers
                     // parse it back to find the setting.
-                    textBoxMp6xHighLowMix[outab, inab].Tag = outab.ToString() + "," + inab.ToString();
+                    textBoxMp6xHighLowMix[outCh, inCh].Tag = outCh.ToString() + "," + inCh.ToString();
                     // Percent scale runs 0 to 100 for each crossing.
-                    textBoxMp6xHighLowMix[outab, inab].PercentValueAll = 100;
-                    textBoxMp6xHighLowMix[outab, inab].ValueEditedEndEvent += new TextBoxMp6xMix.ValueEditedEnd(TextBoxMp6xHighLowMix_ValueEditedEndEvent);
-                    textBoxMp6xHighLowMix[outab, inab].PictureBoxClickedEvent += new TextBoxMp6xMix.PictureBoxClicked(MP6X_MixInputTextBox_HiLow_PictureBoxClickedEvent);
-                    picMP6X_Mix_HighLow.Controls.Add(textBoxMp6xHighLowMix[outab, inab]);
+                    textBoxMp6xHighLowMix[outCh, inCh].PercentValueAll = 100;
+                    textBoxMp6xHighLowMix[outCh, inCh].ValueEditedEndEvent += new TextBoxMp6xMix.ValueEditedEnd(TextBoxMp6xHighLowMix_ValueEditedEndEvent);
+                    textBoxMp6xHighLowMix[outCh, inCh].PictureBoxClickedEvent += new TextBoxMp6xMix.PictureBoxClicked(MP6X_MixInputTextBox_HiLow_PictureBoxClickedEvent);
+                    picMP6X_Mix_HighLow.Controls.Add(textBoxMp6xHighLowMix[outCh, inCh]);
                 }
             }
             Func_MP6X_ShowMixHighLowInputValue();
@@ -619,14 +619,14 @@ namespace DP12_PC
             // low level is the active source.
             if (mDP12SetData.mInputSource != DP12_Param.DP12_High && mDP12SetData.mInputSource != DP12_Param.DP12_Low)
                 return;
-            for (int outab = 0; outab < 8; outab++)
+            for (int outCh = 0; outCh < 8; outCh++)
             {
-                for (int inab = 0; inab < 16; inab++)
+                for (int inCh = 0; inCh < 16; inCh++)
                 {
                     MP6X_InputSet set = mMP6XSetData.mMp6xHighLowInputMix[mDP12SetData.mInputSource == DP12_Param.DP12_High ? 0 : 1,
-                Func_ShowPath2RealPath(outab), inab];
-                    textBoxMp6xHighLowMix[outab, inab].PercentValueAll = Func_MP6X_GetPercentByInputGain(set.mInputGain);
-                    textBoxMp6xHighLowMix[outab, inab].EnableInput = set.mbEnable;
+                Func_ShowPath2RealPath(outCh), inCh];
+                    textBoxMp6xHighLowMix[outCh, inCh].PercentValueAll = Func_MP6X_GetPercentByInputGain(set.mInputGain);
+                    textBoxMp6xHighLowMix[outCh, inCh].EnableInput = set.mbEnable;
                 }
             }
         }
@@ -681,26 +681,26 @@ namespace DP12_PC
 
         private void MP6X_Mix_NewItemAuxOptBtInputTextBox()
         {
-            for (int bigx = 0; bigx < 4; bigx++)
+            for (int source = 0; source < 4; source++)
             {
-                for (int outab = 0; outab < 8; outab++)
+                for (int outCh = 0; outCh < 8; outCh++)
                 {
-                    for (int inab = 0; inab < 2; inab++)
+                    for (int inCh = 0; inCh < 2; inCh++)
                     {
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab] = new TextBoxMp6xMix();
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh] = new TextBoxMp6xMix();
 
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab].Font = Dp12_NewFont(MP6X_Param.MP6X_TextBoxFontSize);
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab].ForeColor = MP6X_Param.MP6X_LabelColor;
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab].Size = new Size(75, 24);
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh].Font = Dp12_NewFont(MP6X_Param.MP6X_TextBoxFontSize);
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh].ForeColor = MP6X_Param.MP6X_LabelColor;
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh].Size = new Size(75, 24);
                         // Each of the four sources takes three rows: a heading row and then its
                         // two input rows, so source 1 input 0 sits at row 4.
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab].Location = new Point(MP6X_Param.MP6X_Mix_OutStartX + outab * MP6X_Param.MP6X_Mix_XInter,
-                            5 + (inab + 1 + bigx * 3) * MP6X_Param.MP6X_Mix_YInter);
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab].ValueEditedEndEvent += new TextBoxMp6xMix.ValueEditedEnd(TextBoxMp6xAuxOptBtMix_ValueEditedEndEvent);
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab].PictureBoxClickedEvent += new TextBoxMp6xMix.PictureBoxClicked(MP6X_MixInputTextBox_AuxOptBt_PictureBoxClickedEvent);
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh].Location = new Point(MP6X_Param.MP6X_Mix_OutStartX + outCh * MP6X_Param.MP6X_Mix_XInter,
+                            5 + (inCh + 1 + source * 3) * MP6X_Param.MP6X_Mix_YInter);
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh].ValueEditedEndEvent += new TextBoxMp6xMix.ValueEditedEnd(TextBoxMp6xAuxOptBtMix_ValueEditedEndEvent);
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh].PictureBoxClickedEvent += new TextBoxMp6xMix.PictureBoxClicked(MP6X_MixInputTextBox_AuxOptBt_PictureBoxClickedEvent);
                         // The tag holds "source,output,input" so the handler can find its setting.
-                        textBoxMp6xAuxOptBtMix[bigx, outab, inab].Tag = bigx.ToString() + "," + outab.ToString() + "," + inab.ToString();
-                        picMP6X_Mix_AuxOptBt.Controls.Add(textBoxMp6xAuxOptBtMix[bigx, outab, inab]);
+                        textBoxMp6xAuxOptBtMix[source, outCh, inCh].Tag = source.ToString() + "," + outCh.ToString() + "," + inCh.ToString();
+                        picMP6X_Mix_AuxOptBt.Controls.Add(textBoxMp6xAuxOptBtMix[source, outCh, inCh]);
                     }
                 }
             }

@@ -797,8 +797,8 @@ namespace DP12_PC
 
         void TextBoxMp6xLevel_Click(object sender, EventArgs e)
         {
-            TextBoxFluxGainLevel tml = (TextBoxFluxGainLevel)sender;
-            string tag = tml.Tag.ToString();
+            TextBoxFluxGainLevel gainBox = (TextBoxFluxGainLevel)sender;
+            string tag = gainBox.Tag.ToString();
             if (tag.Length != 1)
                 return;
             int index = Convert.ToInt32(tag);

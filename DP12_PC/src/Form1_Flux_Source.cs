@@ -76,7 +76,7 @@ namespace DP12_PC
 
         private void Flux_Mix_NewItem_InputSource()
         {
-            int[,] buttonlct = new int[,]{{60, 0},
+            int[,] buttonLocations = new int[,]{{60, 0},
                 {350, 0},
                 {640, 0}};
             string[] stringTop = { "High-Level Mixer", "RCA Mixer", "Others Mixer" };
@@ -85,7 +85,7 @@ namespace DP12_PC
                 button_Flux_Mix_Source[i] = new ButtonM();
                 button_Flux_Mix_Source[i].Parent = picFlux_MixPannel;
                 button_Flux_Mix_Source[i].Size = new Size(290, 30);
-                button_Flux_Mix_Source[i].Location = new Point(buttonlct[i, 0], buttonlct[i, 1]);
+                button_Flux_Mix_Source[i].Location = new Point(buttonLocations[i, 0], buttonLocations[i, 1]);
                 button_Flux_Mix_Source[i].ImageNotSelected = Properties.Resources.Flux_Ch_UnClicked;
                 button_Flux_Mix_Source[i].ImageSelected = Properties.Resources.Flux_Ch_Clicked;
                 button_Flux_Mix_Source[i].Font = Dp12_NewFontBold(MP6X_Param.MP6X_MainSwitchSize);
@@ -359,23 +359,23 @@ namespace DP12_PC
                 };
                 button_Flux_MixAuxOptBtSelect[i].Click += new System.EventHandler(Flux_Mixer_Button_Others_AuxOptBt_Click);
                 gp_Flux_MixOther[i].Controls.Add(button_Flux_MixAuxOptBtSelect[i]);
-                Label sss = new Label();
-                sss.Font = Dp12_NewFont(MP6X_Param.MP6X_TextBoxFontSize);
-                sss.Width = 50;
-                sss.Text = "on/off";
-                sss.Location = new Point(MP6X_Param.Flux_Mix_OutStartX + specialx2 + 20, MP6X_Param.Flux_Mix_OutStartY + specialy2);
-                sss.ForeColor = MP6X_Param.Flux_LabelColor;
-                gp_Flux_MixOther[i].Controls.Add(sss);
+                Label onOffLabel = new Label();
+                onOffLabel.Font = Dp12_NewFont(MP6X_Param.MP6X_TextBoxFontSize);
+                onOffLabel.Width = 50;
+                onOffLabel.Text = "on/off";
+                onOffLabel.Location = new Point(MP6X_Param.Flux_Mix_OutStartX + specialx2 + 20, MP6X_Param.Flux_Mix_OutStartY + specialy2);
+                onOffLabel.ForeColor = MP6X_Param.Flux_LabelColor;
+                gp_Flux_MixOther[i].Controls.Add(onOffLabel);
                 for (int j = 0; j < 2; j++)
                 {
-                    Label lll = new Label();
-                    lll.Font = Dp12_NewFont(MP6X_Param.MP6X_TopLabelSize);
-                    lll.ForeColor = MP6X_Param.MP6X_LabelColor;
-                    lll.TextAlign = ContentAlignment.TopLeft;
-                    lll.Size = new Size(120, 15);
-                    lll.Location = new Point(MP6X_Param.Flux_Mix_OutStartX + specialx3, MP6X_Param.Flux_Mix_OutStartY + j * MP6X_Param.Flux_Mix_YInter + specialy3);
-                    lll.Text = "Input Channel " + (j + 1).ToString();
-                    gp_Flux_MixOther[i].Controls.Add(lll);
+                    Label inputLabel = new Label();
+                    inputLabel.Font = Dp12_NewFont(MP6X_Param.MP6X_TopLabelSize);
+                    inputLabel.ForeColor = MP6X_Param.MP6X_LabelColor;
+                    inputLabel.TextAlign = ContentAlignment.TopLeft;
+                    inputLabel.Size = new Size(120, 15);
+                    inputLabel.Location = new Point(MP6X_Param.Flux_Mix_OutStartX + specialx3, MP6X_Param.Flux_Mix_OutStartY + j * MP6X_Param.Flux_Mix_YInter + specialy3);
+                    inputLabel.Text = "Input Channel " + (j + 1).ToString();
+                    gp_Flux_MixOther[i].Controls.Add(inputLabel);
                 }
             }
         }
@@ -436,15 +436,14 @@ namespace DP12_PC
         {
             // A base of 0 marks the page where the right arrow is selected; any non-zero base
             // selects the left arrow.
-            int sss = mMP6XSetData.mPath8And16Base;
-            bool is9to16;
-            if (sss != 0)
-                is9to16 = false;
+            bool showsPaths1To8;
+            if (mMP6XSetData.mPath8And16Base != 0)
+                showsPaths1To8 = false;
             else
-                is9to16 = true;
+                showsPaths1To8 = true;
 
-            button_Flux_Mix_Channel_LeftRight[0].selected = !is9to16;
-            button_Flux_Mix_Channel_LeftRight[1].selected = is9to16;
+            button_Flux_Mix_Channel_LeftRight[0].selected = !showsPaths1To8;
+            button_Flux_Mix_Channel_LeftRight[1].selected = showsPaths1To8;
             for (int m = 0; m < 8; m++)
             {
                 lb_flux_outputCh[m].Text = tableLang["mp6x_mix_lable_output"].ToString() + "\n"
@@ -515,8 +514,8 @@ namespace DP12_PC
                 // Row labels depend only on the input count, not on the output page.
                 for (int j = 0; j < 16; j++)
                 {
-                    bool vvvv = j < mProductDetailGot.mProductInPathCount ? true : false;
-                    lb_flux_mix_highlow_input[j].Visible = vvvv;
+                    bool hasInput = j < mProductDetailGot.mProductInPathCount ? true : false;
+                    lb_flux_mix_highlow_input[j].Visible = hasInput;
                 }
             }
             else

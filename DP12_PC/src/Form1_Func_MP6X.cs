@@ -133,14 +133,13 @@ namespace DP12_PC
             string tag = comboBoxNew.Tag.ToString();
             int pathIndex = System.Convert.ToInt32(tag[0].ToString());
 
-            int hlf = (tag[1] == 'L') ? 0 : 1;
+            int lowHighIndex = (tag[1] == 'L') ? 0 : 1;
 
             contextMenuStripFilterType.Tag = tag;
 
-            Func_contextMenuShow(contextMenuStripFilterType, locFilterType[pathIndex, hlf],MP6X_Param.MP6X_ComboBoxWidth_FilterType);
+            Func_contextMenuShow(contextMenuStripFilterType, locFilterType[pathIndex, lowHighIndex],MP6X_Param.MP6X_ComboBoxWidth_FilterType);
 
-            int jj = System.Convert.ToInt32(tag[0].ToString());
-            Func_MP6XCheckAndChangeOutPathAndPassBandAndEq(jj);
+            Func_MP6XCheckAndChangeOutPathAndPassBandAndEq(pathIndex);
 
         }
 
@@ -148,23 +147,23 @@ namespace DP12_PC
         {
          
 
-            ToolStripMenuItem smp = (ToolStripMenuItem)sender;
+            ToolStripMenuItem menuItem = (ToolStripMenuItem)sender;
             // The menu item tag is the position in the type list: 0 for the first type and 1 for
             // the second. Any other value is stored as type 0.
-            int filterOrderIndex = System.Convert.ToInt32(smp.Tag);
+            int filterOrderIndex = System.Convert.ToInt32(menuItem.Tag);
 
             // The owning menu tag was set to the combo's "digit then L/H" tag when it dropped
             // down, so this tells which row and which side was clicked.
-            string str = smp.Owner.Tag.ToString();
+            string str = menuItem.Owner.Tag.ToString();
 
             int pathIndex = System.Convert.ToInt32(str[0].ToString());
-            int hlf = 0;
+            int lowHighIndex = 0;
             if (str[1] == 'H')
             {
-                hlf = 1;
+                lowHighIndex = 1;
             }
 
-            cbFreqType[pathIndex, hlf].SelectedIndex = filterOrderIndex;
+            cbFreqType[pathIndex, lowHighIndex].SelectedIndex = filterOrderIndex;
 
 
             int ftype = 0;
@@ -175,7 +174,7 @@ namespace DP12_PC
             }
 
             mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,
-                                                Func_ShowPath2RealPath(pathIndex)].mHlps[hlf]. filterType = ftype;
+                                                Func_ShowPath2RealPath(pathIndex)].mHlps[lowHighIndex]. filterType = ftype;
 
             // Copy to the partner first, then refresh the screen, then send. If this order
             // changes, a linked partner can be shown or sent with stale data.
@@ -243,13 +242,13 @@ namespace DP12_PC
             ComboBoxNew comboBoxNew = (ComboBoxNew)sender;
             string tag = comboBoxNew.Tag.ToString();
 
-            int hlf = (tag[1] == 'L') ? 0 : 1;
+            int lowHighIndex = (tag[1] == 'L') ? 0 : 1;
 
             int outpathIndex = System.Convert.ToInt32(tag[0].ToString());
 
             contextMenuStripFilterOrder.Tag = tag;
 
-            Func_contextMenuShow(contextMenuStripFilterOrder, locOrder[outpathIndex, hlf], MP6X_Param.MP6X_ComboBoxWidth_OrderType);
+            Func_contextMenuShow(contextMenuStripFilterOrder, locOrder[outpathIndex, lowHighIndex], MP6X_Param.MP6X_ComboBoxWidth_OrderType);
 
             // Only the first menu entry, "6dB", is enabled or disabled, based on the filter type
             // of this row's real path. Type 1 disallows that slope.
@@ -258,7 +257,7 @@ namespace DP12_PC
                 if (i.Tag.ToString().Equals("0"))
                 {
                     if (mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,
-                                                    Func_ShowPath2RealPath(outpathIndex)].mHlps[hlf].filterType == 1)
+                                                    Func_ShowPath2RealPath(outpathIndex)].mHlps[lowHighIndex].filterType == 1)
                     {
                         i.Enabled = false;
                     }
@@ -276,28 +275,28 @@ namespace DP12_PC
 
         private void ToolStripMenuItemFilterOrder_click(object sender, EventArgs e)
         {
-            ToolStripMenuItem smp = (ToolStripMenuItem)sender;
+            ToolStripMenuItem menuItem = (ToolStripMenuItem)sender;
 
             // The menu index is stored directly as Slope: 0 is 6dB, up to 7 for 48dB, in 6dB
             // steps.
-            int filterOrderIndex = System.Convert.ToInt32(smp.Tag);
+            int filterOrderIndex = System.Convert.ToInt32(menuItem.Tag);
 
-            string str = smp.Owner.Tag.ToString();
+            string str = menuItem.Owner.Tag.ToString();
 
             int pathIndex = System.Convert.ToInt32(str[0].ToString());
 
-            int hlf = 0;
+            int lowHighIndex = 0;
             if (str[1] == 'H')
             {
-                hlf = 1;
+                lowHighIndex = 1;
             }
 
             int value = filterOrderIndex;
 
-            cbFreqOrder[pathIndex, hlf].SelectedIndex = filterOrderIndex;
+            cbFreqOrder[pathIndex, lowHighIndex].SelectedIndex = filterOrderIndex;
 
             mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,
-                                               Func_ShowPath2RealPath(pathIndex)].mHlps[hlf].Slope = value;
+                                               Func_ShowPath2RealPath(pathIndex)].mHlps[lowHighIndex].Slope = value;
 
             
 
@@ -426,21 +425,21 @@ namespace DP12_PC
             LineBarValue lineBarValue = (LineBarValue)sender;
 
             MouseEventArgs ms = (MouseEventArgs)e;
-            int jj = System.Convert.ToInt32(lineBarValue.Tag);
+            int pathIndex = System.Convert.ToInt32(lineBarValue.Tag);
 
             // A click on the left half of the bar focuses the low-cutoff box, and the right half
             // focuses the high-cutoff box. The midpoint of bar 0 is used for all bars because they
             // share one width.
             if (ms.Location.X < lbvPassBand[0].Width / 2)
             {
-                textBoxFreqLow[jj].Focus();
+                textBoxFreqLow[pathIndex].Focus();
             }
             else
             {
-                textBoxFreqHigh[jj].Focus();
+                textBoxFreqHigh[pathIndex].Focus();
             }
 
-            Func_MP6XCheckAndChangeOutPathAndPassBandAndEq(jj);
+            Func_MP6XCheckAndChangeOutPathAndPassBandAndEq(pathIndex);
         
         }
 
@@ -616,10 +615,10 @@ namespace DP12_PC
             string tag = comboBoxNew.Tag.ToString();
             int pathIndex = System.Convert.ToInt32(tag[0].ToString());
 
-            int hlf = 0;
+            int lowHighIndex = 0;
             if (tag[1] == 'H')
             {
-                hlf = 1;
+                lowHighIndex = 1;
             }
 
             int ftype = 0;
@@ -631,7 +630,7 @@ namespace DP12_PC
             // Unlike the menu handlers, these change events write to the shown index without the
             // shown-to-real mapping.
             mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,
-                                                pathIndex].mHlps[hlf].filterType = ftype;
+                                                pathIndex].mHlps[lowHighIndex].filterType = ftype;
 
             Func_MP6XCopyPassBandDataToLinkPair(pathIndex);
 
@@ -650,16 +649,16 @@ namespace DP12_PC
 
        
 
-            int hlf = 0;
+            int lowHighIndex = 0;
             if (tag[1] == 'H')
             {
-                hlf = 1;
+                lowHighIndex = 1;
             }
 
             int value2 = value;
 
             mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,
-                                                pathIndex].mHlps[hlf].Slope = value2;
+                                                pathIndex].mHlps[lowHighIndex].Slope = value2;
 
             Func_MP6XCopyPassBandDataToLinkPair(pathIndex);
 
@@ -679,21 +678,21 @@ namespace DP12_PC
         {
             for (int j = 0; j < 8; j++)
             {
-                int pp = Func_ShowPath2RealPath(j);
+                int realPath = Func_ShowPath2RealPath(j);
              
-                textBoxFreqLow[j].FreqValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, pp].mHlps[0].Fc;
+                textBoxFreqLow[j].FreqValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realPath].mHlps[0].Fc;
 
-                textBoxFreqHigh[j].FreqValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, pp].mHlps[1].Fc;
+                textBoxFreqHigh[j].FreqValue = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realPath].mHlps[1].Fc;
 
                 for (int k = 0; k < 2; k++)
                 {
                   
-                    cbFreqType[j, k].SelectedIndex = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, pp].mHlps[k].filterType;
+                    cbFreqType[j, k].SelectedIndex = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realPath].mHlps[k].filterType;
                    
-                    cbFreqOrder[j, k].SelectedIndex = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, pp].mHlps[k].Slope;
+                    cbFreqOrder[j, k].SelectedIndex = mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realPath].mHlps[k].Slope;
         
                 }
-                lbvPassBand[j].SetCurrentValue(FreqGetLogFreqMul1000(mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, pp].mHlps[0].Fc), FreqGetLogFreqMul1000(mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, pp].mHlps[1].Fc));
+                lbvPassBand[j].SetCurrentValue(FreqGetLogFreqMul1000(mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realPath].mHlps[0].Fc), FreqGetLogFreqMul1000(mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, realPath].mHlps[1].Fc));
        
             }
         }
@@ -765,14 +764,14 @@ namespace DP12_PC
 
         private void MP6X_NewItemButtonChangeDelayUnin()
         {
-            CydeVik.ButtonM TmpttonDelayUnin = new CydeVik.ButtonM();
-            TmpttonDelayUnin.Size = new Size(26, 15);
-            TmpttonDelayUnin.UnselectTextColor = MP6X_Param.MP6X_LabelColor;
-            TmpttonDelayUnin.ImageNotSelected = Resources.MP6X_DelayUnin;
-            TmpttonDelayUnin.Location = new Point(965, 14);
-            TmpttonDelayUnin.TextButton = "ms";
-            TmpttonDelayUnin.Click += new EventHandler(Button_mp6x_DelayUnin_Click);
-            picMP6X_MainPannel.Controls.Add(TmpttonDelayUnin);
+            CydeVik.ButtonM buttonDelayUnit = new CydeVik.ButtonM();
+            buttonDelayUnit.Size = new Size(26, 15);
+            buttonDelayUnit.UnselectTextColor = MP6X_Param.MP6X_LabelColor;
+            buttonDelayUnit.ImageNotSelected = Resources.MP6X_DelayUnin;
+            buttonDelayUnit.Location = new Point(965, 14);
+            buttonDelayUnit.TextButton = "ms";
+            buttonDelayUnit.Click += new EventHandler(Button_mp6x_DelayUnin_Click);
+            picMP6X_MainPannel.Controls.Add(buttonDelayUnit);
         }
 
 
@@ -782,22 +781,22 @@ namespace DP12_PC
         /// </summary>
         private void Button_mp6x_DelayUnin_Click(object sender, EventArgs e)
         {
-            CydeVik.ButtonM tmpButtom = (CydeVik.ButtonM)sender;
+            CydeVik.ButtonM unitButton = (CydeVik.ButtonM)sender;
 
             if (mMP6XSetData.mEnumDelayType == MP6X_SetData.EnumDelayType.EnumDelay_ms)
             {
                 mMP6XSetData.mEnumDelayType = MP6X_SetData.EnumDelayType.EnumDelay_cm;
-                tmpButtom.TextButton = "cm";
+                unitButton.TextButton = "cm";
             }
             else if (mMP6XSetData.mEnumDelayType == MP6X_SetData.EnumDelayType.EnumDelay_cm)
             {
                 mMP6XSetData.mEnumDelayType = MP6X_SetData.EnumDelayType.EnumDelay_in;
-                 tmpButtom.TextButton = "in";
+                 unitButton.TextButton = "in";
             }
             else if (mMP6XSetData.mEnumDelayType == MP6X_SetData.EnumDelayType.EnumDelay_in)
             {
                 mMP6XSetData.mEnumDelayType = MP6X_SetData.EnumDelayType.EnumDelay_ms;
-                 tmpButtom.TextButton = "ms";
+                 unitButton.TextButton = "ms";
             }
 
             for (int i = 0; i < 8; i++)
@@ -826,8 +825,8 @@ namespace DP12_PC
 
         private void Button_mp6x_delayByPass_Click(object sender, EventArgs e)
         {
-            ButtonM tmpTextBoD = (ButtonM)sender;
-            tmpTextBoD.selected = !tmpTextBoD.selected;
+            ButtonM bypassButton = (ButtonM)sender;
+            bypassButton.selected = !bypassButton.selected;
 
 
             // The enable state of the output controls is updated before the whole output config is

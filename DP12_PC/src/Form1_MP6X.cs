@@ -71,14 +71,14 @@ namespace DP12_PC
                             };
             for (int i = 0; i < 3; i++)
             {
-                System.Windows.Forms.Label lblb = new System.Windows.Forms.Label()
+                System.Windows.Forms.Label label = new System.Windows.Forms.Label()
                 {
                     Text = strTest[i],
                     ForeColor = MP6X_Param.MP6X_LabelColor,
                     Location = new System.Drawing.Point(position[i, 0], position[i, 1]),
                     Size = new System.Drawing.Size(11, 14)
                 };
-                picMP6X_MainPannel.Controls.Add(lblb);
+                picMP6X_MainPannel.Controls.Add(label);
             }
             textboxEqFreq.MaxValue = DP12_Param.DP12_FreqMax;
             textboxEqFreq.MinValue = DP12_Param.DP12_FreqMin;
@@ -157,9 +157,9 @@ namespace DP12_PC
         }
         private void Button_mp6x_Eq10or31_Click(object sender, System.EventArgs e)
         {
-            CydeVik.ButtonM btemp = (CydeVik.ButtonM)sender;
+            CydeVik.ButtonM button = (CydeVik.ButtonM)sender;
             int iwhichSec;
-            iwhichSec = Convert.ToInt32(btemp.Tag.ToString());
+            iwhichSec = Convert.ToInt32(button.Tag.ToString());
             if (3 == iwhichSec)
             {
                 button_mp6x_EqButton[3].selected = true;
@@ -299,13 +299,13 @@ namespace DP12_PC
             else
             {
                 string sTemp = "CH ";
-                int iood;
+                int pairFirstCh;
                 // Rounds down to the even index and adds one to get the 1-based number of the
                 // pair's first channel; for example, channel index 5 gives (5/2)*2+1 = 5, labelled
                 // "CH 5+6".
-                iood = ((mMP6XSetData.mOutputChannel / 2) * 2) + 1;
+                pairFirstCh = ((mMP6XSetData.mOutputChannel / 2) * 2) + 1;
                 if (mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].bLinkPair)
-                    sTemp += iood.ToString() + "+" + (iood + 1).ToString();
+                    sTemp += pairFirstCh.ToString() + "+" + (pairFirstCh + 1).ToString();
                 else
                     sTemp += (mMP6XSetData.mOutputChannel + 1).ToString();
 
@@ -620,8 +620,8 @@ namespace DP12_PC
         }
         private void Button_mp6x_OutputGroup_Click(object sender, System.EventArgs e)
         {
-            CydeVik.ButtonM btemp = (CydeVik.ButtonM)sender;
-            int ichannel = Convert.ToInt32(btemp.Tag.ToString());
+            CydeVik.ButtonM button = (CydeVik.ButtonM)sender;
+            int ichannel = Convert.ToInt32(button.Tag.ToString());
             Func_DoGroupClikeEvent(ichannel);
             // Moves focus to the group slider, so that keyboard input goes to the slider rather
             // than the small switch.
@@ -629,9 +629,9 @@ namespace DP12_PC
         }
         private void Lb_mp6x_OutputGroup_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.Label ltemp = (System.Windows.Forms.Label)sender;
+            System.Windows.Forms.Label label = (System.Windows.Forms.Label)sender;
             int iwhichSec;
-            iwhichSec = Convert.ToInt32(ltemp.Tag.ToString());
+            iwhichSec = Convert.ToInt32(label.Tag.ToString());
             Func_DoGroupClikeEvent(iwhichSec);
         }
         private void Func_DoGroupClikeEvent(int pathIndex)

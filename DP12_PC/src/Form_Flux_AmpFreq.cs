@@ -242,7 +242,7 @@ namespace DP12_PC
         /// Only sets the button states and draws nothing. Call MP6X_EqView_RefreshEachCh afterwards
         /// to show them. pathSelected needs at least 16 entries.
         /// </summary>
-        public void Flex_SetEqViewPathSelected(bool[] pathSelected)
+        public void Flux_SetEqViewPathSelected(bool[] pathSelected)
         {
             for (int i = 0; i < 16; i++)
             {

@@ -48,7 +48,6 @@ namespace DP12_PC
         public static bool IsRegistryExist()
         {
             Version ver_win10 = new Version("10.0");
-            Version ver_win2000 = new Version("6.0");
             Version ver_os = Environment.OSVersion.Version;
 
             if(ver_os.CompareTo(ver_win10) >= 0)

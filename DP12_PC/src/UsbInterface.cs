@@ -484,9 +484,9 @@ namespace DP12_PC
                 return false;
             }
 
-            int wg;
+            int written;
             // The write gives up after 500 ms, and any error code returns false.
-            if (mEpWriter.Write(byteToSend, 0, byteCount, 500, out wg) != ErrorCode.None) return false;
+            if (mEpWriter.Write(byteToSend, 0, byteCount, 500, out written) != ErrorCode.None) return false;
             return true;
         }
 
