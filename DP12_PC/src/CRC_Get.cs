@@ -71,7 +71,7 @@ namespace DP12_PC
             {
                 temp = (Byte)((InterRem >> 24) & 0xFF);
                 int index = (int)((crc >> 24) & 0xFF);
-                crc = ((crc << 8 | (UInt32)ptr[x]) ^ (UInt32)temp) ^ CRC_TABLE[index];
+                crc = ((crc << 8 | ptr[x]) ^ temp) ^ CRC_TABLE[index];
                 InterRem <<= 8;
             }
 
@@ -110,7 +110,7 @@ namespace DP12_PC
             {
                 temp = (Byte)((InterRem >> 24) & 0xFF);
                 int index = (int)((crc >> 24) & 0xFF);
-                crc = ((crc << 8 | (UInt32)ptr[x]) ^ (UInt32)temp) ^ CRC_TABLE[index];
+                crc = ((crc << 8 | ptr[x]) ^ temp) ^ CRC_TABLE[index];
                 InterRem <<= 8;
             }
             // Integer division drops trailing bytes when len is not a multiple of 4; a len of 9
@@ -151,7 +151,7 @@ namespace DP12_PC
             {
                 temp = (Byte)((CRC_Init >> 24) & 0xFF);
                 int index = (int)((crc >> 24) & 0xFF);
-                crc = ((crc << 8 | (UInt32)ptr[x]) ^ (UInt32)temp) ^ CRC_TABLE[index];
+                crc = ((crc << 8 | ptr[x]) ^ temp) ^ CRC_TABLE[index];
                 CRC_Init <<= 8;
             }
             int count = len / 4;

@@ -418,16 +418,15 @@ namespace DP12_PC
             // more reaches 16, where the integer bits wrap. Negative dB still yields a positive
             // value.
             double t = Math.Pow(10, indB / 20);
-            UInt32 mOutGain = CalcQ24HexOfDecimal(t);
-            return mOutGain;
+            return CalcQ24HexOfDecimal(t);
 
         }
         public static double CalcQ24DecimalOfHex(UInt32 q24)
         {
             // Only a top nibble of exactly 0xF marks a negative value. Any other top nibble is
             // masked off, so 0x10000000 decodes as 0.
-            UInt32 mHex = q24 & (UInt32)0x0fffffff;
-            if ((q24 & (UInt32)0xf0000000) == 0xf0000000)
+            UInt32 mHex = q24 & 0x0fffffff;
+            if ((q24 & 0xf0000000) == 0xf0000000)
             {
                 mHex = ~mHex + 1;
             }
@@ -450,7 +449,7 @@ namespace DP12_PC
             mfSum /= 2;
 
             mfSum = iSum + mfSum;
-            if ((q24 & (UInt32)0xf0000000) == 0xf0000000)
+            if ((q24 & 0xf0000000) == 0xf0000000)
             {
                 mfSum = -1 * mfSum;
             }
@@ -462,8 +461,8 @@ namespace DP12_PC
         /// </summary>
         public static double CalcQ8_24DecimalOfHex(UInt32 q24)
         {
-            UInt32 mHex = q24 & (UInt32)0x7fffffff;
-            if ((q24 & (UInt32)0x80000000) == 0x80000000)
+            UInt32 mHex = q24 & 0x7fffffff;
+            if ((q24 & 0x80000000) == 0x80000000)
             {
                 mHex = ~mHex + 1;
             }
@@ -482,7 +481,7 @@ namespace DP12_PC
             mfSum /= 2;
 
             mfSum = iSum + mfSum;
-            if ((q24 & (UInt32)0x80000000) == 0x80000000)
+            if ((q24 & 0x80000000) == 0x80000000)
             {
                 mfSum = -1 * mfSum;
             }

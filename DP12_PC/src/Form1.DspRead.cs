@@ -12,7 +12,6 @@ namespace DP12_PC
         /*本函数有很多return。直接停止接收数据。*/
         private EnumReturnReadMcu ReadDspDataFromMucByUsbBar()
         {
-            System.DateTime dt1 = System.DateTime.Now;
             usbShow.Increase();
             if (!CheckUsbAndProductId())
             {
@@ -26,8 +25,7 @@ namespace DP12_PC
             if (1 == mProductDetailGot.fromAppOrBoot)
             {
                 if (bUpgrate) return EnumReturnReadMcu.ReadMcu_UpgradeConnecting;
-                int nPasswordResult = 0;
-                nPasswordResult = Func_JudgePasswordAndConfirm();
+                int nPasswordResult = Func_JudgePasswordAndConfirm();
                 // These map the password outcome: erase leads to Refactory, and cancel or a wrong
                 // password leads to Cancle.
                 if (1 == nPasswordResult) return EnumReturnReadMcu.ReadMcu_Refactory;
@@ -89,7 +87,6 @@ namespace DP12_PC
                 return EnumReturnReadMcu.ReadMcu_Fail;
             }
             if (!WaitDspSendBackCmd(5)) return EnumReturnReadMcu.ReadMcu_Fail;
-            TimeSpan tRead = DateTime.Now - dt1;
             DspSendConfigCmd(3, 1, 0, 0, new byte[] { 0xff });
 
 
@@ -311,7 +308,7 @@ namespace DP12_PC
                         mMp6xReadFromDsp.mMp6xHighLowInputMix[j, k, i].mbEnable = (ss.mixHiLowInput[i] == 0xffff ? false : true);
                         if (ss.mixHiLowInput[i] > DP12_Param.DP12_InputTransMax) ss.mixHiLowInput[i] = 0;
                         mMp6xReadFromDsp.mMp6xHighLowInputMix[j, k, i].mInputGain =
-                            (ss.mixHiLowInput[i] == 0xffff ? 0.0 : ((-1.0) * ((double)ss.mixHiLowInput[i] / 10.0)));
+                            (ss.mixHiLowInput[i] == 0xffff ? 0.0 : ((-1.0) * (ss.mixHiLowInput[i] / 10.0)));
                     }
                 }
             }
@@ -331,7 +328,7 @@ namespace DP12_PC
                         mMp6xReadFromDsp.mMp6xAuxOptBtInputMix[j, k, i].mbEnable = (ss.mixAuxOptBtInput[i] == 0xffff ? false : true);
                         if (ss.mixAuxOptBtInput[i] > DP12_Param.DP12_InputTransMax) ss.mixAuxOptBtInput[i] = 0;
                         mMp6xReadFromDsp.mMp6xAuxOptBtInputMix[j, k, i].mInputGain =
-                            (ss.mixAuxOptBtInput[i] == 0xffff ? 0.0 : ((-1.0) * ((double)ss.mixAuxOptBtInput[i] / 10.0)));
+                            (ss.mixAuxOptBtInput[i] == 0xffff ? 0.0 : ((-1.0) * (ss.mixAuxOptBtInput[i] / 10.0)));
                     }
                 }
             }
@@ -358,7 +355,7 @@ namespace DP12_PC
                     if (dspCfg.memOut[memIndex].delayIntValue[i] > DP12_Param.DP12_OutDelayTransMax) dspCfg.memOut[memIndex].delayIntValue[i] = 0;
                     // Delay is stored in hundredths: 250 reads as 2.5. Values above
                     // DP12_OutDelayTransMax become 0.
-                    mDP12ReadFromDsp.mDp12OutputSet[memIndex, i].mDelay = ((double)dspCfg.memOut[memIndex].delayIntValue[i] / 100.0);
+                    mDP12ReadFromDsp.mDp12OutputSet[memIndex, i].mDelay = (dspCfg.memOut[memIndex].delayIntValue[i] / 100.0);
                 }
             }
 

@@ -696,7 +696,7 @@ namespace DP12_PC
         {
             // Rounds the selected output down to the even (left) channel of its pair, then adds
             // the shift. For example, channel 5 with shift 0 gives 4.
-            return (int)(mMP6XSetData.mOutputChannel / 2) * 2 + chShift;
+            return (mMP6XSetData.mOutputChannel / 2) * 2 + chShift;
         }
 
         private int Flux_GetRealChannelNumberByLeftRight()
@@ -704,9 +704,9 @@ namespace DP12_PC
             // index==0左通道
             // index==1右通道
             if (1 == flux_LeftRightBothIndex)
-                return (int)(mMP6XSetData.mOutputChannel / 2) * 2 + 1;
+                return (mMP6XSetData.mOutputChannel / 2) * 2 + 1;
             else
-                return (int)(mMP6XSetData.mOutputChannel / 2) * 2;
+                return (mMP6XSetData.mOutputChannel / 2) * 2;
         }
 
         private int Flux_GetOtherChannelNumber(int currentPathIndex)

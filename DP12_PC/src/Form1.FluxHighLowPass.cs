@@ -31,7 +31,7 @@ namespace DP12_PC
             String[] strSlope = new String[] { "6dB", "12dB", "18dB", "24dB" };
             // The menu height allows 25 pixels for each of the four slope entries, so 4 x 25 =
             // 100. Adding an entry to strSlope needs this height raised to match.
-            contextMenuStripFluxSlope.Size = new Size(MP6X_Param.FLux_ComboBoxWidth_FilterSlope, (int)(25*4));
+            contextMenuStripFluxSlope.Size = new Size(MP6X_Param.FLux_ComboBoxWidth_FilterSlope, 25*4);
             contextMenuStripFluxSlope.BackColor = MP6X_Param.Flux_ComboxBackColor;
             for (int i = 0; i < strSlope.Length; i++)
             {
@@ -304,7 +304,7 @@ namespace DP12_PC
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Slope = 0;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Fc = MP6X_Param.Flux_DefaultFc;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Gain_Value = 0;
-                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Q_Value = (double)0.707;
+                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Q_Value = 0.707;
                 }
             }
             else if (2 == index)
@@ -329,7 +329,7 @@ namespace DP12_PC
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Slope = 1;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Fc = MP6X_Param.Flux_DefaultShelfFc;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Gain_Value = 0;
-                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Q_Value = (double)0.707;
+                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Q_Value = 0.707;
                 }
                 mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType = (3 == index) ? 4 : 5;
             }

@@ -221,13 +221,13 @@ namespace DP12_PC
             // is the vertical size of the title bar and borders.
             int nChromeWidth = Height - ClientRectangle.Height;
             Rectangle screenLocationRect = Screen.GetWorkingArea(this);
-            double tempHRatio = (double)screenLocationRect.Width / (double)Size.Width;
+            double tempHRatio = (double)screenLocationRect.Width / Size.Width;
             // The chrome is left out of the vertical ratio because it does not grow with the
             // content. Example: a 1040 px high work area, 40 px chrome and a 700 px high form give
             // (1040 - 40) / (700 - 40 - 6), about 1.53.
             double tempVRatio =
                 (double)(screenLocationRect.Height - nChromeWidth) / 
-                    (double)(Size.Height - nChromeWidth - nChromeHeight);
+                    (Size.Height - nChromeWidth - nChromeHeight);
             // 适应屏幕放大整体界面UI（按照文字显示分辨率作为缩放比）
             if (tempHRatio > 1.0 && tempVRatio > 1.0)
             {
@@ -240,9 +240,9 @@ namespace DP12_PC
 
                 // This is the left margin that centers the enlarged form. Example: a 1920 px wide
                 // area with a 1000 px form at ratio 1.5 gives (1920 - 1500) / 2 = 210.
-                mMaxLeftShift = (screenLocationRect.Width - (int)((double)Size.Width * screenRatio)) / 2;
+                mMaxLeftShift = (screenLocationRect.Width - (int)(Size.Width * screenRatio)) / 2;
                 mMaxTopShift =
-                    (screenLocationRect.Height - nChromeWidth - (int)(((double)(Size.Height - nChromeWidth)) * screenRatio)) / 2;
+                    (screenLocationRect.Height - nChromeWidth - (int)((Size.Height - nChromeWidth) * screenRatio)) / 2;
                 // Integer truncation and the chrome terms can push the vertical margin below zero,
                 // so it is clamped to keep the form from starting above the working area.
                 if (mMaxTopShift < 0)

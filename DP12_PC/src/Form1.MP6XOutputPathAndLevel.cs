@@ -80,7 +80,6 @@ namespace DP12_PC
 
         private void MP6X_NewItemSelectPathRectangle()
         {
-            Pen canva_pen = new Pen(Color.FromArgb(0x33, 0xcc, 0xff), 1);
             for (int i = 0; i < 8; i++)
             {
                 picMp6xSelectPath[i] = new PicPathSelect();
@@ -708,7 +707,7 @@ namespace DP12_PC
                 return;
             // Maps a 0–100 percent onto the gain range; 50 gives the midpoint between
             // DP12_OutputGainTrackMin and DP12_OutputGainTrackMax.
-            double newGain = ((double)value) * ((double)(DP12_Param.DP12_OutputGainTrackMax - DP12_Param.DP12_OutputGainTrackMin)) / 100 + DP12_Param.DP12_OutputGainTrackMin;
+            double newGain = value * ((double)(DP12_Param.DP12_OutputGainTrackMax - DP12_Param.DP12_OutputGainTrackMin)) / 100 + DP12_Param.DP12_OutputGainTrackMin;
             if (newGain > DP12_Param.DP12_OutputGainTrackMax)
                 newGain = DP12_Param.DP12_OutputGainTrackMax;
             int realIndex = Func_ShowPath2RealPath(index);

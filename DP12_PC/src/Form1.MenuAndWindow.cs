@@ -248,7 +248,7 @@ namespace DP12_PC
             Form_SourcePriority form_SourcePriority = new Form_SourcePriority();
             form_SourcePriority.StartPosition = FormStartPosition.CenterParent;
             form_SourcePriority.Func_SetSourcePriorityData(mDP12SetData);
-            DialogResult closeResult = form_SourcePriority.ShowDialog();
+            form_SourcePriority.ShowDialog();
             form_SourcePriority.Dispose();
             // Priority is sent however the dialog was closed, including on cancel.
             DspSendUserSourceMemPrioty();
@@ -259,16 +259,16 @@ namespace DP12_PC
             // The payload is always 32 bytes; bytes 4 to 31 stay 0xFF. Only the first four carry
             // the per-source gates.
             byte[] mCmdData = new byte[32];
-            for (int i = 0; i < 32; i++) mCmdData[i] = (byte)(0xFF);
+            for (int i = 0; i < 32; i++) mCmdData[i] = 0xFF;
 
-            mCmdData[0] = (byte)inHiLow;
-            mCmdData[1] = (byte)inAux;
-            mCmdData[2] = (byte)inOptic;
-            mCmdData[3] = (byte)inBtAndUDisk;
+            mCmdData[0] = inHiLow;
+            mCmdData[1] = inAux;
+            mCmdData[2] = inOptic;
+            mCmdData[3] = inBtAndUDisk;
 
             // data1 carries the on/off state. The other two header bytes are fixed constants and
             // are passed unchanged.
-            DspSendConfigCmd((byte)2, (byte)(bMute ? 1 : 0),
+            DspSendConfigCmd(2, (byte)(bMute ? 1 : 0),
                 174, 85, mCmdData);
         }
 
@@ -306,13 +306,13 @@ namespace DP12_PC
                     if (mProductDetailGot.mCommunicationVer < 5)
                     {
                         System.Windows.Forms.MessageBox.Show(tableLang["msg_automute_gate_upgrade_firmware"].ToString());
-                        FuncSetAutoMuteSetting(mDP12SetData.mbAutoMute, (byte)(0xFF), (byte)(0xFF), (byte)(0xFF), (byte)(0xFF));       //Not valid
+                        FuncSetAutoMuteSetting(mDP12SetData.mbAutoMute, 0xFF, 0xFF, 0xFF, 0xFF);       //Not valid
                     }
                     else
                     {
-                        FuncSetAutoMuteSetting(mDP12SetData.mbAutoMute, (byte)mDP12SetData.mAutoMuteGateHilow,
-                            (byte)mDP12SetData.mAutoMuteGateAux, (byte)mDP12SetData.mAutoMuteGateOptic,
-                             (byte)mDP12SetData.mAutoMuteGateBtAndUDisk);
+                        FuncSetAutoMuteSetting(mDP12SetData.mbAutoMute, mDP12SetData.mAutoMuteGateHilow,
+                            mDP12SetData.mAutoMuteGateAux, mDP12SetData.mAutoMuteGateOptic,
+                             mDP12SetData.mAutoMuteGateBtAndUDisk);
                     }
                 }
             }

@@ -453,7 +453,7 @@ namespace DP12_PC
                 {
                     // Meter words arrive big-endian, opposite to the order used for sending
                     // config, and are decoded as Q8.24 fixed point.
-                    uint tempHex = (uint)(usbIntr.mCmdDataVolume[index * 4 + 0] << 24) | (uint)(usbIntr.mCmdDataVolume[index * 4 + 1] << 16) | (uint)(usbIntr.mCmdDataVolume[index * 4 + 2] << 8) | (uint)(usbIntr.mCmdDataVolume[index * 4 + 3]);
+                    uint tempHex = (uint)(usbIntr.mCmdDataVolume[index * 4 + 0] << 24) | (uint)(usbIntr.mCmdDataVolume[index * 4 + 1] << 16) | (uint)(usbIntr.mCmdDataVolume[index * 4 + 2] << 8) | usbIntr.mCmdDataVolume[index * 4 + 3];
                     double value = DspDataTrans.CalcQ8_24DecimalOfHex(tempHex);
                     pvOutVolume[index].CurrentLevel = value;
                 }
@@ -565,12 +565,9 @@ namespace DP12_PC
         #region 得到一个数的log值，然后乘以1000
         private int FreqGetLogFreqMul1000(int inFreq)
         {
-            double log10Val = (double)System.Math.Log10(inFreq);
-            double resultDouble = (log10Val) * 1000;
             // Example: 1000 Hz gives 3000 and 20 Hz gives 1301, the fraction truncated; inFreq
             // must be positive or Log10 gives negative infinity or NaN.
-            int resultInt = (int)((double)System.Math.Log10(inFreq) * 1000);
-            return resultInt;
+            return (int)((double)System.Math.Log10(inFreq) * 1000);
         }
         #endregion
 

@@ -64,16 +64,16 @@ namespace DP12_PC
 
 			//----------------------------
 			//è·¯ç”±æœ€å¤§çš„ä¸‹æ ‡æ˜¯æ— æ•ˆçš„, æ— æ•ˆå¡«å……
-			dspInTrans.transHead.pathIndex = (byte)0;
+			dspInTrans.transHead.pathIndex = 0;
 
 			//å¡«å……è¾“å…¥éƒ¨åˆ†
 			//è¾“å…¥é…ç½®
-			ushort enableInput    = (ushort)0;
+			ushort enableInput    = 0;
 
 			//æ¸…å…¨å±€æ•°æ®
-			dspInTrans.dspInputData.enableInput   = (ushort)enableInput;
+			dspInTrans.dspInputData.enableInput   = enableInput;
 			dspInTrans.dspInputData.gainIntValue = new ushort[DP12_Param.DP12_MaxPath];
-			ushort revertInput    = (ushort)0;
+			ushort revertInput    = 0;
 			dspInTrans.dspInputData.revertInput = revertInput;
 			dspInTrans.dspInputData.delayIntValue = new ushort[DP12_Param.DP12_MaxPath];
 
@@ -212,14 +212,14 @@ namespace DP12_PC
 			//å¡«å……å‘½ä»¤å’Œèµ„æºåŠå†…å­˜
 			dspOutTrans.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_OutputCfg;
 			dspOutTrans.transHead.memIndex = (byte)inMem;
-			dspOutTrans.transHead.sourceIndex = (byte)0;
+			dspOutTrans.transHead.sourceIndex = 0;
 
 			//è·¯ç”±æ— æ•ˆï¼Œå¡«å……å…¨0x0ff
-			dspOutTrans.transHead.pathIndex = (byte)0;
+			dspOutTrans.transHead.pathIndex = 0;
 
 			//----------------------------------
 			//å¡«å……è¾“å‡ºéƒ¨åˆ†
-			ushort enableOutput = (ushort)0;
+			ushort enableOutput = 0;
 			for (int i = 0; i < DP12_Param.DP12_MaxPath; i++)
 			{
                 // Paths at or beyond the product's output count are skipped. Their mask bit stays
@@ -257,7 +257,7 @@ namespace DP12_PC
 				dspOutTrans.dspOutData.gainIntValue[i] = (ushort)(Math.Round(-1.0 * gain * 10.0, MidpointRounding.AwayFromZero));
 			}
 			//-----------------------------
-			ushort revertOutput = (ushort)0;
+			ushort revertOutput = 0;
 			for (int i = 0; i < DP12_Param.DP12_MaxPath; i++)
 			{
                 if (i >= mProductDetailGot.mProductOutPathCount)
@@ -336,7 +336,7 @@ namespace DP12_PC
 			}
 
 			//--------------------
-			uint mGroupVolume = (uint)0;
+			uint mGroupVolume = 0;
 			for (int i = 0; i < DP12_Param.DP12_MaxPath; i++)
 			{
                 if (i >= mProductDetailGot.mProductOutPathCount)
@@ -365,7 +365,7 @@ namespace DP12_PC
 			runSta.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_MainStatus;
 			runSta.transHead.memIndex = (byte)mDP12SetData.mMemory;
 			runSta.transHead.sourceIndex = (byte)mDP12SetData.mInputSource;
-			runSta.transHead.pathIndex = (byte)0;
+			runSta.transHead.pathIndex = 0;
 
 			// The flag byte is always 0xA5. The CRC field is left at 0 here.
 			runSta.runStatus.flag = 0xA5;
@@ -403,7 +403,7 @@ namespace DP12_PC
 			oneHlps.transHead.memIndex = (byte)inMem;
 			oneHlps.transHead.pathIndex = (byte)inPath;
 
-			oneHlps.transHead.sourceIndex = (byte)0;
+			oneHlps.transHead.sourceIndex = 0;
 
 			oneHlps.passBandParam.lowFreq = (ushort)mDP12SetData.mDp12OutputSet[inMem, inPath].mHlps[0].Fc;
 			oneHlps.passBandParam.highFreq = (ushort)mDP12SetData.mDp12OutputSet[inMem, inPath].mHlps[1].Fc;
@@ -482,7 +482,7 @@ namespace DP12_PC
 			oneHlps.transHead.memIndex = (byte)inMem;
 			oneHlps.transHead.pathIndex = (byte)inPath;
 
-			oneHlps.transHead.sourceIndex = (byte)0;
+			oneHlps.transHead.sourceIndex = 0;
 
 			double[] dataCh1 = new double[5 * 4];
 
@@ -552,7 +552,7 @@ namespace DP12_PC
 			onePathEq.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_EqOfOnePath;
 			onePathEq.transHead.memIndex = (byte)inMem;
 			onePathEq.transHead.pathIndex = (byte)inPath;
-			onePathEq.transHead.sourceIndex = (byte)0;
+			onePathEq.transHead.sourceIndex = 0;
 
 			double[] dataCh1 = new double[5];
 
@@ -564,14 +564,14 @@ namespace DP12_PC
 				// EQ gain is rounded to tenths and sent as sign and magnitude, with bit 15 as the
 				// sign. For example, -3.4 dB becomes 34 | 0x8000 = 0x8022.
 				int gain = (int)Math.Round(mDP12SetData.mDp12OutputSet[inMem, inPath].mEq[i].Gain * 10.0, 0); //è®¾ç½®çš„EQå¢žç›Šåªèƒ½ä¸ºä¸€ä½Žå°æ•°ç‚¹
-				ushort gainUShort = (ushort)0;
+				ushort gainUShort = 0;
 
 				if (gain >= 0x0)
 					gainUShort = (ushort)gain;
 				else
 				{
 					gainUShort = (ushort)(-1 * gain);
-					gainUShort |= (ushort)(1 << 15);
+					gainUShort |= 1 << 15;
 				}
 				onePathEq.eqGroup.eq[i].gain = gainUShort;
 				// Q is rounded to tenths and must fit in a byte. For example, 1.4 becomes 14.
@@ -610,7 +610,7 @@ namespace DP12_PC
 			Form1.StructUserSourceMemPriotyTrans usTrans = new Form1.StructUserSourceMemPriotyTrans();
 			usTrans.transHead.cmdIndex = (byte)Enum_DspSendCmd.DspSendCmd_UserSourceMemPrioty;
 			usTrans.transHead.memIndex = (byte)mDP12SetData.mMemory;
-			usTrans.transHead.pathIndex = (byte)0;
+			usTrans.transHead.pathIndex = 0;
 			usTrans.transHead.sourceIndex = (byte)mDP12SetData.mInputSource;
 			
 			usTrans.userSourceMemPriotyData.userMaskSource = mDP12SetData.mbUserMaskSource;
@@ -860,11 +860,10 @@ namespace DP12_PC
 		{
 			// The bytes are read as little-endian. posStart+3 must be inside the array, or an
 			// IndexOutOfRangeException is thrown.
-			uint tmp = 0;
-			tmp = (((uint)(inBytes[posStart + 3])) << 24);
+			uint tmp = (((uint)(inBytes[posStart + 3])) << 24);
 			tmp |= ((uint)(inBytes[posStart + 2])) << 16;
 			tmp |= ((uint)(inBytes[posStart + 1])) << 8;
-			tmp |= (uint)(inBytes[posStart + 0]);
+			tmp |= inBytes[posStart + 0];
 
 			return tmp;
 		}

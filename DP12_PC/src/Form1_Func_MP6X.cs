@@ -452,7 +452,7 @@ namespace DP12_PC
         private void TextBoxMp6xFreq1_ValueEditedEndEvent(object sender, int value, bool sendToDsp)
         {
             TextBoxMp6xEqFreq textBoxCrossoverValue = (TextBoxMp6xEqFreq)sender;
-            string tag = ((TextBoxMp6xEqFreq)sender).Tag.ToString();
+            string tag = textBoxCrossoverValue.Tag.ToString();
             // Frequency box tags are a letter then a single digit, for example "L3" or "H7"; any
             // other length is ignored. This only works for displayed rows 0 to 9, and this screen
             // builds 8.
@@ -511,7 +511,7 @@ namespace DP12_PC
         private void TextBoxMp6xFreq_Click(object sender, EventArgs e)
         {
             TextBoxMp6xEqFreq textBoxMp6xFreq = (TextBoxMp6xEqFreq)sender;
-            string tag = ((TextBoxMp6xEqFreq)sender).Tag.ToString();
+            string tag = textBoxMp6xFreq.Tag.ToString();
             if (tag.Length != 2) return;
 
             int pathIndex = System.Convert.ToInt32(tag[1].ToString());

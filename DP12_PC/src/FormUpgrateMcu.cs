@@ -595,8 +595,8 @@ namespace DP12_PC
                 // The top byte is taken before the shift because the shift pushes it out of the
                 // register.
                 int tmp1 = (int)(CRC >> 24) & 0xff;
-                CRC = ((CRC<<8) | ptr[i])  ^  (uint)temp1 ;	// -1 添加进来的下一个字节 和 bitMask32 最前面的那个字节值 XOR ，之后保存到 CRC
-                CRC = (CRC ^ CRC_TABLE[(int)tmp1]);   // -2 继续对CRC，用表计算 	
+                CRC = ((CRC<<8) | ptr[i])  ^  temp1 ;	// -1 添加进来的下一个字节 和 bitMask32 最前面的那个字节值 XOR ，之后保存到 CRC
+                CRC = (CRC ^ CRC_TABLE[tmp1]);   // -2 继续对CRC，用表计算 	
                 bitMask32 = bitMask32 << 8;
             }
 
@@ -604,14 +604,14 @@ namespace DP12_PC
             {
                 int tmp1 = (int)(CRC >> 24) & 0xff;
                 CRC = (CRC << 8 ) | ptr[i];
-                CRC = (CRC ^ CRC_TABLE[(int)tmp1]);
+                CRC = (CRC ^ CRC_TABLE[tmp1]);
             }
 
             for (int i = 0; i < 4; i++)     // 4 垃圾数据填充，由于crc 最前面部分来自 ~0 填充
             {
                 int tmp1 = (int)(CRC >> 24) & 0xff;
                 CRC = (CRC << 8 ) ;
-                CRC = (CRC ^ CRC_TABLE[(int)tmp1]);
+                CRC = (CRC ^ CRC_TABLE[tmp1]);
             }	
 
 			return(CRC);
@@ -628,8 +628,8 @@ namespace DP12_PC
             {
                 temp1 = (byte)((bitMask32 >> 24) & 0xff); // -3	每次取出 bitMask32 最前面那个字节值
                 int tmp1 = (int)(cCrc >> 24) & 0xff;
-                cCrc = ((cCrc << 8) | ptr[i]) ^ (uint)temp1;	// -1 添加进来的下一个字节 和 bitMask32 最前面的那个字节值 XOR ，之后保存到 CRC
-                cCrc = (cCrc ^ CRC_TABLE[(int)tmp1]);   // -2 继续对CRC，用表计算 	
+                cCrc = ((cCrc << 8) | ptr[i]) ^ temp1;	// -1 添加进来的下一个字节 和 bitMask32 最前面的那个字节值 XOR ，之后保存到 CRC
+                cCrc = (cCrc ^ CRC_TABLE[tmp1]);   // -2 继续对CRC，用表计算 	
                 bitMask32 = bitMask32 << 8;
             }
 
@@ -641,7 +641,7 @@ namespace DP12_PC
                 {
                     int tmp1 = (int)(cCrc >> 24) & 0xff;
                     cCrc = (cCrc << 8) | ptr[startPos+i * 4 + j];
-                    cCrc = (cCrc ^ CRC_TABLE[(int)tmp1]);
+                    cCrc = (cCrc ^ CRC_TABLE[tmp1]);
                 }
 
             }
@@ -650,7 +650,7 @@ namespace DP12_PC
             {
                 int tmp1 = (int)(cCrc >> 24) & 0xff;
                 cCrc = (cCrc << 8);
-                cCrc = (cCrc ^ CRC_TABLE[(int)tmp1]);
+                cCrc = (cCrc ^ CRC_TABLE[tmp1]);
             }
 
             return (cCrc);

@@ -520,9 +520,8 @@ namespace DP12_PC
                 textBoxQ.QValue = MP6X_Param.MP6X_DefaultQ;
                 DP12_OutputSet tempSet = new DP12_OutputSet();
                 // Frequency resets to the Fc that a freshly constructed DP12_OutputSet holds at
-                // freqIndex, truncated to int. freqIndex must already be set to a valid index into
-                // mEq.
-                textBoxFreq.FreqValue = (int)tempSet.mEq[freqIndex].Fc;
+                // freqIndex. freqIndex must already be set to a valid index into mEq.
+                textBoxFreq.FreqValue = tempSet.mEq[freqIndex].Fc;
 
             }
         }

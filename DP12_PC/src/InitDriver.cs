@@ -31,7 +31,7 @@ namespace DP12_PC
                 //执行命令行的程序
                 Process p = new Process() { StartInfo = startInfo };
                 p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                bool started = p.Start();
+                p.Start();
                 // Blocks the caller until the batch file exits. The result does not reflect
                 // whether installation succeeded.
                 p.WaitForExit();

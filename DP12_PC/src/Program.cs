@@ -54,7 +54,6 @@ namespace DP12_PC
                 Form form1 = new Form1();
                 int ptr = form1.Handle.ToInt32();
                 Application.Run(form1);
-                IntPtr target = new IntPtr(ptr);
             }
         }
 

@@ -163,7 +163,6 @@ namespace DP12_PC
         private delegate void OnDataReceivedDelegate(object sender, EndpointDataEventArgs e);
 	    private void OnDataReceived(object sender, EndpointDataEventArgs e)
 	    {
-		    System.Text.StringBuilder sb = GetHexString(e.Buffer, 0, e.Count);
 		    return;
 	    }
 
@@ -180,7 +179,7 @@ namespace DP12_PC
 			    mRecvNeedLen = ((uint)(mUsbRecvBuf[GotIdx])) << 8;
 			    GotIdx += 1;
 			    if (GotIdx >= USB_RECVBUF_LEN) GotIdx -= USB_RECVBUF_LEN;
-			    mRecvNeedLen += (uint)(mUsbRecvBuf[GotIdx]);
+			    mRecvNeedLen += mUsbRecvBuf[GotIdx];
 			    mRecvNeedLen <<= 2;
 			    GotIdx += 1;
 			    if (GotIdx >= USB_RECVBUF_LEN) GotIdx -= USB_RECVBUF_LEN;
