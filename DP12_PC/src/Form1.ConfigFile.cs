@@ -320,7 +320,7 @@ namespace DP12_PC
                         int index = Convert.ToInt32(reader.GetAttribute(0));
 
                         // Equaliser indices 0 to 30 are accepted, matching the 31 bands written.
-                        if(index >= 0 && index < 31)
+                        if(index >= 0 && index < DP12_Param.DP12_EqNumPerGroup)
                             reader = ReadXmlMemoryOutputEq(reader, memIndex, outIndex, index);
                     }
                 }
@@ -857,7 +857,7 @@ namespace DP12_PC
                         writer.WriteEndElement();
                     }
 
-                    for (int k = 0; k < 31; k++)
+                    for (int k = 0; k < DP12_Param.DP12_EqNumPerGroup; k++)
                     {
                         writer.WriteStartElement("eq");
                         writer.WriteAttributeString("index", k.ToString());

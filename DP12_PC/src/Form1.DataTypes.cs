@@ -645,7 +645,7 @@ namespace DP12_PC
             // that large or indexing throws.
             for (int i = 0; i < 5; i++)
             {
-                for (int j = 0; j < 16; j++)
+                for (int j = 0; j < MP6X_Param.Max_In_Ch; j++)
                 {
                     mDp12InputSet[i, j] = new DP12_InputSet();
                     // On the first index 2 and above, every input from index 2 upward starts
@@ -658,7 +658,7 @@ namespace DP12_PC
             }
             for (int i = 0; i < 4; i++)
             {
-                for (int j = 0; j <= 16; j++)
+                for (int j = 0; j <= MP6X_Param.Max_Out_Ch; j++)
                 {
                     mDp12OutputSet[i, j] = new DP12_OutputSet();
                 }
@@ -700,13 +700,13 @@ namespace DP12_PC
             dstData.mbAutoMute = mbAutoMute;
             for (int i = 0; i < 5; i++)
             {
-                for (int j = 0; j < 16; j++)
+                for (int j = 0; j < MP6X_Param.Max_In_Ch; j++)
                     mDp12InputSet[i, j].CopyDataTo(dstData.mDp12InputSet[i, j]);
             }
 
             for (int i = 0; i < 4; i++)
             {
-                for (int j = 0; j <= 16; j++) mDp12OutputSet[i, j].CopyDataTo(dstData.mDp12OutputSet[i, j]);
+                for (int j = 0; j <= MP6X_Param.Max_Out_Ch; j++) mDp12OutputSet[i, j].CopyDataTo(dstData.mDp12OutputSet[i, j]);
             }
             dstData.mbUserMaskSource = mbUserMaskSource;
             dstData.mbUserMaskMemory = mbUserMaskMemory;
@@ -725,7 +725,7 @@ namespace DP12_PC
             if (inData.mUserSetSourcePrioty != mUserSetSourcePrioty) return false;
             for (int i = 0; i < 4; i++)
             {
-                for (int j = 0; j <= 16; j++)
+                for (int j = 0; j <= MP6X_Param.Max_Out_Ch; j++)
                     if (!inData.mDp12OutputSet[i, j].CompareData(mDp12OutputSet[i, j])) return false;
             }
             return true;
@@ -818,12 +818,12 @@ namespace DP12_PC
             double df = (fMax - fMin) / 30;
 
             List<int> lMax = new List<int>();
-            for (int i = 0; i < 31; ++i)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; ++i)
             {
                 int f0 = (int)Math.Pow(10, (fMin + df * i) / 10.0);
                 lMax.Add(f0);
             }
-            for (int i = 0; i < 31; ++i)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; ++i)
             {
                 mEq[i] = new EQS();
                 if (Plat.PlatType.Plat_Flux == Plat.CurPlat)
@@ -846,7 +846,7 @@ namespace DP12_PC
         public bool bLinkNext = false;
         public bool bEqLinkPair = false;
 
-        public CydeVik.EQS[] mEq = new CydeVik.EQS[31];
+        public CydeVik.EQS[] mEq = new CydeVik.EQS[DP12_Param.DP12_EqNumPerGroup];
 
         public CydeVik.HLPS[] mHlps = new CydeVik.HLPS[2];//高低通滤波器
 
@@ -858,7 +858,7 @@ namespace DP12_PC
         public void SetEqBypass(bool bBypass)
         {
             bEqBypass = bBypass;
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
                 mEq[i].Enable = !bEqBypass;
         }
         public void CopyDataTo(DP12_OutputSet dstData)
@@ -882,7 +882,7 @@ namespace DP12_PC
         /// </summary>
         public void CopyEqDataTo(CydeVik.EQS[] dstData)
         {
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
             {
                 dstData[i].CopyFrom(mEq[i]);
             }

@@ -296,10 +296,10 @@ namespace DP12_PC
             /*混音Mix for MP6X独有参数*/
             for (int j = 0; j < 2; j++)
             {
-                for (int k = 0; k < 16; k++)
+                for (int k = 0; k < DP12_Param.DP12_MaxPath; k++)
                 {
                     StructMixHiLowInput ss = (j == 0 ? dspCfg.mixData.mixForHigh[k] : dspCfg.mixData.mixForLow[k]);
-                    for (int i = 0; i < 16; i++)
+                    for (int i = 0; i < DP12_Param.DP12_MaxPath; i++)
                     {
                         // A raw value of 0xffff marks an input that is not mixed in. It is tested
                         // before clamping, so it never turns into a gain. Any other value is an
@@ -315,7 +315,7 @@ namespace DP12_PC
 
             for (int j = 0; j < 4; j++)
             {
-                for (int k = 0; k < 16; k++)
+                for (int k = 0; k < DP12_Param.DP12_MaxPath; k++)
                 {
                     StructMixMixAuxOptBtInput ss;
                     // j picks the source table: 0 is Aux, 1 is Opt, 2 is BtAndUsb and 3 is Usb.
@@ -338,7 +338,7 @@ namespace DP12_PC
             {
                 ushort enableOutput = dspCfg.memOut[memIndex].enableOutput;
                 ushort revertOutput = dspCfg.memOut[memIndex].revertOutput;
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < DP12_Param.DP12_MaxPath; i++)
                 {
                     // Paths at or beyond the product's output count are skipped. They keep
                     // whatever values they held after Reset.
@@ -361,7 +361,7 @@ namespace DP12_PC
 
             /*通道组调节通道*/
             uint tmp = dspCfg.mGroupVolumePath;
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < DP12_Param.DP12_MaxPath; i++)
             {
                 // Bit i of mGroupVolumePath maps to path i, least significant bit first. This only
                 // ever sets entries to true, so clearing relies on the earlier Reset.
@@ -436,7 +436,7 @@ namespace DP12_PC
             mDP12ReadFromDsp.mDp12OutputSet[memIndex, pathIndex].mHlps[0].Enable = (dspCfg.passBandParam.lowFreq == DP12_Param.DP12_FreqMin) ? false : true;
             mDP12ReadFromDsp.mDp12OutputSet[memIndex, pathIndex].mHlps[1].Enable = (dspCfg.passBandParam.highFreq == DP12_Param.DP12_FreqMax) ? false : true;
 
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
             {
                 float fGain = 0.0f;
                 float fQ;
@@ -500,7 +500,7 @@ namespace DP12_PC
                 }
             }
 
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
             {
                 float fGain = 0.0f;
                 float fQ;

@@ -20,7 +20,7 @@ namespace DP12_PC
 
             for (int i = 0; i < 2; i++)
             {
-                for (int j = 0; j < 31; j++)
+                for (int j = 0; j < DP12_Param.DP12_EqNumPerGroup; j++)
                 {
                     lb_Flux_EqFreq[i, j] = new Label();
                     lb_Flux_EqFreq[i, j].BackColor = Color.Transparent;
@@ -50,7 +50,7 @@ namespace DP12_PC
             int[] doubleXInter = { -2, MP6X_Param.Flux_Eq_XInter };
             int[] doubleYInter = { 130, 140 };
 
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
             {
                 for (int j = 0; j < 2; j++)
                 {
@@ -247,7 +247,7 @@ namespace DP12_PC
             for (int e = 0; e < 2; ++e)
             {
                 int realStage = Flux_GetRealChannelNumber(e);
-                for (int i = 0; i < 31; ++i)
+                for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; ++i)
                 {
                     // set value to track ;
                     trackBarFluxEq[e, i].trackValue

@@ -561,7 +561,7 @@ namespace DP12_PC
 
             for (int i = 0; i < 2; i++)
             {
-                for (int j = 0; j < 31; j++)
+                for (int j = 0; j < DP12_Param.DP12_EqNumPerGroup; j++)
                 {
                     trackBarFluxEq[i, j] = new TrackBarFlux();
                     // Track values move in steps of 0.1, within Flux_EqGainMin to Flux_EqGainMax.
@@ -592,7 +592,7 @@ namespace DP12_PC
 
         private void Flux_Eq_NewItemSet()
         {
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
             {
                 button_flux_EqSet[i] = new ButtonM();
                 button_flux_EqSet[i].Visible = true;
@@ -618,7 +618,7 @@ namespace DP12_PC
 
             for (int i = 0; i < 2; i++)
             {
-                for (int j = 0; j < 31; j++)
+                for (int j = 0; j < DP12_Param.DP12_EqNumPerGroup; j++)
                 {
                     lb_Flux_EqGain[i, j] = new Label();
                     lb_Flux_EqGain[i, j].BackColor = Color.Transparent;

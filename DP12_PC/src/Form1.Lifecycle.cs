@@ -63,11 +63,11 @@ namespace DP12_PC
         private TextBoxMp6xEqFreq[,] textBoxFluxFreq = new TextBoxMp6xEqFreq[4, 2];
         private TextBoxFluxGainLevel[,] textBoxFluxGain = new TextBoxFluxGainLevel[4, 2];
         private TextBoxMp6xEqQ[,] textboxFluxQ = new TextBoxMp6xEqQ[4, 2];
-        private TrackBarFlux[,] trackBarFluxEq = new TrackBarFlux[2, 31];
-        private ButtonM[] button_flux_EqSet = new ButtonM[31];
-        private Label[,] lb_Flux_EqGain = new Label[2, 31];
-        private Label[,] lb_Flux_EqFreq = new Label[2, 31];
-        private ButtonM[,] button_Flux_EqGainAddSub = new ButtonM[31, 2];
+        private TrackBarFlux[,] trackBarFluxEq = new TrackBarFlux[2, DP12_Param.DP12_EqNumPerGroup];
+        private ButtonM[] button_flux_EqSet = new ButtonM[DP12_Param.DP12_EqNumPerGroup];
+        private Label[,] lb_Flux_EqGain = new Label[2, DP12_Param.DP12_EqNumPerGroup];
+        private Label[,] lb_Flux_EqFreq = new Label[2, DP12_Param.DP12_EqNumPerGroup];
+        private ButtonM[,] button_Flux_EqGainAddSub = new ButtonM[DP12_Param.DP12_EqNumPerGroup, 2];
         private int indexFocusTrackBarFluxEq = 0;
         private Label[] lb_Flux_GainAnd180Channel = new Label[8];
         private ButtonM[] button_flux_GainAnd180Link = new ButtonM[8];

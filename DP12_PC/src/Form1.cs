@@ -425,7 +425,7 @@ namespace DP12_PC
 				oneHlps.passBandParam.lowFreqCoff[i].CoffData = new uint[5];
                 // A low filter at 20 Hz or below gets all four stages filled with {0,0,1,0,0}
                 // instead of calculated coefficients.
-                if (mDP12SetData.mDp12OutputSet[inMem, inPath].mHlps[0].Fc <= 20)
+                if (mDP12SetData.mDp12OutputSet[inMem, inPath].mHlps[0].Fc <= DP12_Param.DP12_FreqMin)
                 {
                     oneHlps.passBandParam.lowFreqCoff[i].CoffData[0] = 0;
                     oneHlps.passBandParam.lowFreqCoff[i].CoffData[1] = 0;
@@ -450,7 +450,7 @@ namespace DP12_PC
             highHlps.CopyFrom(mDP12SetData.mDp12OutputSet[inMem, inPath].mHlps[1]);
             // A high filter at 20000 Hz or above is calculated at 22000 Hz. It is still reported
             // as its stored Fc in highFreq.
-            if (highHlps.Fc >= 20000)
+            if (highHlps.Fc >= DP12_Param.DP12_FreqMax)
                 highHlps.Fc = 22000;
             for (int i = 0; i < 5 * 4; i++)
                 dataCh1[i] = 0.0;
@@ -511,7 +511,7 @@ namespace DP12_PC
                     hl.CopyFrom(mFluxSetData.mFluxOutputSet[inMem, inPath].mHlps[i, j]);
                     // The copy raises Fc from 20000 Hz upward to 22000 Hz only for the
                     // calculation. The FluxFreq field above keeps the stored value.
-                    if (hl.Fc >= 20000)
+                    if (hl.Fc >= DP12_Param.DP12_FreqMax)
                         hl.Fc = 22000;
 					byte stageUsed;
 					for (int k = 0; k < 5 * 4; k++)
@@ -698,14 +698,14 @@ namespace DP12_PC
 
 
             // Only four group gains are packed. The membership mask covers output indexes 0 to 15.
-            cmdGroupVolume.groupData.groupGain = new byte[4];
-            for (int i = 0; i < 4; i++)
+            cmdGroupVolume.groupData.groupGain = new byte[DP12_Param.DP12_MaxGroup];
+            for (int i = 0; i < DP12_Param.DP12_MaxGroup; i++)
             {
                 cmdGroupVolume.groupData.groupGain[i] = (byte)((byte)Math.Abs(mMP6XSetData.mGroupVolume[i] * 10.0) | ((mMP6XSetData.mGroupVolume[i] > 0.0) ? 0 : 0x80));
             }
             uint BrokenFlag = 0;
 
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < DP12_Param.DP12_MaxPath; i++)
             {
                 if (mMP6XSetData.mOutVolumeGroup[i]) BrokenFlag |= (uint)(1 << i);
             }

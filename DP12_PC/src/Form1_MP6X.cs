@@ -189,11 +189,11 @@ namespace DP12_PC
                 int iCurrentPath = z;
                 // Fresh EQS objects are used as a scratch copy, so reading mEq while building the
                 // new layout is never affected by writes to mEq.
-                CydeVik.EQS[] defaultEqs = new CydeVik.EQS[31];
+                CydeVik.EQS[] defaultEqs = new CydeVik.EQS[DP12_Param.DP12_EqNumPerGroup];
                 List<int> defaultFreqs;
                 int iValidIndex=0;
                 //初始化默认值
-                for (int i = 0; i < 31; i++)
+                for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
                     defaultEqs[i] = new CydeVik.EQS();
                 defaultFreqs = DP12_SetData.FuncGetDefaultFreq(sectNum);
                 // defaultFreqs must hold at least sectNum entries, or indexing throws.
@@ -206,7 +206,7 @@ namespace DP12_PC
                 }
                 // Slots past the active band count are filled with Fc 20, gain 0 and Q 4.3 so all
                 // 31 entries always hold defined values when copied back.
-                for (int i = sectNum; i < 31; i++)
+                for (int i = sectNum; i < DP12_Param.DP12_EqNumPerGroup; i++)
                 {
                     defaultEqs[i].Fc = 20;
                     defaultEqs[i].Gain = 0;
@@ -220,7 +220,7 @@ namespace DP12_PC
                 // Compacts the channel's non-zero-gain bands to the front, in their original
                 // order, and stops once sectNum bands are kept; extra boosted bands beyond that
                 // count are dropped.
-                for (int i = 0; i < 31; i++)
+                for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
                 {
                     // A band with exactly 0 gain counts as unused, so its frequency and Q are
                     // discarded and replaced by a default; a band that was moved but left at 0
@@ -237,7 +237,7 @@ namespace DP12_PC
                         break;
                 }
                 //最后其余值赋给初始值
-                for (int i = 0; i < 31; i++)
+                for (int i = 0; i < DP12_Param.DP12_EqNumPerGroup; i++)
                 {
                     mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, iCurrentPath].mEq[i].Fc = defaultEqs[i].Fc;
                     mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory, iCurrentPath].mEq[i].Gain = defaultEqs[i].Gain;
@@ -281,11 +281,11 @@ namespace DP12_PC
         {
             // A low-pass at 20000 or a high-pass at 20 is treated as off; mHlps[1] is the upper
             // edge and mHlps[0] the lower edge of the pass band.
-            if (mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[1].Fc == 20000)
+            if (mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[1].Fc == DP12_Param.DP12_FreqMax)
                 mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[1].Enable = false;
             else
                 mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[1].Enable = true;
-            if (mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[0].Fc == 20)
+            if (mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[0].Fc == DP12_Param.DP12_FreqMin)
                 mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[0].Enable = false;
             else
                 mDP12SetData.mDp12OutputSet[mDP12SetData.mMemory,mMP6XSetData.mOutputChannel].mHlps[0].Enable = true;
