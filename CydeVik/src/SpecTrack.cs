@@ -647,29 +647,29 @@ namespace CydeVik
             //Freq值
             double freqMin = 20;
             double freqMax = 20000;
-            // The grid is log-spaced in tenths of a decade: temp0 is 10*log10(20) and temp1 works
+            // The grid is log-spaced in tenths of a decade: logMin is 10*log10(20) and logStep works
             // out to 1, so band i sits at 20 * 10^(i/10). That gives about 20, 200, 2000 and 20000
             // for i = 0, 10, 20 and 30, truncated by the int cast.
-            double temp0 = 10 * Math.Log10(freqMin);
-            double temp1 = (10 * Math.Log10(freqMax) - temp0) / 30;
+            double logMin = 10 * Math.Log10(freqMin);
+            double logStep = (10 * Math.Log10(freqMax) - logMin) / 30;
             mStrHoriz.Clear();
             mFreq.Clear();
             mQ.Clear();
             for (int i = 0; i < 31; i++)//31segs
             {
-                int temmm = (int)Math.Pow(10, (double)(temp0 + (temp1 * i)) / 10);
-                mFreq.Add(temmm);
+                int bandFreq = (int)Math.Pow(10, (double)(logMin + (logStep * i)) / 10);
+                mFreq.Add(bandFreq);
                 mQ.Add(43);
-                if (temmm < 1000)
+                if (bandFreq < 1000)
                 {
-                    mStrHoriz.Add(temmm.ToString());
+                    mStrHoriz.Add(bandFreq.ToString());
                 }
                 else 
                 {
                     // Labels at 1 kHz and above show the thousands and the hundreds digit, so 1258
                     // gives 1K2 and 2000 gives 2K.
-                    int k = temmm / 1000;
-                    int l = (temmm % 1000) / 100;
+                    int k = bandFreq / 1000;
+                    int l = (bandFreq % 1000) / 100;
                     if (l == 0)
                     {
                         mStrHoriz.Add(k.ToString()+"K");
@@ -871,14 +871,14 @@ namespace CydeVik
                 {//增益条
                     // Band gains are whole units because of the int cast; with steps of about
                     // 0.06, a pointer 100 px below circleMaxTop gives 3600 - 1651 = 1949.
-                    double aa = (_maxValue - (int)((movY - circleMaxTop) / steps));
+                    double gain = (_maxValue - (int)((movY - circleMaxTop) / steps));
                     // An unchanged value returns early, so sub-step movement raises no event.
-                    if (aa == lastTrackValue)
+                    if (gain == lastTrackValue)
                     {
                         return;
                     }
-                    lastTrackValue = aa;
-                    mTrackValue[trackIndex] = aa;
+                    lastTrackValue = gain;
+                    mTrackValue[trackIndex] = gain;
                     // Keeps the right-hand gain knob in step with the band being dragged.
                     CalcParamGainPosition();
                     FuncToSendValueEvent();
@@ -888,13 +888,13 @@ namespace CydeVik
                 {//Q值
                     // Q is not rounded, so almost every pixel of movement yields a new value and
                     // an event.
-                    double bb = _maxQ - ((movY - circleMaxTop) / stepsQ);
-                    if (bb == lastQ)
+                    double q = _maxQ - ((movY - circleMaxTop) / stepsQ);
+                    if (q == lastQ)
                     {
                         return;
                     }
-                    lastQ = bb;
-                    mQ[FreqIndex] = bb;
+                    lastQ = q;
+                    mQ[FreqIndex] = q;
                     FuncToSendValueEvent();
                     this.Invalidate();
                 }
@@ -902,22 +902,22 @@ namespace CydeVik
                 {//Freq
                     // Frequency falls from _maxInterF at the top, and with no equality check every
                     // move raises an event.
-                    int cc = _maxInterF - (int)((movY - circleMaxTop) / stepsFreq);
-                    lastFreq = cc;
-                    mFreq[FreqIndex] = cc;
+                    int freq = _maxInterF - (int)((movY - circleMaxTop) / stepsFreq);
+                    lastFreq = freq;
+                    mFreq[FreqIndex] = freq;
                     FuncToSendValueEvent();
                     this.Invalidate();
                 }
                 else if (trackIndex == FreqNum + 2)
                 {//Param中的增益条
                     // Unlike the band knob, this gain is not truncated to whole units.
-                    double ee = (_maxValue - ((movY - circleMaxTop) / steps));
-                    if (ee == lastTrackValue)
+                    double gain = (_maxValue - ((movY - circleMaxTop) / steps));
+                    if (gain == lastTrackValue)
                     {
                         return;
                     }
-                    lastTrackValue = ee;
-                    mTrackValue[FreqIndex] = ee;
+                    lastTrackValue = gain;
+                    mTrackValue[FreqIndex] = gain;
                     ChangeFreqGainPosition();
                     FuncToSendValueEvent();
                     this.Invalidate();

@@ -187,12 +187,12 @@ namespace CydeVik {
             // The height splits into 7 divisions of 5 dB across the 35 dB range, so the dashed
             // lines at 2, 4 and 6 divisions down mark 0, -10 and -20 dB.
             int tmpHigh = (int)specHigh / 7;
-            int vvsY;
+            int lineY;
             mBoldLine.Add(new LineData(LeftWidth, topHigh, this.Width - rightWidth, topHigh));
             mBoldLine.Add(new LineData(LeftWidth, this.Height - bottomHigh, this.Width - rightWidth, this.Height - bottomHigh));
             for (int mCountLine = 2; mCountLine < 7; mCountLine += 2) {
-                vvsY = (int)mCountLine * tmpHigh + topHigh;
-                mLine.Add(new LineData(LeftWidth, vvsY, this.Width - rightWidth, vvsY));
+                lineY = (int)mCountLine * tmpHigh + topHigh;
+                mLine.Add(new LineData(LeftWidth, lineY, this.Width - rightWidth, lineY));
             }
         }
         //根据多种因素计算轴文本、线的位置
@@ -209,29 +209,29 @@ namespace CydeVik {
             double mPici20kLog = 10 * Math.Log10(20000);
             double ratioX = specWidth / (mPici20kLog - mPici20);
             mText.Add(new TextData(x, y, "20"));
-            int newY;
+            int labelX;
             // The -10 pixel shift moves each label left, so its text sits roughly centred on its
             // decade line.
-            newY = (int)((mPici100 - mPici20) * ratioX) + x - 10;
-            mText.Add(new TextData(newY, y, "100"));
-            newY = (int)((mPici1000 - mPici20) * ratioX) + x - 10;
-            mText.Add(new TextData(newY, y, "1000"));
-            newY = (int)((mPici10k - mPici20) * ratioX) + x - 10;
-            mText.Add(new TextData(newY, y, "10000"));
+            labelX = (int)((mPici100 - mPici20) * ratioX) + x - 10;
+            mText.Add(new TextData(labelX, y, "100"));
+            labelX = (int)((mPici1000 - mPici20) * ratioX) + x - 10;
+            mText.Add(new TextData(labelX, y, "1000"));
+            labelX = (int)((mPici10k - mPici20) * ratioX) + x - 10;
+            mText.Add(new TextData(labelX, y, "10000"));
             int tmpHigh = (int)specHigh / 7;
             // Label tops start bottomHigh-8 pixels above the bottom gridline and rise one division
             // (tmpHigh) per 5 dB, which is why -10 dB is 3 divisions up and +10 dB is 7.
             int tmpBaseY = y - bottomHigh + 8;
-            int vvsY = tmpBaseY; 
-            mText.Add(new TextData(0, vvsY, "-25"));
-            vvsY = tmpBaseY - tmpHigh; 
-            mText.Add(new TextData(0, vvsY, "-20"));
-            vvsY = tmpBaseY - 3 * tmpHigh;
-            mText.Add(new TextData(0, vvsY, "-10"));
-            vvsY = tmpBaseY - 5 * tmpHigh;
-            mText.Add(new TextData(0, vvsY, "  0"));
-            vvsY = tmpBaseY - 7 * tmpHigh;
-            mText.Add(new TextData(0, vvsY, " 10"));
+            int labelY = tmpBaseY; 
+            mText.Add(new TextData(0, labelY, "-25"));
+            labelY = tmpBaseY - tmpHigh; 
+            mText.Add(new TextData(0, labelY, "-20"));
+            labelY = tmpBaseY - 3 * tmpHigh;
+            mText.Add(new TextData(0, labelY, "-10"));
+            labelY = tmpBaseY - 5 * tmpHigh;
+            mText.Add(new TextData(0, labelY, "  0"));
+            labelY = tmpBaseY - 7 * tmpHigh;
+            mText.Add(new TextData(0, labelY, " 10"));
         }
 
 

@@ -183,10 +183,10 @@ namespace CydeVik {
             mBoldLine.Add(new LineData(LeftWidth, topHigh, this.Width - rightWidth, topHigh));
             mBoldLine.Add(new LineData(LeftWidth, this.Height - bottomHigh, this.Width - rightWidth, this.Height - bottomHigh));
 
-            int vvsY;
+            int lineY;
             for (int mCountLine = 0; mCountLine < 5; ++mCountLine) {
-                vvsY = (int)((mCountLine + 1) * interY) + topHigh;
-                mLine.Add(new LineData(LeftWidth, vvsY, this.Width - rightWidth, vvsY));
+                lineY = (int)((mCountLine + 1) * interY) + topHigh;
+                mLine.Add(new LineData(LeftWidth, lineY, this.Width - rightWidth, lineY));
             }
             m0dB_Y = (float)(3 * interY) + topHigh;
         }
@@ -204,26 +204,26 @@ namespace CydeVik {
             double mPici20kLog = 10 * Math.Log10(20000);
             double ratioX = specWidth / (mPici20kLog - dLog20);
             mText.Add(new TextData(x, y, "20"));
-            int newY;
-            newY = (int)((mPici100 - dLog20) * ratioX) + x - 10;
-            mText.Add(new TextData(newY, y, "100"));
-            newY = (int)((mPici1000 - dLog20) * ratioX) + x - 10;
-            mText.Add(new TextData(newY, y, "1000"));
-            newY = (int)((mPici10k - dLog20) * ratioX) + x - 10;
-            mText.Add(new TextData(newY, y, "10k"));
+            int labelX;
+            labelX = (int)((mPici100 - dLog20) * ratioX) + x - 10;
+            mText.Add(new TextData(labelX, y, "100"));
+            labelX = (int)((mPici1000 - dLog20) * ratioX) + x - 10;
+            mText.Add(new TextData(labelX, y, "1000"));
+            labelX = (int)((mPici10k - dLog20) * ratioX) + x - 10;
+            mText.Add(new TextData(labelX, y, "10k"));
             // 20k sits on the right edge, so its label moves 20 px left to stay inside the
             // control.
-            newY = (int)((mPici20kLog - dLog20) * ratioX) + x - 20;
-            mText.Add(new TextData(newY, y, "20k"));
+            labelX = (int)((mPici20kLog - dLog20) * ratioX) + x - 20;
+            mText.Add(new TextData(labelX, y, "20k"));
 
             // Labels start at -30 dB near the bottom gridline and rise one interY per 10 dB up to
             // +30.
             int tmpBaseY = y - bottomHigh + 8;
-            int vvsY;
+            int labelY;
             string[] strValue = { "-30", "-20", "-10", "0", "10", "20", "30" };
             for (int mCountLine = 0; mCountLine < 7; ++mCountLine) {
-                vvsY = (int)(tmpBaseY - mCountLine * interY);
-                mText.Add(new TextData(0, vvsY, strValue[mCountLine]));
+                labelY = (int)(tmpBaseY - mCountLine * interY);
+                mText.Add(new TextData(0, labelY, strValue[mCountLine]));
             }
         }
 

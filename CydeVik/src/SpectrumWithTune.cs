@@ -651,8 +651,8 @@ namespace CydeVik
         /// Pointer offset inside the grabbed handle, so a drag keeps the same grip point instead of
         /// jumping the corner to the pointer.
         /// </summary>
-        int xx;
-        int yy;
+        int grabOffsetX;
+        int grabOffsetY;
         bool _bMainEq = false;
 
         /// <summary>
@@ -725,8 +725,8 @@ namespace CydeVik
 
                 if (!trackIndex.Equals(int.MaxValue))
                 {
-                    xx = e.X - rctangleFreq[trackIndex].X;
-                    yy = e.Y - rctangleFreq[trackIndex].Y;
+                    grabOffsetX = e.X - rctangleFreq[trackIndex].X;
+                    grabOffsetY = e.Y - rctangleFreq[trackIndex].Y;
                     isTrackDown = true;
                     _trackIndex = trackIndex;
                     if (TrackMoveEvent != null)
@@ -761,8 +761,8 @@ namespace CydeVik
                 // The handle centre is kept inside the plot horizontally. Vertically the handle
                 // may rise to y 0, above the plot, where FuncGetGainByY caps the gain at +10 dB;
                 // it stops at the −25 dB line at the bottom.
-                int nowPosX = e.X - xx;
-                int nowPosY = e.Y - yy;
+                int nowPosX = e.X - grabOffsetX;
+                int nowPosY = e.Y - grabOffsetY;
                 if (nowPosX < LeftWidth - rectFreqW / 2)
                     nowPosX = LeftWidth - rectFreqW / 2;
                 else if (nowPosX > LeftWidth + specWidth - rectFreqW / 2)

@@ -34,7 +34,7 @@ namespace CydeVik
 		/// Set when the text box gains focus and cleared on the next mouse-up, so only the click
 		/// that gave focus re-selects the text.
 		/// </summary>
-		private bool _tag = false;
+		private bool _justFocused = false;
 
 		public delegate void ValueEditedEnd(Object sender, double value, bool sendToDsp);
 		public event ValueEditedEnd ValueEditedEndEvent;
@@ -179,16 +179,16 @@ namespace CydeVik
 		{
 			// The mouse-up that ends a focusing click would otherwise drop the selection made in
 			// GotFocus, so it is re-selected once.
-			if (e.Button == MouseButtons.Left && _tag == true)
+			if (e.Button == MouseButtons.Left && _justFocused == true)
 			{
 				textBox1.SelectAll();
 			}
-			_tag = false;
+			_justFocused = false;
 		}
 
 		private void TextBox1_GotFocus(object sender, EventArgs e)
 		{
-			_tag = true;
+			_justFocused = true;
 			textBox1.SelectAll();
 		}
 		protected override void OnSizeChanged(System.EventArgs e)

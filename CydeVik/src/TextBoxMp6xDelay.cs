@@ -49,7 +49,7 @@ namespace CydeVik
 		/// Set when the text box gains focus and cleared on the next mouse-up, so only the click
 		/// that gave focus re-selects the text.
 		/// </summary>
-		private bool _tag = false;
+		private bool _justFocused = false;
 
 		public delegate void ValueEditedEnd(Object sender, double value, bool sendToDsp);
 		/// <summary>
@@ -387,16 +387,16 @@ namespace CydeVik
 			// Focusing by mouse runs GotFocus before the button is released, and the release would
 			// otherwise place the caret and drop the selection. The first left mouse-up after
 			// focus therefore re-selects everything.
-			if (e.Button == MouseButtons.Left && _tag == true)
+			if (e.Button == MouseButtons.Left && _justFocused == true)
 			{
 				textBox1.SelectAll();
 			}
-			_tag = false;
+			_justFocused = false;
 		}
 
 		private void TextBox1_GotFocus(object sender, EventArgs e)
 		{
-			_tag = true;
+			_justFocused = true;
 			textBox1.SelectAll();
 		}
 

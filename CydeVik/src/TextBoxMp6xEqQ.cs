@@ -28,7 +28,7 @@ namespace CydeVik
 		/// Set when the text box gains focus and cleared on the next mouse-up, so only the click
 		/// that gave focus re-selects the text.
 		/// </summary>
-		private bool _tag = false;
+		private bool _justFocused = false;
 
 		public delegate void ValueEditedEnd(Object sender, double value, bool sendToDsp);
 		public event ValueEditedEnd ValueEditedEndEvent;
@@ -117,16 +117,16 @@ namespace CydeVik
 
 		private void TextBox1_MouseUp(object sender, MouseEventArgs e)
 		{
-			if (e.Button == MouseButtons.Left && _tag == true)
+			if (e.Button == MouseButtons.Left && _justFocused == true)
 			{
 				textBox1.SelectAll();
 			}
-			_tag = false;
+			_justFocused = false;
 		}
 
 		private void TextBox1_GotFocus(object sender, EventArgs e)
 		{
-			_tag = true;
+			_justFocused = true;
 			textBox1.SelectAll();
 		}
 

@@ -32,7 +32,7 @@ namespace CydeVik
         /// Set when the text box gains focus and cleared on the next mouse release, so only the
         /// click that gave focus reselects the whole text.
         /// </summary>
-        private bool _tag = false;
+        private bool _justFocused = false;
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label label1;
@@ -146,17 +146,17 @@ namespace CydeVik
             {
                 // A click that gives focus places the caret after GotFocus has selected
                 // everything, so the selection is redone on that first release.
-                if (_tag)
+                if (_justFocused)
                 {
                     this.textBox1.SelectAll();
                 }
             }
-            _tag = false;
+            _justFocused = false;
         }
 
         private void TextBox1_GotFocus(object sender, EventArgs e)
         {
-            _tag = true;
+            _justFocused = true;
             this.textBox1.SelectAll();
 
         }
