@@ -111,7 +111,7 @@ namespace CydeVik
             // text 60 pixels wide makes it start at x 105.
             e.Graphics.DrawString(Text, Font, _brushForeColor, 25, 1);
             e.Graphics.DrawLine(_penBoxLine, 1, 7, 15, 7);
-            e.Graphics.DrawLine(_penBoxLine, e.Graphics.MeasureString(this.Text, this.Font).Width + (int)40 + 5, 7, this.Width - 2, 7);
+            e.Graphics.DrawLine(_penBoxLine, e.Graphics.MeasureString(this.Text, this.Font).Width + 40 + 5, 7, this.Width - 2, 7);
 
             // The left, bottom and right edges sit at 1 and at size minus 2, so the one-pixel
             // lines stay inside the client area.

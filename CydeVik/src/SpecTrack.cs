@@ -740,7 +740,7 @@ namespace CydeVik
             for (int i = 0; i < FreqNum; i++)
             {
                 circleData temp = mCircleData[i];
-                temp.cStartY = (int)(((_maxValue - mTrackValue[i]) * steps) + circleMaxTop - (int)(oneTrackWidthInt / 2));
+                temp.cStartY = (int)(((_maxValue - mTrackValue[i]) * steps) + circleMaxTop - oneTrackWidthInt / 2);
                 // Only the lower end is limited: a value below the range leaves the knob at
                 // circleMaxBottom.
                 if (temp.cStartY > circleMaxBottom)
@@ -762,7 +762,7 @@ namespace CydeVik
         public void CalcQposition()
         {
             circleData temp = mCircleData[FreqNum];
-            temp.cStartY = (int)((((_maxQ - mQ[FreqIndex]) * stepsQ) + circleMaxTop) - (int)(oneTrackWidthInt / 2));
+            temp.cStartY = (int)((((_maxQ - mQ[FreqIndex]) * stepsQ) + circleMaxTop) - oneTrackWidthInt / 2);
             if (temp.cStartY > circleMaxBottom)
             {
                 temp.cStartY = circleMaxBottom;
@@ -798,7 +798,7 @@ namespace CydeVik
             // px over 88 Hz is about 2.5 px per Hz.
             stepsFreq = (_TrackHigh - FreqWInt) / ((double)_maxInterF - (double)_minInterF);
             circleData temp = mCircleData[FreqNum + 1];
-            temp.cStartY = (int)((((_maxInterF - mFreq[FreqIndex]) * stepsFreq) + circleMaxTop) - (int)(oneTrackWidthInt / 2));
+            temp.cStartY = (int)((((_maxInterF - mFreq[FreqIndex]) * stepsFreq) + circleMaxTop) - oneTrackWidthInt / 2);
             if (temp.cStartY > circleMaxBottom)
             {
                 temp.cStartY = circleMaxBottom;
@@ -813,7 +813,7 @@ namespace CydeVik
         public void CalcParamGainPosition()
         {
             circleData temp = mCircleData[FreqNum + 2];
-            temp.cStartY = (int)(((_maxValue - mTrackValue[FreqIndex]) * steps) + circleMaxTop - (int)(oneTrackWidthInt / 2));
+            temp.cStartY = (int)(((_maxValue - mTrackValue[FreqIndex]) * steps) + circleMaxTop - oneTrackWidthInt / 2);
             if (temp.cStartY > circleMaxBottom)
             {
                 temp.cStartY = circleMaxBottom;
@@ -828,7 +828,7 @@ namespace CydeVik
         public void ChangeFreqGainPosition()
         {
             circleData temp = mCircleData[FreqIndex];
-            temp.cStartY = (int)(((_maxValue - mTrackValue[FreqIndex]) * steps) + circleMaxTop - (int)(oneTrackWidthInt / 2));
+            temp.cStartY = (int)(((_maxValue - mTrackValue[FreqIndex]) * steps) + circleMaxTop - oneTrackWidthInt / 2);
             if (temp.cStartY > circleMaxBottom)
             {
                 temp.cStartY = circleMaxBottom;
@@ -864,7 +864,7 @@ namespace CydeVik
                     movY = circleMaxBottom;
                 }
                 circleData temp = mCircleData[trackIndex];
-                temp.cStartY = movY - (int)(oneTrackWidthInt / 2);
+                temp.cStartY = movY - oneTrackWidthInt / 2;
                 temp.cEndY = temp.cStartY + oneTrackWidthInt;
                 mCircleData[trackIndex] = temp;
                 if (trackIndex < FreqNum)

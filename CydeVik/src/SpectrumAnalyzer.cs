@@ -157,9 +157,6 @@ namespace CydeVik {
             mBoldLine.Clear();
             //需要用对数计算坐标尺度
             double mPici20 = 10 * Math.Log10(20);
-            double mPici100 = Math.Log10(100);
-            double mPici1000 = Math.Log10(1000);
-            double mPici10k = Math.Log10(10000);
             double mPici20kLog = 10 * Math.Log10(20000);
             // The scale is 10·log10 of frequency, so the 20 Hz to 20 kHz span is 30 units wide;
             // with specWidth 600, ratioX is 20 and 100 Hz lands 10·log10(5)·20 ≈ 139 px right of
@@ -186,12 +183,12 @@ namespace CydeVik {
             }
             // The height splits into 7 divisions of 5 dB across the 35 dB range, so the dashed
             // lines at 2, 4 and 6 divisions down mark 0, -10 and -20 dB.
-            int tmpHigh = (int)specHigh / 7;
+            int tmpHigh = specHigh / 7;
             int lineY;
             mBoldLine.Add(new LineData(LeftWidth, topHigh, this.Width - rightWidth, topHigh));
             mBoldLine.Add(new LineData(LeftWidth, this.Height - bottomHigh, this.Width - rightWidth, this.Height - bottomHigh));
             for (int mCountLine = 2; mCountLine < 7; mCountLine += 2) {
-                lineY = (int)mCountLine * tmpHigh + topHigh;
+                lineY = mCountLine * tmpHigh + topHigh;
                 mLine.Add(new LineData(LeftWidth, lineY, this.Width - rightWidth, lineY));
             }
         }
@@ -218,7 +215,7 @@ namespace CydeVik {
             mText.Add(new TextData(labelX, y, "1000"));
             labelX = (int)((mPici10k - mPici20) * ratioX) + x - 10;
             mText.Add(new TextData(labelX, y, "10000"));
-            int tmpHigh = (int)specHigh / 7;
+            int tmpHigh = specHigh / 7;
             // Label tops start bottomHigh-8 pixels above the bottom gridline and rise one division
             // (tmpHigh) per 5 dB, which is why -10 dB is 3 divisions up and +10 dB is 7.
             int tmpBaseY = y - bottomHigh + 8;
@@ -434,11 +431,11 @@ namespace CydeVik {
             fcurve.CalcEqCurve(mEq, 31, CurveData);
             path.Reset();
             for (int i = 0; i < specWidth - 1; ++i) {
-                path.AddLine(LeftWidth + i, (int)topHigh + CurveData[i], LeftWidth + i + 1, (int)topHigh + CurveData[i + 1]);
+                path.AddLine(LeftWidth + i, topHigh + CurveData[i], LeftWidth + i + 1, topHigh + CurveData[i + 1]);
             }
-            path.AddLine(LeftWidth + specWidth, (int)topHigh + CurveData[specWidth], LeftWidth + specWidth, (int)topHigh + specHigh);
-            path.AddLine(LeftWidth + specWidth, (int)topHigh + specHigh, LeftWidth, topHigh + specHigh);
-            path.AddLine(LeftWidth, (int)topHigh + specHigh, LeftWidth, (int)topHigh + CurveData[0]);
+            path.AddLine(LeftWidth + specWidth, topHigh + CurveData[specWidth], LeftWidth + specWidth, topHigh + specHigh);
+            path.AddLine(LeftWidth + specWidth, topHigh + specHigh, LeftWidth, topHigh + specHigh);
+            path.AddLine(LeftWidth, topHigh + specHigh, LeftWidth, topHigh + CurveData[0]);
             path.CloseAllFigures();
             g.FillPath(brush, path);
         }

@@ -152,9 +152,6 @@ namespace CydeVik {
             mLine.Clear();
             mBoldLine.Clear();
             //需要用对数计算坐标尺度
-            double mPici100 = Math.Log10(100);
-            double mPici1000 = Math.Log10(1000);
-            double mPici10k = Math.Log10(10000);
             double mPici20kLog = 10 * Math.Log10(20000);
             ratioX = specWidth / (mPici20kLog - dLog20);
             int tmpX;
