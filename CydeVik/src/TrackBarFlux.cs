@@ -78,7 +78,7 @@ namespace CydeVik
         /// Offset between the pointer and the block's top at press time, so dragging keeps the
         /// block under the grab point instead of jumping.
         /// </summary>
-        private int xx;
+        private int grabOffsetY;
 
         /// <summary>
         /// 得到实际所得到的值
@@ -229,7 +229,7 @@ namespace CydeVik
                 if (e.Y >= (btnMoveBlock.Y - 10) && e.Y <= (btnMoveBlock.Y + blockHeight + 10))
                 {
                     isBlockDown = true;
-                    xx = (e.Y - btnMoveBlock.Y);
+                    grabOffsetY = (e.Y - btnMoveBlock.Y);
                     Invalidate();
                 }
             }
@@ -272,7 +272,7 @@ namespace CydeVik
 
             if (isBlockDown)
             {
-                int p = e.Y - xx;
+                int p = e.Y - grabOffsetY;
 
                 // Clamps the block's top to the range 0 through scaleValue so it stays inside the
                 // control.

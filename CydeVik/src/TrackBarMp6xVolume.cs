@@ -70,7 +70,7 @@ namespace CydeVik
         /// Offset from the block's top to the pointer at mouse-down, kept so the block does not
         /// jump under the pointer while dragging.
         /// </summary>
-        private int xx;
+        private int grabOffsetY;
 		/// <summary>
 		/// Travel range of the block in pixels, plus the value-per-pixel (inter) and
 		/// pixel-per-value (interRevert) ratios between that range and MaxValue minus MinValue.
@@ -231,7 +231,7 @@ namespace CydeVik
                     && e.Y >= btnMoveBlock.Y - 10 && e.Y <= btnMoveBlock.Y + blockHeight + 10)
                 {
                     isBlockDown = true;
-                    xx = e.Y - btnMoveBlock.Y;
+                    grabOffsetY = e.Y - btnMoveBlock.Y;
                     Invalidate();
                 }
             }
@@ -270,7 +270,7 @@ namespace CydeVik
             {
                 // The block's top follows the pointer minus the grab offset, clamped to
                 // 0..scaleValue.
-                int y = e.Y - xx;
+                int y = e.Y - grabOffsetY;
                 if (y < 0)
                 {
                     y = 0;

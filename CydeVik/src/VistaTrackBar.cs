@@ -120,7 +120,7 @@ namespace CydeVik
         /// Distance from the thumb's left edge to the point where it was grabbed, kept so the thumb
         /// does not jump under the pointer while it is dragged.
         /// </summary>
-        private int xx;
+        private int grabOffsetX;
 
         private bool isAdd = false;
         private bool isSub = false;
@@ -460,7 +460,7 @@ namespace CydeVik
             {
                 // Turns the pointer X into the thumb's new left edge using the grab offset, then
                 // clamps it to the travel range.
-                int val = e.X - xx;
+                int val = e.X - grabOffsetX;
 
                 if (val < blockLeftBorder )
                 {
@@ -586,7 +586,7 @@ namespace CydeVik
                 {
                     // Records the grab offset and which thumb is active; the repaint shows that
                     // thumb's pressed image.
-                    xx = e.X - btnMoveBlock.X;
+                    grabOffsetX = e.X - btnMoveBlock.X;
                     isBlockDown = true;
 
                     isSlider2 = false;
@@ -596,7 +596,7 @@ namespace CydeVik
 
                 if (isTrack2)
                 {
-                    xx = e.X - btnMoveBlock2.X;
+                    grabOffsetX = e.X - btnMoveBlock2.X;
                     isBlockDown = true;
 
                     isSlider2 = true;
