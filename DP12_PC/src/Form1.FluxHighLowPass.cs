@@ -325,7 +325,6 @@ namespace DP12_PC
                 // shelf types keeps the current values and does not reset them.
                 if (4 != mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType && 5 != mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType)
                 {
-                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType = (3 == index) ? 4 : 5;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Slope = 1;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Fc = MP6X_Param.Flux_DefaultShelfFc;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Gain_Value = 0;

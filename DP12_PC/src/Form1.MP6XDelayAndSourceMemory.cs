@@ -534,12 +534,10 @@ namespace DP12_PC
                         {
                             // Changing mMemory here is followed by a redraw of the output rows
                             // and a run status send, then the mask is sent below.
-                            button_mp6x_memory[i].selected = true;
                             mDP12SetData.mMemory = i;
                             break;
                         }
                     }
-                    button_mp6x_memory[index].selected = false;
                     MP6X_ChangeShowMemory();
                     MP6X_RefreshForm();
                     DspSendRunStatusConfigData();
