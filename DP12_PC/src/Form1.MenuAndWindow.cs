@@ -339,17 +339,23 @@ namespace DP12_PC
         }
 
         /// <summary>
-        /// Each call returns a new Font that the caller owns and must dispose.
+        /// Each call returns a new Font that the form keeps and disposes in Dispose, on the UI thread.
         /// </summary>
         private System.Drawing.Font Dp12_NewFont(float size)
         {
-            return new System.Drawing.Font(this.Font.FontFamily, size, this.Font.Style);
+            var font = new System.Drawing.Font(this.Font.FontFamily, size, this.Font.Style);
+            mNewFonts.Add(font);
+            return font;
         }
 
         private System.Drawing.Font Dp12_NewFontBold(float size)
         {
-            return new System.Drawing.Font(this.Font.FontFamily, size, FontStyle.Bold);
+            var font = new System.Drawing.Font(this.Font.FontFamily, size, FontStyle.Bold);
+            mNewFonts.Add(font);
+            return font;
         }
+
+        private readonly System.Collections.Generic.List<System.Drawing.Font> mNewFonts = new System.Collections.Generic.List<System.Drawing.Font>();
 
         #endregion
 
@@ -503,6 +509,9 @@ namespace DP12_PC
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+                foreach (var font in mNewFonts)
+                    font.Dispose();
         }
         #endregion
 
