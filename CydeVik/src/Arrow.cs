@@ -46,6 +46,9 @@ public partial class Arrow : System.Windows.Forms.UserControl
             _inX.Clear();
             for (var i = 0; i < value.Count; i++)
                 _inX.Add(value[i]);
+
+            // Indexes past the new list's end are dropped, as InIndex drops them.
+            _inIndex.RemoveAll(index => index >= _inX.Count);
         }
     }
 
@@ -97,7 +100,8 @@ public partial class Arrow : System.Windows.Forms.UserControl
         penArrow.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
         penArrow.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
 
-        if (_inIndex.Count > 0)
+        // OutIndex may lie past an OutX that was shortened or never filled; nothing is drawn then.
+        if (_inIndex.Count > 0 && _outIndex < _outX.Count)
         {
             // Example with Height 51, output x 90 and inputs 10 and 120: the stem runs from
             // (90,25) to (90,0), the head lines start at (84,20) and (95,20), and the joins run

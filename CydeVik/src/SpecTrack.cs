@@ -659,7 +659,7 @@ namespace CydeVik
             {
                 int bandFreq = (int)Math.Pow(10, (double)(logMin + (logStep * i)) / 10);
                 mFreq.Add(bandFreq);
-                mQ.Add(43);
+                mQ.Add(4.3);
                 if (bandFreq < 1000)
                 {
                     mStrHoriz.Add(bandFreq.ToString());

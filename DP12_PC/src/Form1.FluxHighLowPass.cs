@@ -337,8 +337,9 @@ namespace DP12_PC
                 if (7 != mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType)
                 {
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType = 7;
-                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].filterType = 7;
+                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Slope = 1;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Fc = MP6X_Param.Flux_DefaultShelfFc;
+                    mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Gain_Value = 0;
                     mFluxSetData.mFluxOutputSet[mDP12SetData.mMemory, chnIndex].mHlps[i, j].Q_Value = 1.0;
                 }
             }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -41,6 +43,29 @@ namespace DP12_PC.Tests
             var e = new KeyPressEventArgs(key);
             Raise(box, "OnKeyPress", e);
             Assert.Equal(refused, e.Handled);
+        });
+
+        [Fact]
+        public void ArrowPaintsAfterItsListsAreShortened() => Ui.Run(() =>
+        {
+            var arrow = new Arrow { Size = new Size(130, 51), InX = new List<int> { 10, 120 }, InIndex = new List<int> { 0, 1 } };
+            using (var bmp = new Bitmap(130, 51))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                Raise(arrow, "OnPaint", new PaintEventArgs(g, arrow.ClientRectangle));   // OutX never filled
+                arrow.OutX = new List<int> { 90, 60 };
+                arrow.OutIndex = 1;
+                arrow.InX = new List<int> { 10 };                                        // both lists shortened after the indexes
+                arrow.OutX = new List<int> { 90 };
+                Raise(arrow, "OnPaint", new PaintEventArgs(g, arrow.ClientRectangle));
+            }
+        });
+
+        [Fact]
+        public void SpecTrackLayoutStartsEveryBandQInsideItsRange() => Ui.Run(() =>
+        {
+            var track = new SpecTrack { Size = new Size(600, 300) };
+            Assert.All(track.TrackQ, q => Assert.InRange(q, track.MinQ, track.MaxQ));
         });
     }
 }

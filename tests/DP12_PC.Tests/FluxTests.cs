@@ -319,6 +319,12 @@ namespace DP12_PC.Tests
             Filter(f, 2, 1, 2);                                                          // variable
             Type(C<TextBoxMp6xEqQ[,]>(f, "textboxFluxQ")[2, 1], "2.5");
             Assert.Equal(3, C<ComboBoxNew[,]>(f, "cbFluxFreqSlope")[0, 0].SelectedIndex);
+            Filter(f, 3, 1, 1);                                                          // Butterworth at 24 dB, then all-pass
+            Pick(f, "cbFluxFreqSlope", 3, 1, "contextMenuStripFluxSlope", 3);
+            Filter(f, 3, 1, 5);
+            Filter(f, 3, 0, 3);                                                          // shelf at +6 dB, then all-pass
+            Type(C<TextBoxFluxGainLevel[,]>(f, "textBoxFluxGain")[3, 0], "6");
+            Filter(f, 3, 0, 5);
 
             Survives(f, g =>
             {
@@ -326,6 +332,7 @@ namespace DP12_PC.Tests
                 Assert.Equal((0, 3, 80, 0), (h[0, 0].filterType, h[0, 0].Slope, h[0, 0].Fc, h[0, 0].hiLowType));
                 Assert.Equal((4, 250, -4.5), (h[1, 0].filterType, h[1, 0].Fc, Math.Round(h[1, 0].Gain_Value, 3)));
                 Assert.Equal((6, 2.5, 1), (h[2, 1].filterType, Math.Round(h[2, 1].Q_Value, 3), h[2, 1].hiLowType));
+                Assert.Equal((7, 1, 7, 0.0), (h[3, 1].filterType, h[3, 1].Slope, h[3, 0].filterType, h[3, 0].Gain_Value));
                 Assert.Equal(2, Filters(g, 9)[0, 0].filterType);
             });
         });
